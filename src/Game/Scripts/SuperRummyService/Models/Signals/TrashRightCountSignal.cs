@@ -1,0 +1,11 @@
+using Assets.StrangeIoC.scripts.strange.extensions.signal.impl;
+
+namespace Assets.Game.Scripts.SuperRummyService.Models.Signals
+{
+    /// <summary>
+    /// Carries the trash count after each accepted change.
+    /// </summary>
+    public class TrashRightCountSignal : Signal<int>
+    {
+    }
+}

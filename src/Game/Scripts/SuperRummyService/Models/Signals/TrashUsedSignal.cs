@@ -1,0 +1,11 @@
+using Assets.StrangeIoC.scripts.strange.extensions.signal.impl;
+
+namespace Assets.Game.Scripts.SuperRummyService.Models.Signals
+{
+    /// <summary>
+    /// Fired only when the trash count decreases.
+    /// </summary>
+    public class TrashUsedSignal : Signal
+    {
+    }
+}
