@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine.Camera, Canvas and CanvasGroup (Unity engine, absent here): Camera.main is the enabled
+// camera of an active object tagged MainCamera; it projects orthographically from Screen and orthographicSize,
+// centred on its position. Rendering draws nothing; canvases and canvas groups keep their state.
+namespace UnityEngine
+{
+    public sealed class Camera : Behaviour
+    {
+        [SerializeField] private float m_OrthographicSize = 5f;
+
+        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+
+        public RenderTexture targetTexture { get; set; }
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Scene.objects)
+                {
+                    if (go.m_Destroyed || go.tag != "MainCamera" || !go.activeInHierarchy) continue;
+                    Camera camera = go.GetComponent<Camera>();
+                    if (camera != null && camera.enabled) return camera;
+                }
+                return null;
+            }
+        }
+
+        public void Render()
+        {
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector3 eye = transform.position;
+            float halfHeight = orthographicSize, halfWidth = orthographicSize * Screen.width / Screen.height;
+            return new Vector3(eye.x + (position.x / Screen.width * 2f - 1f) * halfWidth,
+                eye.y + (position.y / Screen.height * 2f - 1f) * halfHeight, eye.z + position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 eye = transform.position;
+            float halfHeight = orthographicSize, halfWidth = orthographicSize * Screen.width / Screen.height;
+            return new Vector3(((position.x - eye.x) / halfWidth + 1f) * 0.5f * Screen.width,
+                ((position.y - eye.y) / halfHeight + 1f) * 0.5f * Screen.height, position.z - eye.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0.3f)), new Vector3(0, 0, 1));
+        }
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+        public Camera worldCamera { get; set; }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+
+        public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
+    }
+}
