@@ -24,7 +24,7 @@ namespace UnityEngine
             }
             Coroutine coroutine = new Coroutine(this, routine);
             Scene.coroutines.Add(coroutine);
-            coroutine.Step();
+            PlayerLoop.RunOnLoop(coroutine.Step);
             return coroutine;
         }
 

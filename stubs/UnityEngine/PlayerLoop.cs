@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine (absent here): the frame loop, the stand-in's one extra entry.
 // PlayerLoop.Frame advances Time, runs the Task continuations queued by earlier frames, then Starts, Updates,
 // coroutines, FrameHooks (DOTween), end-of-frame coroutines and deferred destroys. Frame code runs under a
-// SynchronizationContext and a TaskScheduler of the loop, so continuations (await, ContinueWith) run on this
+// SynchronizationContext and a TaskScheduler of the loop (messages sent outside a frame too), so continuations (await, ContinueWith) run on this
 // thread in a later frame, as on Unity's main thread. Reset clears all engine state for the tests.
 using System;
 using System.Collections.Generic;
@@ -23,13 +23,25 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            RunOnLoop(() => RunFrame(deltaTime));
+        }
+
+        // Runs engine-driven code (a frame, or a message sent outside one, e.g. Awake on AddComponent from the host)
+        // under the loop's SynchronizationContext and TaskScheduler.
+        internal static void RunOnLoop(Action action)
+        {
+            if (TaskScheduler.Current == scheduler)
+            {
+                action();
+                return;
+            }
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);
             try
             {
-                Task frame = new Task(() => RunFrame(deltaTime));
-                frame.RunSynchronously(scheduler);
-                if (frame.Exception != null) ExceptionDispatchInfo.Capture(frame.Exception.InnerException).Throw();
+                Task task = new Task(action);
+                task.RunSynchronously(scheduler);
+                if (task.Exception != null) ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
             }
             finally
             {

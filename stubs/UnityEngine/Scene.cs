@@ -116,14 +116,17 @@ namespace UnityEngine
         {
             MethodInfo method = Find(target.GetType(), message, args.Length);
             if (method == null) return;
-            try
+            PlayerLoop.RunOnLoop(() =>
             {
-                method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                PlayerLoop.Report(e.InnerException);
-            }
+                try
+                {
+                    method.Invoke(target, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    PlayerLoop.Report(e.InnerException);
+                }
+            });
         }
 
         internal static bool Has(MonoBehaviour target, string message)
