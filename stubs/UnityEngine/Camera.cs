@@ -9,6 +9,8 @@ namespace UnityEngine
 
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
+        public bool orthographic { get; set; } = true;
+
         public RenderTexture targetTexture { get; set; }
 
         public static Camera main

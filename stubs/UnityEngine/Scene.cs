@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> messages = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
         internal static void Clear()
         {
@@ -129,14 +129,9 @@ namespace UnityEngine
             });
         }
 
-        internal static bool Has(MonoBehaviour target, string message)
-        {
-            return Find(target.GetType(), message, 0) != null;
-        }
-
         private static MethodInfo Find(Type type, string message, int arity)
         {
-            string key = type.AssemblyQualifiedName + ":" + message;
+            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, message);
             MethodInfo method;
             if (messages.TryGetValue(key, out method)) return method;
             for (Type t = type; method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
