@@ -62,6 +62,10 @@ namespace UnityEngine
             Errors.Clear();
             Time.Reset();
             Input.Reset();
+            Screen.orientation = ScreenOrientation.Portrait;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            RenderTexture.active = null;
+            Random.InitState(0);
             PlayerPrefs.Reset();
             Resources.Reset();
             Debug.ResetLogger();

@@ -1,9 +1,10 @@
-// Stand-in for UnityEngine.Random (Unity engine, absent here): a seedable generator (Random.InitState).
+// Stand-in for UnityEngine.Random (Unity engine, absent here): a seedable generator (Random.InitState); it starts,
+// and restarts on PlayerLoop.Reset, from seed 0, so runs are deterministic.
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random generator = new System.Random();
+        private static System.Random generator = new System.Random(0);
 
         public static void InitState(int seed)
         {
