@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.Camera, Canvas and CanvasGroup (Unity engine, absent here): Camera.main is the enabled
 // camera of an active object tagged MainCamera; it projects orthographically from Screen and orthographicSize,
-// centred on its position. Rendering draws nothing; canvases and canvas groups keep their state.
+// centred on its position. Rendering draws nothing; canvases and canvas groups keep their state, and a root canvas
+// with a worldCamera is placed in front of it each frame (one canvas unit to a screen pixel).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public sealed class Camera : Behaviour
@@ -55,7 +58,48 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
-        public Camera worldCamera { get; set; }
+        internal static readonly List<Canvas> all = new List<Canvas>();
+        private Camera m_WorldCamera;
+
+        public Canvas()
+        {
+            all.Add(this);
+        }
+
+        public Camera worldCamera
+        {
+            get { return m_WorldCamera; }
+            set
+            {
+                m_WorldCamera = value;
+                Place();
+            }
+        }
+
+        // A root canvas with a camera (Unity's "Screen Space - Camera") sits on the camera's axis, one canvas unit to
+        // a screen pixel, the size of the screen: so UI elements have world positions the game can use.
+        private void Place()
+        {
+            if (m_WorldCamera == null || m_Destroyed || gameObject.isAsset) return;
+            for (Transform p = transform.parent; p != null; p = p.parent)
+            {
+                if (p.GetComponent<Canvas>() != null) return;
+            }
+            float scale = 2f * m_WorldCamera.orthographicSize / Screen.height;
+            Vector3 eye = m_WorldCamera.transform.position;
+            transform.position = new Vector3(eye.x, eye.y, 0);
+            Vector3 parentScale = transform.parent == null ? Vector3.one : transform.parent.lossyScale;
+            transform.localScale = new Vector3(parentScale.x == 0 ? 0 : scale / parentScale.x, parentScale.y == 0 ? 0 : scale / parentScale.y,
+                parentScale.z == 0 ? 0 : scale / parentScale.z);
+            RectTransform rect = transform as RectTransform;
+            if (rect != null) rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        }
+
+        internal static void PlaceAll()
+        {
+            all.RemoveAll(c => c.m_Destroyed);
+            foreach (Canvas canvas in all.ToArray()) canvas.Place();
+        }
     }
 
     public sealed class CanvasGroup : Behaviour

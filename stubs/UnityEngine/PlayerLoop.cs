@@ -57,6 +57,7 @@ namespace UnityEngine
                 foreach (Component c in go.components) c.m_Destroyed = true;
             }
             Scene.Clear();
+            Canvas.all.Clear();
             scheduler.Clear();
             context.Clear();
             Errors.Clear();
@@ -90,6 +91,7 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             Input.NextFrame();
+            Canvas.PlaceAll();
             scheduler.RunQueued();
             context.RunQueued();
 
