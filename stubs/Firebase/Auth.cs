@@ -1,0 +1,72 @@
+// Stand-in for Firebase.Auth (Firebase Unity SDK, absent here): signs in with a custom token, such as the one the
+// login server stand-in issues (JWT shape), taking the user id from its "uid" claim; StateChanged follows on the
+// next frame.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Stubs;
+using UnityEngine;
+
+namespace Firebase.Auth
+{
+    public class FirebaseAuth
+    {
+        private static FirebaseAuth _instance = new FirebaseAuth();
+
+        static FirebaseAuth()
+        {
+            PlayerLoop.ResetHooks.Add(() => _instance = new FirebaseAuth());
+        }
+
+        public static FirebaseAuth DefaultInstance
+        {
+            get { return _instance; }
+        }
+
+        public event EventHandler StateChanged;
+
+        public FirebaseUser CurrentUser { get; private set; }
+
+        public Task<FirebaseUser> SignInWithCustomTokenAsync(string token)
+        {
+            string uid = null;
+            try
+            {
+                var payload = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
+                payload = payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '=');
+                var claims = JsonConvert.DeserializeObject<Dictionary<string, object>>(Encoding.UTF8.GetString(Convert.FromBase64String(payload)));
+                uid = claims["uid"] as string;
+            }
+            catch (Exception)
+            {
+                uid = null;
+            }
+            if (string.IsNullOrEmpty(uid))
+            {
+                return Task.FromException<FirebaseUser>(new ArgumentException("The custom token format is incorrect."));
+            }
+
+            CurrentUser = new FirebaseUser(uid);
+            Later.Post(() =>
+            {
+                if (StateChanged != null)
+                {
+                    StateChanged(this, EventArgs.Empty);
+                }
+            });
+            return Task.FromResult(CurrentUser);
+        }
+    }
+
+    public class FirebaseUser
+    {
+        internal FirebaseUser(string userId)
+        {
+            UserId = userId;
+        }
+
+        public string UserId { get; private set; }
+    }
+}
