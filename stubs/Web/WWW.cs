@@ -57,7 +57,7 @@ namespace UnityEngine
         // A new blank texture on each read, as Unity decodes one per access; null when no image came back.
         public Texture2D texture
         {
-            get { return _image ? new Texture2D(2, 2) : null; }
+            get { return _image ? new Texture2D(2, 2, TextureFormat.RGBA32, false) : null; }
         }
 
         public override bool keepWaiting
