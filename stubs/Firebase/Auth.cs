@@ -1,8 +1,9 @@
 // Stand-in for Firebase.Auth (Firebase Unity SDK, absent here): signs in with a custom token, such as the one the
-// login server stand-in issues (JWT shape), taking the user id from its "uid" claim; StateChanged follows on the
-// next frame.
+// login server stand-in issues (JWT shape), taking the user id from its "uid" claim; StateChanged is called on the
+// next frame after a handler is added and after a sign-in.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -25,7 +26,27 @@ namespace Firebase.Auth
             get { return _instance; }
         }
 
-        public event EventHandler StateChanged;
+        private EventHandler _stateChanged;
+
+        // As the SDK does, a handler is also called once right after it is added.
+        public event EventHandler StateChanged
+        {
+            add
+            {
+                _stateChanged += value;
+                Later.Post(() =>
+                {
+                    if (_stateChanged != null && _stateChanged.GetInvocationList().Contains(value))
+                    {
+                        value(this, EventArgs.Empty);
+                    }
+                });
+            }
+            remove
+            {
+                _stateChanged -= value;
+            }
+        }
 
         public FirebaseUser CurrentUser { get; private set; }
 
@@ -51,9 +72,9 @@ namespace Firebase.Auth
             CurrentUser = new FirebaseUser(uid);
             Later.Post(() =>
             {
-                if (StateChanged != null)
+                if (_stateChanged != null)
                 {
-                    StateChanged(this, EventArgs.Empty);
+                    _stateChanged(this, EventArgs.Empty);
                 }
             });
             return Task.FromResult(CurrentUser);

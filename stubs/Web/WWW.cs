@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.WWW (Unity engine, absent here): HTTP answered in-process. The game's own servers and the
 // geo-IP service are answered by the stand-ins in stubs/Web (WebServers), images from any host are blank textures,
-// every other request fails as offline. Nothing leaves the machine; the answer is ready when the request is made.
+// every other request fails as offline. Nothing leaves the machine; the answer is there on the next frame.
 using System;
 using System.Collections.Generic;
 using Stubs;
@@ -10,6 +10,7 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction
     {
         private readonly bool _image;
+        private readonly int _frame = Time.frameCount;
 
         public WWW(string url) : this(url, null)
         {
@@ -62,7 +63,7 @@ namespace UnityEngine
 
         public override bool keepWaiting
         {
-            get { return false; }
+            get { return Time.frameCount == _frame; }
         }
 
         private static bool IsImagePath(string path)

@@ -31,7 +31,6 @@ namespace Stubs
                     {
                         case 200: return "200 OK";
                         case 403: return "403 Forbidden";
-                        case 405: return "405 Method Not Allowed";
                         default: return "404 Not Found";
                     }
                 }
