@@ -54,7 +54,7 @@ namespace DG.Tweening
                 else if (!item.fired)
                 {
                     item.fired = true;
-                    item.callback();
+                    Call(item.callback);
                 }
             }
         }

@@ -2,7 +2,8 @@
 // time (DOTween.Update): after its delay it starts (start values are read, OnStart fires), then goes through its loops;
 // each loop that ends fires the step callback (DelayedCall's), the last fires OnComplete and the tween is killed.
 // Infinite loops (-1) never complete. A tween whose target object is destroyed is killed quietly. Killed tweens do
-// nothing more; Kill(true) first completes a finite tween.
+// nothing more; Kill(true) first completes a finite tween. An exception in a callback or a setter is reported to the
+// engine's log (DOTween's safe mode) and does not stop other tweens; a failing setter kills its tween.
 using System;
 
 namespace DG.Tweening
@@ -62,7 +63,7 @@ namespace DG.Tweening
             {
                 started = true;
                 Startup();
-                if (onStart != null) onStart();
+                Call(onStart);
                 if (killed) return;
             }
             bool end = position >= FullDuration;
@@ -72,7 +73,7 @@ namespace DG.Tweening
                 Apply(LoopTime(duration));
                 if (killed) return;
                 doneLoops++;
-                if (onStepComplete != null) onStepComplete();
+                Call(onStepComplete);
                 if (killed) return;
                 if (!end || doneLoops < loopsDone) NextLoop();
             }
@@ -82,7 +83,7 @@ namespace DG.Tweening
                 return;
             }
             completed = true;
-            if (onComplete != null) onComplete();
+            Call(onComplete);
             if (sequence == null) killed = true;
         }
 
@@ -91,6 +92,19 @@ namespace DG.Tweening
             if (killed) return;
             if (complete && loops >= 0) Goto(FullDuration);
             killed = true;
+        }
+
+        internal static void Call(TweenCallback callback)
+        {
+            if (callback == null) return;
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                UnityEngine.PlayerLoop.Report(e);
+            }
         }
 
         private float LoopTime(float time)
@@ -106,12 +120,25 @@ namespace DG.Tweening
 
         protected override void Startup()
         {
-            if (startup != null) startup();
+            if (startup != null) Guard(startup);
         }
 
         protected override void Apply(float time)
         {
-            setter(Evaluate(ease, duration > 0 ? time / duration : 1));
+            Guard(() => setter(Evaluate(ease, duration > 0 ? time / duration : 1)));
+        }
+
+        private void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                killed = true;
+                UnityEngine.PlayerLoop.Report(e);
+            }
         }
 
         internal override void Rewind()
