@@ -4,8 +4,6 @@
 // unbound type gets no mediator.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using Assets.StrangeIoC.scripts.strange.extensions.injector.impl;
 using Assets.StrangeIoC.scripts.strange.extensions.mediation.api;
 using UnityEngine;
@@ -14,9 +12,6 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.mediation.impl
 {
     public class MediationBinder : IMediationBinder
     {
-        private static readonly MethodInfo AddComponent = typeof(GameObject).GetMethods()
-            .First(m => m.Name == "AddComponent" && m.IsGenericMethodDefinition);
-
         private readonly CrossContextInjectionBinder _injectionBinder;
         private readonly Dictionary<Type, MediationBinding> _bindings = new Dictionary<Type, MediationBinding>();
         private readonly Dictionary<IView, Mediator> _mediators = new Dictionary<IView, Mediator>(ReferenceEqualityComparer.Instance);
@@ -49,8 +44,7 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.mediation.impl
             MediationBinding binding;
             if (evt == MediationEvent.AWAKE && _bindings.TryGetValue(view.GetType(), out binding) && binding.Mediator != null)
             {
-                var gameObject = ((Component)view).gameObject;
-                mediator = (Mediator)AddComponent.MakeGenericMethod(binding.Mediator).Invoke(gameObject, null);
+                mediator = (Mediator)((Component)view).gameObject.AddComponent(binding.Mediator);
                 Injector.Inject(mediator, _injectionBinder, new Dictionary<Type, object> { { view.GetType(), view } });
                 _mediators[view] = mediator;
                 mediator.OnRegister();
