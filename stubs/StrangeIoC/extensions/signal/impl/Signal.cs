@@ -1,7 +1,7 @@
 // Replacement of StrangeIoC's implementation (absent here): signals with none, one or two values. Dispatch is
 // synchronous: it calls the listeners in the order they were added (a listener added twice is called once; an AddOnce
-// listener is dropped before it is called), then the commands bound to the signal. Listeners added or removed during a
-// dispatch take effect from the next dispatch.
+// listener is dropped before it is called), then the commands bound to the signal. A listener added during a dispatch
+// is first called by the next one; one removed during a dispatch is not called any more.
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +19,7 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.signal.impl
             _listeners.Clear();
         }
 
-        protected void Add(Delegate listener, bool once)
+        private protected void Add(Delegate listener, bool once)
         {
             if (_listeners.FindIndex(l => l.Key.Equals(listener)) < 0)
             {
@@ -27,21 +27,19 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.signal.impl
             }
         }
 
-        protected void Remove(Delegate listener)
+        private protected void Remove(Delegate listener)
         {
             _listeners.RemoveAll(l => l.Key.Equals(listener));
         }
 
-        protected void Run<TListener>(Action<TListener> call, object[] values) where TListener : class
+        private protected void Run<TListener>(Action<TListener> call, object[] values) where TListener : class
         {
             foreach (var listener in _listeners.ToArray())
             {
-                if (listener.Value)
+                if (listener.Value ? _listeners.Remove(listener) : _listeners.Contains(listener))
                 {
-                    _listeners.Remove(listener);
+                    call(listener.Key as TListener);
                 }
-
-                call(listener.Key as TListener);
             }
 
             if (CommandListener != null)
