@@ -264,13 +264,13 @@ namespace Assets.Main.Scripts.Services
         public AdType CalculateGameOverAdType()
         {
             ++CurrentGameOverInterstitialCount;
-            return CurrentGameOverInterstitialCount >= GameOverInterstitialCount ? AdType.REWARDED_VIDEO : AdType.INTERSTITIAL;
+            return CurrentGameOverInterstitialCount >= GameOverInterstitialCount ? AdType.Rewarded : AdType.Interstitial;
         }
 
         public AdType CalculateRewardedVideoAdType()
         {
             ++CurrentInterstitialCount;
-            return CurrentInterstitialCount >= InterstitialCount ? AdType.REWARDED_VIDEO : AdType.INTERSTITIAL;
+            return CurrentInterstitialCount >= InterstitialCount ? AdType.Rewarded : AdType.Interstitial;
         }
 
         public void ReadUserData()

@@ -22,13 +22,13 @@ namespace Assets.Core.ViewManagerService.Services.Interfaces
     MonoBehaviour Create(Type type, string folder = null);
 
     /// <summary>
-    /// createIfNotExists is optional and defaults to false. folder is optional and defaults to
-    /// null.
+    /// createIfNotExists is optional and defaults to true, so Get creates a missing view; GetOnly
+    /// never creates. folder is optional and defaults to null.
     /// </summary>
-    T Get<T>(bool createIfNotExists = false, string folder = null)
+    T Get<T>(bool createIfNotExists = true, string folder = null)
       where T : MonoBehaviour;
 
-    MonoBehaviour Get(Type type, bool createIfNotExists = false, string folder = null);
+    MonoBehaviour Get(Type type, bool createIfNotExists = true, string folder = null);
 
     T GetOnly<T>()
       where T : MonoBehaviour;

@@ -1,0 +1,10 @@
+namespace Assets.Core.AdService.Enums
+{
+    public enum AdPosition
+    {
+        None,
+        Top,
+        Bottom,
+        Center
+    }
+}

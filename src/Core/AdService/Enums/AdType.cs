@@ -1,0 +1,10 @@
+namespace Assets.Core.AdService.Enums
+{
+    public enum AdType
+    {
+        None,
+        Banner,
+        Interstitial,
+        Rewarded
+    }
+}

@@ -1,0 +1,20 @@
+using Assets.Core.AdService.Enums;
+
+namespace Assets.Core.AdService.Interfaces
+{
+    /// <summary>
+    /// cache: show the ad as soon as it is loaded.
+    /// </summary>
+    public interface IAdService
+    {
+        bool IsReady(AdType type);
+        bool IsShowing(AdType type);
+        bool IsBlocked(AdType type);
+        void Load(AdType type, bool cache = false);
+        void Load(AdType type, AdPosition position, bool cache = false);
+        void Show(AdType type);
+        void Hide();
+        void Hide(AdType type);
+        void SetBlocked(AdType type, bool status);
+    }
+}

@@ -1,0 +1,4 @@
+// Imported by SuperRummyService; nothing in it is used.
+namespace Assets.Core.Helper
+{
+}

@@ -1,0 +1,9 @@
+namespace Assets.Core.InternetStatusService.Services.Enums
+{
+    public enum InternetStatus
+    {
+        None,
+        NotReachable,
+        Reachable
+    }
+}
