@@ -2,13 +2,22 @@ using UnityEngine;
 
 namespace Assets.Core.AudioService.Models.Interfaces
 {
+    /// <summary>
+    /// The shared audio state the play commands use: the source they play on, the master volume
+    /// and the registered clips.
+    /// </summary>
     public interface IAudioModel
     {
         AudioSource Source { get; }
+
         float MasterVolume { get; set; }
+
         float ToggleVolume();
+
         bool RegisterClip(int id, AudioClip clip);
+
         bool UnregisterClip(int id);
+
         AudioClip GetClip(int id);
     }
 }
