@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using Assets.Core;
+using Assets.Core.PersistenceService;
+using Assets.Core.PersistenceService.Services;
+using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Core
+{
+    public class PlayerPrefsServiceTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+        private readonly string _previousFolder = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+
+        public PlayerPrefsServiceTests()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _folder);
+            PlayerLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _previousFolder);
+            PlayerLoop.Reset();
+            Directory.Delete(_folder, true);
+        }
+
+        private static IPersistenceService BoundService()
+        {
+            MVCSContext.Reset();
+            var context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
+            PersistenceServiceConfig.Bind<PlayerPrefsService>(context);
+            return context.injectionBinder.GetInstance<IPersistenceService>();
+        }
+
+        [Fact]
+        public void SavedValuesComeBackAfterAReloadUnderTheirPrefix()
+        {
+            var service = BoundService();
+            service.SetString("name", "Ada");
+            service.SetInt("level", 12);
+            service.SetFloat("volume", 0.5f);
+            service.SetBool("noAds", true);
+            service.Save();
+
+            PlayerLoop.Reset();
+            service = BoundService();
+
+            Assert.Equal("Ada", service.GetString("name"));
+            Assert.Equal(12, service.GetInt("level"));
+            Assert.Equal(0.5f, service.GetFloat("volume"));
+            Assert.True(service.GetBool("noAds"));
+            Assert.Equal("Ada", PlayerPrefs.GetString("_name"));
+            Assert.False(PlayerPrefs.HasKey("name"));
+        }
+
+        [Fact]
+        public void MissingKeysReadAsTheDefaults()
+        {
+            var service = BoundService();
+            service.SetInt("flag", 2);
+
+            Assert.Equal("", service.GetString("missing"));
+            Assert.Equal(0, service.GetInt("missing"));
+            Assert.False(service.GetBool("missing"));
+            Assert.Equal(7, service.GetInt("missing", 7));
+            Assert.False(service.GetBool("flag"));
+
+            service.DeleteKey("flag");
+            Assert.False(service.HasKey("flag"));
+        }
+    }
+}

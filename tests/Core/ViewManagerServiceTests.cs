@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Core;
+using Assets.Core.ViewManagerService;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Signals;
+using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
+using Assets.StrangeIoC.scripts.strange.extensions.injector;
+using Assets.StrangeIoC.scripts.strange.extensions.mediation.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Core
+{
+    // A popup like the program's: its mediator adds the breadcrumb on register and pops it on remove.
+    public class PopupView : View
+    {
+    }
+
+    public class PopupViewMediator : Mediator
+    {
+        [Inject] public PopupView View { get; set; }
+        [Inject] public IBreadcrumbsService BreadcrumbsService { get; set; }
+
+        public override void OnRegister()
+        {
+            BreadcrumbsService.Add(View, false);
+        }
+
+        public override void OnRemove()
+        {
+            BreadcrumbsService.Pop(View);
+        }
+    }
+
+    public class BannerView : View
+    {
+    }
+
+    public class ViewManagerServiceTests : IDisposable
+    {
+        private static readonly string Views = Path.Combine(AppContext.BaseDirectory, "Resources", "Views");
+        private readonly SignalContext _context;
+        private readonly IViewManagerService _views;
+        private readonly IBreadcrumbsService _breadcrumbs;
+        private readonly Transform _root;
+        private readonly List<int> _counts = new List<int>();
+
+        public ViewManagerServiceTests()
+        {
+            PlayerLoop.Reset();
+            MVCSContext.Reset();
+            foreach (var name in new[] { "PopupView", "BannerView" })
+            {
+                Directory.CreateDirectory(Views);
+                File.WriteAllText(Path.Combine(Views, name + ".json"),
+                    "{ \"name\": \"" + name + "\", \"components\": [\"Tests.Core." + name + "\"] }");
+            }
+
+            var bootstrap = new GameObject("Bootstrap");
+            _context = new SignalContext(bootstrap.AddComponent<ContextView>());
+            ViewManagerConfig.Bind(_context);
+            _context.mediationBinder.Bind<PopupView>().To<PopupViewMediator>();
+            _context.injectionBinder.GetInstance<BreadcrumbsUpdatedSignal>().AddListener(_counts.Add);
+
+            var canvas = new GameObject("Canvas");
+            canvas.transform.SetParent(bootstrap.transform, false);
+            _views = _context.injectionBinder.GetInstance<IViewManagerService>();
+            _views.SetRoot(canvas.AddComponent<Canvas>());
+            _root = canvas.transform;
+            _breadcrumbs = _context.injectionBinder.GetInstance<IBreadcrumbsService>();
+        }
+
+        public void Dispose()
+        {
+            File.Delete(Path.Combine(Views, "PopupView.json"));
+            File.Delete(Path.Combine(Views, "BannerView.json"));
+        }
+
+        [Fact]
+        public void ACreatedPopupIsTrackedUntilItIsDestroyed()
+        {
+            var popup = _views.Create<PopupView>();
+            Assert.Same(_root, popup.transform.parent);
+            PlayerLoop.Frame();
+
+            Assert.Same(popup, _breadcrumbs.GetLast());
+            Assert.Same(popup, _views.GetOnly<PopupView>());
+
+            Assert.True(_views.Destroy<PopupView>());
+            PlayerLoop.Frame();
+
+            Assert.True(popup == null);
+            Assert.Null(_breadcrumbs.GetLast());
+            Assert.Equal(new[] { 1, 0 }, _counts);
+            Assert.False(_views.Destroy<PopupView>());
+        }
+
+        [Fact]
+        public void GetCreatesAMissingViewAndGetOnlyNeverDoes()
+        {
+            Assert.Null(_views.GetOnly<PopupView>());
+            var popup = _views.Get<PopupView>();
+
+            Assert.NotNull(popup);
+            Assert.Same(popup, _views.Get<PopupView>());
+            Assert.Null(_views.GetOnly<BannerView>());
+            Assert.Equal(1, _root.childCount);
+        }
+
+        [Fact]
+        public void NewViewsComeToTheFrontBelowTheAlwaysOnTopOnes()
+        {
+            _views.SetAlwaysOnTop<BannerView>();
+            var banner = _views.Create<BannerView>();
+            var first = _views.Create<PopupView>();
+            var second = _views.Create<PopupView>();
+
+            Assert.Same(banner.transform, _root.GetChild(2));
+            Assert.Same(second.transform, _root.GetChild(1));
+            Assert.Same(second, _views.GetOnly<PopupView>());
+
+            _views.Lock<BannerView>();
+            _views.DestroyAll();
+            PlayerLoop.Frame();
+            Assert.True(first == null && second == null);
+            Assert.Same(banner, _views.GetOnly<BannerView>());
+        }
+
+        [Fact]
+        public void AScreenHidesTheScreenBelowItUntilItIsPopped()
+        {
+            var menu = new GameObject("Menu").AddComponent<BannerView>();
+            var game = new GameObject("Game").AddComponent<BannerView>();
+            var popup = new GameObject("Popup").AddComponent<PopupView>();
+
+            _breadcrumbs.Add(menu, true);
+            _breadcrumbs.Add(popup, false);
+            _breadcrumbs.Add(game, true);
+            Assert.False(menu.gameObject.activeSelf);
+            Assert.True(popup.gameObject.activeSelf);
+
+            _breadcrumbs.Pop(popup);
+            Assert.Same(game, _breadcrumbs.GetLast());
+            _breadcrumbs.Pop(game);
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.Same(menu, _breadcrumbs.GetLast());
+            Assert.Equal(new[] { 1, 2, 3, 2, 1 }, _counts);
+        }
+    }
+}
