@@ -10,7 +10,13 @@ namespace Assets.Core.AudioService.Models.Interfaces
     {
         AudioSource Source { get; }
 
-        float MasterVolume { get; }
+        float MasterVolume { get; set; }
+
+        float ToggleVolume();
+
+        bool RegisterClip(int id, AudioClip clip);
+
+        bool UnregisterClip(int id);
 
         AudioClip GetClip(int id);
     }
