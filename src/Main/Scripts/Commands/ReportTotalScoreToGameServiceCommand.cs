@@ -1,0 +1,18 @@
+using Assets.Core.PlatformGameService.Interfaces;
+using Assets.StrangeIoC.scripts.strange.extensions.command.impl;
+using Assets.StrangeIoC.scripts.strange.extensions.injector;
+
+namespace Assets.Main.Scripts.Commands
+{
+    internal class ReportTotalScoreToGameServiceCommand : Command
+    {
+        [Inject] public int TotalScore { get; set; }
+
+        [Inject] public IPlatformGameService PlatformGameService { get; set; }
+
+        public override void Execute()
+        {
+            PlatformGameService.ReportScore(TotalScore, LeaderboardIds.TotalScore);
+        }
+    }
+}
