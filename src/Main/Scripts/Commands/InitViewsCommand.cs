@@ -20,7 +20,7 @@ namespace Assets.Main.Scripts.Commands
         public override void Execute()
         {
             ViewManagerService.SetRoot(ContextView.GetComponentInChildren<Canvas>());
-            ViewManagerService.BasePath = "Views";
+            ViewManagerService.BasePath = "Views/";
 
             ViewManagerService.Get<MainView>(true);
         }
