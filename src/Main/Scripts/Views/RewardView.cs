@@ -36,7 +36,7 @@ namespace Assets.Main.Scripts.Views
                 return _arrived;
             }
 
-            var count = Mathf.Clamp(amount, 1, MaxIcons);
+            var count = Mathf.Max(1, Mathf.Min(amount, MaxIcons));
             var landed = 0;
 
             for (var i = 0; i < count; i++)
