@@ -59,7 +59,7 @@ namespace Assets.Game.Scripts.SuperRummyService
             context.injectionBinder.Bind<LuckyNumberCellPlacedSignal>().ToSingleton().CrossContext();
             context.injectionBinder.Bind<LuckyNumberCellUsedSignal>().ToSingleton().CrossContext();
             
-            context.injectionBinder.Bind<ISuperRummyService>().To<SuperRummyService>().ToSingleton().CrossContext();
+            context.injectionBinder.Bind<ISuperRummyService>().To<Services.SuperRummyService>().ToSingleton().CrossContext();
             
             context.injectionBinder.Bind<MatchResultSignal>().ToSingleton().CrossContext();
             context.injectionBinder.Bind<MatchResultAppliedSignal>().ToSingleton().CrossContext();

@@ -154,9 +154,9 @@ namespace Assets.Game.Scripts.Views
         DropAll();
       }
 
-      // Unpausing re-enables input only in the Wait state, so resuming during an animation does
-      // not unlock dragging early; pausing always disables input.
-      if (IngameModel.State != GameState.Wait && !status) return;
+      // Unpausing re-enables input only in the Idle state (the player's turn), so resuming during
+      // an animation does not unlock dragging early; pausing always disables input.
+      if (IngameModel.State != GameState.Idle && !status) return;
 
       if (TutorialService.Active)
       {
@@ -181,16 +181,16 @@ namespace Assets.Game.Scripts.Views
 
       if (TutorialService.Active)
       {
-        TutorialDragInputService.Active = state == GameState.Wait  && !_paused;
+        TutorialDragInputService.Active = state == GameState.Idle  && !_paused;
         TileDragInputService.Active     = false;
         BoosterDragInputService.Active  = false;
       }
       else
       {
         // Outside the tutorial, tiles may be picked up while animations play; the tutorial waits
-        // for Wait.
+        // for Idle.
         TileDragInputService.Active =
-          (state == GameState.Wait || state == GameState.Animating) && !_paused;
+          (state == GameState.Idle || state == GameState.Animating) && !_paused;
         BoosterDragInputService.Active = TileDragInputService.Active;
       }
     }

@@ -250,7 +250,7 @@ namespace Assets.Game.Scripts.Views
             {
                 for (var j = 0; j < GridModel.GetSize().X; j++)
                 {
-                    if (i >= _grid.Length || j >= _grid[i].Length || _grid[i][j] == null)
+                    if (_grid == null || i >= _grid.Length || j >= _grid[i].Length || _grid[i][j] == null)
                         continue;
 
                     _grid[i][j].Mask.SetActive(false);
@@ -977,7 +977,7 @@ namespace Assets.Game.Scripts.Views
             {
                 GameObject prefab = View.ScoreDefaultPrefab;
 
-                if (result.MatchResult.Tile.Type == TileType.Booster || result.MatchResult.Tile.BoosterType != BoosterType.Undefined)
+                if (result.MatchResult.Tile.Type == TileType.Booster || result.MatchResult.Tile.BoosterType != BoosterType.None)
                 {
                     switch (result.MatchResult.Tile.BoosterType)
                     {

@@ -183,7 +183,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
         /// The argument selects a row of _grid (the [y] index), and the loop scans that row's
         /// cells.
         /// </summary>
-        public bool HasFilledCellInColumn(int y)
+        public bool HasFilledCellInRow(int y)
         {
             for (var x = 0; x < _grid[y].Length; x++)
             {
@@ -197,7 +197,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
         /// <summary>
         /// The argument is used as x in every row, so this scans one x position down all rows.
         /// </summary>
-        public bool HasFilledCellInRow(int x)
+        public bool HasFilledCellInColumn(int x)
         {
             for (var y = 0; y < _grid.Length; y++)
             {

@@ -6,7 +6,7 @@ using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Signals;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
-using Assets.Main.Scripts.FirebaseConstants;
+using static Assets.Main.Scripts.FirebaseConstants;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.StrangeIoC.scripts.strange.extensions.injector;
 using Firebase.RemoteConfig;

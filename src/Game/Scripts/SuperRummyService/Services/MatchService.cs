@@ -7,7 +7,7 @@ using Assets.Game.Scripts.SuperRummyService.Services.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Firebase.RemoteConfig;
 using Assets.Main.Scripts;
-using Assets.Main.Scripts.FirebaseConstants;
+using static Assets.Main.Scripts.FirebaseConstants;
 using Assets.Main.Scripts.Services;
 using Assets.StrangeIoC.scripts.strange.extensions.injector;
 using System.Collections.Generic;

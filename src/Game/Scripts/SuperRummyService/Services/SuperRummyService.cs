@@ -13,7 +13,7 @@ using UnityEngine;
 using Assets.Main.Scripts.B83.ExpressionParser;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services;
-using Assets.Main.Scripts.FirebaseConstants;
+using static Assets.Main.Scripts.FirebaseConstants;
 using Firebase.RemoteConfig;
 
 namespace Assets.Game.Scripts.SuperRummyService.Services

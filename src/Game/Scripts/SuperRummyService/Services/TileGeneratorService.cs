@@ -9,7 +9,7 @@ using UnityEngine;
 using Assets.Main.Scripts.Models.Interfaces;
 using Random = UnityEngine.Random;
 using Assets.Main.Scripts.Services;
-using Assets.Main.Scripts.FirebaseConstants;
+using static Assets.Main.Scripts.FirebaseConstants;
 using Firebase.RemoteConfig;
 
 namespace Assets.Game.Scripts.SuperRummyService.Services

@@ -1,0 +1,4 @@
+// Imported by GridView; nothing in it is used.
+namespace Assets.Game.Scripts.SuperRummyService.Interfaces
+{
+}
