@@ -1,4 +1,5 @@
-using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using System.Collections;
+using Assets.Core.RoutineRunnerService.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Main.Scripts.Signals;
 using Assets.StrangeIoC.scripts.strange.extensions.command.impl;
@@ -14,27 +15,36 @@ namespace Assets.Game.Scripts.Commands
         [Inject]
         public ITutorialService TutorialService { get; set; }
         [Inject]
-        public IGridModel GridModel { get; set; }
+        public IRoutineRunnerService RoutineRunnerService { get; set; }
 
         [Inject]
         public GameContextReadySignal GameContextReady { get; set; }
 
-        /// <summary>
-        /// Runs once when the game context starts, before its views register, so they find a loaded
-        /// game or a started tutorial in the models. The tutorial lays its boards out on the grid,
-        /// so the grid is built first at GameView's default size of 5 by 5.
-        /// </summary>
         public override void Execute()
         {
+            Retain();
+            RoutineRunnerService.StartCoroutine(Init());
+        }
+
+        /// <summary>
+        /// The context starts while the game is instantiated, before its views register. Waiting one
+        /// frame lets them register first, so the game view has built the grid the tutorial lays its
+        /// boards on, and the tray and tutorial views hear the loaded hand, the tutorial's tiles and
+        /// its first step. The in-game UI is made on GameContextReady, after the load.
+        /// </summary>
+        private IEnumerator Init()
+        {
+            yield return null;
+
             SaveGameService.Load();
 
             if (TutorialService.Active)
             {
-                GridModel.Generate(5, 5);
                 TutorialService.Start();
             }
 
             GameContextReady.Dispatch();
+            Release();
         }
     }
 }
