@@ -4,8 +4,8 @@
 //     "fields": { "<component type's short name>": { "<field or settable property>": value } }, "children": [...] }
 // Values: numbers, strings, booleans, enum names, {..} objects for structs and [Serializable] classes (members by
 // name), "@path" another prefab resource, "#Name" an object of this prefab by name (or its component of the field's
-// type), arrays/lists of these. Every serialized field of a GameObject or component type left unset gets a blank
-// child named after the field carrying a component of that type; unset art fields get a blank placeholder; unset
+// type), arrays/lists of these. Every serialized field of a GameObject or component type left unset (not set to
+// null) gets a blank child named after the field carrying a component of that type; unset art fields get a blank placeholder; unset
 // arrays and lists are empty. A prefab is an asset: outside the scene, no messages until instantiated.
 using System;
 using System.Collections;
@@ -40,6 +40,7 @@ namespace UnityEngine
             {
                 foreach (Component c in node.Value.components.ToArray()) FillUnset(c, 0);
             }
+            leftEmpty.Clear();
             return root;
         }
 
@@ -90,6 +91,9 @@ namespace UnityEngine
             return null;
         }
 
+        // Fields the file sets to null stay empty: no placeholder is made for them.
+        private static readonly HashSet<Tuple<object, string>> leftEmpty = new HashSet<Tuple<object, string>>();
+
         private static void SetMembers(object target, JObject values, List<KeyValuePair<JObject, GameObject>> nodes, string file)
         {
             foreach (JProperty value in values.Properties())
@@ -101,6 +105,7 @@ namespace UnityEngine
                     field = t.GetField(value.Name, Members | BindingFlags.DeclaredOnly);
                     property = field == null ? t.GetProperty(value.Name, Members | BindingFlags.DeclaredOnly) : null;
                 }
+                if (field != null && value.Value.Type == JTokenType.Null) leftEmpty.Add(Tuple.Create(target, field.Name));
                 if (field != null) field.SetValue(target, Convert(value.Value, field.FieldType, nodes, file));
                 else if (property != null && property.CanWrite) property.SetValue(target, Convert(value.Value, property.PropertyType, nodes, file));
                 else throw new InvalidDataException(file + ": no member " + value.Name + " on " + target.GetType().Name);
@@ -158,7 +163,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(Members | BindingFlags.DeclaredOnly))
                 {
-                    if (!Cloner.IsSerialized(f) || f.GetValue(component) != null) continue;
+                    if (!Cloner.IsSerialized(f) || f.GetValue(component) != null || leftEmpty.Contains(Tuple.Create((object)component, f.Name))) continue;
                     Type type = f.FieldType;
                     if (type.IsArray) f.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
                     else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(component, Activator.CreateInstance(type));

@@ -1,0 +1,25 @@
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class StartTests : ProgramTest
+    {
+        [Fact]
+        public void BootShowsTheMainMenuWithLevelAndDiamonds()
+        {
+            Boot(3f);
+
+            Assert.Equal(5.25f, Camera.main.orthographicSize);
+            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            Assert.NotNull(menu);
+            Assert.Equal("1", menu.LevelText.text);
+            Assert.Equal(Get<IApplicationModel>().Diamonds.ToString(), menu.DiamondsText.text);
+            Assert.Equal(1, Get<IApplicationModel>().SessionCount);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}

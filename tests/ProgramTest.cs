@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Assets.Core;
+using Assets.Main.Scripts;
+using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts each test from a cleared engine, stand-ins and contexts and an empty persistent-data folder; boots the
+    /// program as the host does.
+    /// </summary>
+    public abstract class ProgramTest : IDisposable
+    {
+        private readonly string _persistent = Path.Combine(Path.GetTempPath(), "rummy-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected ProgramTest()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _persistent);
+            PlayerLoop.Reset();
+            MVCSContext.Reset();
+        }
+
+        /// <summary>Builds the first scene as the host does and runs the given seconds of frames.</summary>
+        internal Bootstrap Boot(float seconds = 1f)
+        {
+            Host.Program.BuildScene();
+            Frames(seconds);
+            return UnityEngine.Object.FindObjectOfType<Bootstrap>();
+        }
+
+        protected static void Frames(float seconds)
+        {
+            Host.Program.Run(seconds);
+        }
+
+        /// <summary>What the main context has bound under T, as a command or mediator would have it injected.</summary>
+        protected T Get<T>()
+        {
+            return ((SignalContext)UnityEngine.Object.FindObjectOfType<Bootstrap>().context).injectionBinder.GetInstance<T>();
+        }
+
+        public virtual void Dispose()
+        {
+            PlayerLoop.Reset();
+            MVCSContext.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            if (Directory.Exists(_persistent))
+            {
+                Directory.Delete(_persistent, true);
+            }
+        }
+    }
+}
