@@ -1,34 +1,67 @@
-using Assets.Main.Scripts.B83.ExpressionParser;
+using System.Collections.Generic;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.VOs;
+using Assets.Game.Scripts.SuperRummyService.VOs;
+using Assets.Main.Scripts;
+using Firebase.RemoteConfig;
 using Xunit;
 
 namespace Tests.Game
 {
-    public class ScoringTests
+    public class ScoringTests : GameRulesTest
     {
-        // The built-in formulas of SuperRummyService.CalculateScore.
-        private const string Score = "((level * matched) * max(1, ((matched - 4) * 2) * notBooster)) + (unfreezed * 25) + (newTiles * 30 * notBooster) + ( level * luckyPlaced * 10) + (min(100, luckyUsedLevel) * 25 * notBooster)";
-        private const string Bonus = "max(1, (2 ^ (destroyed - 4) * notBooster))";
-
-        private static ExpressionParser Parser(int level, int matched, bool booster)
+        // Six matched tiles, all destroyed, as MatchService.Apply hands them to the score.
+        private MatchApplyResultVO SixMatched(bool booster)
         {
-            var parser = new ExpressionParser();
-            parser.AddConst("level", () => level);
-            parser.AddConst("isBooster", () => booster ? 1 : 0);
-            parser.AddConst("notBooster", () => booster ? 0 : 1);
-            parser.AddConst("matched", () => matched);
-            parser.AddConst("destroyed", () => matched);
-            foreach (var name in new[] { "unfreezed", "newTiles", "luckyUsedLevel", "luckyPlaced" })
-                parser.AddConst(name, () => 0);
-            return parser;
+            var match = new MatchResultVO { Tile = booster ? TileVO.Booster(BoosterType.Tnt) : TileVO.Normal(TileColor.Red, 5) };
+            var applied = new MatchApplyResultVO { MatchResult = match };
+            for (var x = 0; x < 6; x++)
+            {
+                var cell = Game<IGridModel>().GetCell(x % 5, x / 5);
+                match.Matches.Add(cell);
+                applied.DestroyedTiles.Add(cell);
+            }
+
+            return applied;
+        }
+
+        [Theory]
+        [InlineData(false, false, 72, "x4", 68, 4)] // the defaults' example: 3 * 6 * max(1, (6 - 4) * 2), bonus 2^2
+        [InlineData(true, false, 18, "", 18, 0)] // a booster scores level * matched, no bonus, no diamonds
+        [InlineData(false, true, 97, "x4", 93, 4)] // spending the lucky number adds 25 per lucky level
+        public void DefaultFormulasScoreSixMatchedAtLevelThree(bool booster, bool lucky, int score, string bonus, int withoutBonus, int diamonds)
+        {
+            Game<IIngameModel>().Score = 151;
+            Assert.Equal(3, Game<IIngameModel>().Level);
+            var match = SixMatched(booster);
+            match.MatchResult.UsingLuckyNumber = lucky;
+            Assert.NotNull(Game<ISuperRummyService>().LuckyNumberCell);
+
+            var result = Game<ISuperRummyService>().CalculateScore(match);
+
+            Assert.Equal(score, result.Score);
+            Assert.Equal(bonus, result.BonusString);
+            Assert.Equal(withoutBonus, result.ScoreWithoutBonus);
+            Assert.Equal(diamonds, result.Diamonds);
+            Assert.Equal(lucky ? 1 : 0, Game<IIngameModel>().LuckyNumberLevel);
+            Assert.Equal(lucky, Game<ISuperRummyService>().LuckyNumberCell == null);
         }
 
         [Fact]
-        public void DefaultFormulasGiveTheScoresTheirCommentsState()
+        public void AFetchedFormulaThatFailsScoresNothing()
         {
-            Assert.Equal(72, (int)Parser(3, 6, false).Evaluate(Score));
-            Assert.Equal(4, (int)Parser(3, 6, false).Evaluate(Bonus));
-            Assert.Equal(18, (int)Parser(3, 6, true).Evaluate(Score));
-            Assert.Equal(1, (int)Parser(3, 6, true).Evaluate(Bonus));
+            FirebaseRemoteConfig.SetDefaults(new Dictionary<string, object>
+            {
+                { FirebaseConstants.RemoteConfig.Scoring.CalculationExpression, "level * (matched" },
+                { FirebaseConstants.RemoteConfig.Scoring.BonusOnlyCalculationExpression, "max(1, nothing)" },
+            });
+
+            var result = Game<ISuperRummyService>().CalculateScore(SixMatched(false));
+
+            Assert.Equal(0, result.Score);
+            Assert.Equal("", result.BonusString);
         }
     }
 }

@@ -1,0 +1,76 @@
+using System.Linq;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Signals;
+using Assets.Game.Scripts.SuperRummyService.VOs;
+using Assets.Main.Scripts.Models.Interfaces;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class MatchingTests : GameRulesTest
+    {
+        // "R4" is a red 4 (K black, B blue, Y yellow), "J" a colourless joker.
+        private static TileVO Tile(string text)
+        {
+            if (text == "J") return TileVO.Joker();
+            var color = new[] { TileColor.Black, TileColor.Red, TileColor.Blue, TileColor.Yellow }["KRBY".IndexOf(text[0])];
+            return TileVO.Normal(color, int.Parse(text.Substring(1)));
+        }
+
+        // Lays the tiles along row 2 from the left; the last one is the tile just dropped.
+        private GridCellVO PlaceRow(string row)
+        {
+            var tiles = row.Split(' ');
+            for (var x = 0; x < tiles.Length; x++) Put(x, 2, Tile(tiles[x]));
+            return Game<IGridModel>().GetCell(tiles.Length - 1, 2);
+        }
+
+        [Theory]
+        [InlineData("R7 B7 K7", 3, false)] // a set: one number in three colours
+        [InlineData("R7 R7 B7", 0, false)] // a set needs three different colours
+        [InlineData("R4 R5 R6", 3, false)] // a run in one colour
+        [InlineData("R4 J R6", 3, false)] // a joker stands in a run
+        [InlineData("R4 B5 R6", 0, false)] // a run keeps its colour
+        [InlineData("R8 R8", 2, false)] // two equal tiles side by side
+        [InlineData("R3 R13", 2, true)] // same colour and last digit
+        [InlineData("R3 B13", 0, false)] // last numbers need one colour
+        public void DroppedTileMatchesWhatTheRowMakes(string row, int matched, bool lastNumbers)
+        {
+            var lastNumbersFound = 0;
+            Game<FoundLastNumbersMatchSignal>().AddListener(() => lastNumbersFound++);
+            var cell = PlaceRow(row);
+
+            var match = Game<IMatchService>().Find(cell.Type, cell);
+            var applied = Game<IMatchService>().Apply(match);
+
+            Assert.Equal(matched, match.Matches.Count);
+            Assert.Equal(lastNumbers, match.FoundLastNumber);
+            Assert.Equal(lastNumbers ? 1 : 0, lastNumbersFound);
+            Assert.Equal(matched, applied.DestroyedTiles.Count);
+            Assert.Equal(matched > 0, cell.IsEmpty());
+        }
+
+        [Theory]
+        [InlineData("R4 R5 R6 R7", null, 1)]
+        [InlineData("R4 R5 R6 R7 R8", "R8", 2)]
+        public void BigMatchGivesMovesAndLeavesAJoker(string row, string above, int moves)
+        {
+            var before = Get<IApplicationModel>().Moves;
+            var cell = PlaceRow(row);
+            var ice = Put(1, 2, TileVO.Ice(TileColor.Red, 5));
+            if (above != null) Put(cell.Position.X, 1, Tile(above));
+
+            var match = Game<IMatchService>().Find(cell.Type, cell);
+            var applied = Game<IMatchService>().Apply(match);
+
+            Assert.Equal(row.Split(' ').Length + (above == null ? 0 : 1), match.Matches.Count);
+            Assert.Equal(before + moves, Get<IApplicationModel>().Moves);
+            Assert.True(cell.Type.IsJoker(TileColor.None));
+            Assert.Equal(0, ice.Type.Level);
+            Assert.Contains(ice, applied.LevelDownTiles);
+            Assert.Equal(new[] { cell }, Game<IMatchService>().Queue.ToArray());
+        }
+    }
+}
