@@ -72,5 +72,37 @@ namespace Tests.Game
             Assert.Contains(ice, applied.LevelDownTiles);
             Assert.Equal(new[] { cell }, Game<IMatchService>().Queue.ToArray());
         }
+
+        [Theory]
+        [InlineData(BoosterType.HorizontalBomb, 2, 3, 1, 1)] // row 3: the red 4 goes, the ice thaws
+        [InlineData(BoosterType.VerticalBomb, 1, 2, 2, 0)] // column 1: the red 4 and the black 9
+        [InlineData(BoosterType.Tnt, 2, 2, 2, 1)] // the whole board
+        public void BoostersHitTheirRowColumnOrBoard(BoosterType booster, int x, int y, int destroyed, int thawed)
+        {
+            Put(1, 3, TileVO.Normal(TileColor.Red, 4));
+            Put(4, 3, TileVO.Ice(TileColor.Blue, 6));
+            Put(1, 0, TileVO.Normal(TileColor.Black, 9));
+
+            var match = Game<IMatchService>().Find(TileVO.Booster(booster), Game<IGridModel>().GetCell(x, y));
+            var applied = Game<IMatchService>().Apply(match);
+
+            Assert.Equal(destroyed, applied.DestroyedTiles.Count);
+            Assert.Equal(thawed, applied.LevelDownTiles.Count);
+            Assert.True(Game<IGridModel>().GetCell(1, 3).IsEmpty());
+        }
+
+        [Fact]
+        public void ABombHasSomethingToHitOnlyInItsOwnRowOrColumn()
+        {
+            var grid = Game<IGridModel>();
+            Assert.False(grid.HasFilledCell());
+            Put(1, 3, TileVO.Normal(TileColor.Red, 4));
+
+            Assert.True(grid.HasFilledCell());
+            Assert.True(grid.HasFilledCellInRow(3));
+            Assert.False(grid.HasFilledCellInRow(1));
+            Assert.True(grid.HasFilledCellInColumn(1));
+            Assert.False(grid.HasFilledCellInColumn(3));
+        }
     }
 }
