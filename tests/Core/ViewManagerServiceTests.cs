@@ -146,6 +146,7 @@ namespace Tests.Core
             _breadcrumbs.Pop(game);
             Assert.True(menu.gameObject.activeSelf);
             Assert.Same(menu, _breadcrumbs.GetLast());
+            _breadcrumbs.Pop(game);
             Assert.Equal(new[] { 1, 2, 3, 2, 1 }, _counts);
         }
     }
