@@ -11,12 +11,13 @@ namespace Tests.Game
 {
     public class MatchingTests : GameRulesTest
     {
-        // "R4" is a red 4 (K black, B blue, Y yellow), "J" a colourless joker.
+        // "R4" is a red 4 (K black, B blue, Y yellow), "J" a colourless joker, "JR" a red joker.
         private static TileVO Tile(string text)
         {
+            var joker = text[0] == 'J';
             if (text == "J") return TileVO.Joker();
-            var color = new[] { TileColor.Black, TileColor.Red, TileColor.Blue, TileColor.Yellow }["KRBY".IndexOf(text[0])];
-            return TileVO.Normal(color, int.Parse(text.Substring(1)));
+            var color = new[] { TileColor.Black, TileColor.Red, TileColor.Blue, TileColor.Yellow }["KRBY".IndexOf(text[joker ? 1 : 0])];
+            return joker ? TileVO.Joker(color) : TileVO.Normal(color, int.Parse(text.Substring(1)));
         }
 
         // Lays the tiles along row 2 from the left; the last one is the tile just dropped.
@@ -32,6 +33,9 @@ namespace Tests.Game
         [InlineData("R7 R7 B7", 0, false)] // a set needs three different colours
         [InlineData("R4 R5 R6", 3, false)] // a run in one colour
         [InlineData("R4 J R6", 3, false)] // a joker stands in a run
+        [InlineData("R4 JR R6", 3, false)] // so does a joker of the run's colour
+        [InlineData("R4 JB R6", 0, false)] // but not one of another colour
+        [InlineData("R7 J K7", 3, false)] // a joker completes a set
         [InlineData("R4 B5 R6", 0, false)] // a run keeps its colour
         [InlineData("R8 R8", 2, false)] // two equal tiles side by side
         [InlineData("R3 R13", 2, true)] // same colour and last digit
@@ -50,6 +54,17 @@ namespace Tests.Game
             Assert.Equal(lastNumbers ? 1 : 0, lastNumbersFound);
             Assert.Equal(matched, applied.DestroyedTiles.Count);
             Assert.Equal(matched > 0, cell.IsEmpty());
+        }
+
+        [Theory]
+        [InlineData(5, true)]
+        [InlineData(6, false)]
+        public void AMatchUsesTheLuckyNumberWhenItsCellHoldsThatNumber(int luckyNumber, bool used)
+        {
+            var cell = PlaceRow("R4 R5 R6");
+            Game<IGridModel>().GetCell(1, 2).LuckyNumber = luckyNumber;
+
+            Assert.Equal(used, Game<IMatchService>().Find(cell.Type, cell).UsingLuckyNumber);
         }
 
         [Theory]

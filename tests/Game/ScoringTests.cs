@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Signals;
 using Assets.Game.Scripts.SuperRummyService.Services.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Main.Scripts;
@@ -28,16 +29,22 @@ namespace Tests.Game
         }
 
         [Theory]
-        [InlineData(false, false, 72, "x4", 68, 4)] // the defaults' example: 3 * 6 * max(1, (6 - 4) * 2), bonus 2^2
-        [InlineData(true, false, 18, "", 18, 0)] // a booster scores level * matched, no bonus, no diamonds
-        [InlineData(false, true, 97, "x4", 93, 4)] // spending the lucky number adds 25 per lucky level
-        public void DefaultFormulasScoreSixMatchedAtLevelThree(bool booster, bool lucky, int score, string bonus, int withoutBonus, int diamonds)
+        [InlineData(false, false, false, 72, "x4", 68, 4)] // the defaults' example: 3 * 6 * max(1, (6 - 4) * 2), bonus 2^2
+        [InlineData(true, false, false, 18, "", 18, 0)] // a booster scores level * matched, no bonus, no diamonds
+        [InlineData(false, true, false, 97, "x4", 93, 4)] // spending the lucky number adds 25 per lucky level
+        [InlineData(false, false, true, 127, "x4", 123, 4)] // a thawed tile shows the lucky number: 25 + level * 10
+        public void DefaultFormulasScoreSixMatchedAtLevelThree(bool booster, bool lucky, bool thawedLucky, int score, string bonus, int withoutBonus, int diamonds)
         {
             Game<IIngameModel>().Score = 151;
             Assert.Equal(3, Game<IIngameModel>().Level);
             var match = SixMatched(booster);
             match.MatchResult.UsingLuckyNumber = lucky;
-            Assert.NotNull(Game<ISuperRummyService>().LuckyNumberCell);
+            var luckyCell = Game<ISuperRummyService>().LuckyNumberCell;
+            if (thawedLucky)
+            {
+                luckyCell.Type = TileVO.Normal(TileColor.Blue, luckyCell.LuckyNumber);
+                match.LevelDownTiles.Add(luckyCell);
+            }
 
             var result = Game<ISuperRummyService>().CalculateScore(match);
 
@@ -47,6 +54,26 @@ namespace Tests.Game
             Assert.Equal(diamonds, result.Diamonds);
             Assert.Equal(lucky ? 1 : 0, Game<IIngameModel>().LuckyNumberLevel);
             Assert.Equal(lucky, Game<ISuperRummyService>().LuckyNumberCell == null);
+            Assert.Equal(thawedLucky, luckyCell.LuckyNumberPlacingBonusGived);
+        }
+
+        [Fact]
+        public void TheLuckyNumberOnItsCellGivesTenPointsOnce()
+        {
+            var service = Game<ISuperRummyService>();
+            var lucky = service.LuckyNumberCell;
+            var placed = 0;
+            Game<LuckyNumberCellPlacedSignal>().AddListener((cell, tile) => placed++);
+
+            lucky.Type = TileVO.Normal(TileColor.Red, lucky.LuckyNumber + 1);
+            service.CheckLuckyNumberPlacing();
+            Assert.Equal(0, Game<IIngameModel>().Score);
+
+            lucky.Type = TileVO.Normal(TileColor.Red, lucky.LuckyNumber);
+            service.CheckLuckyNumberPlacing();
+            service.CheckLuckyNumberPlacing();
+            Assert.Equal(10, Game<IIngameModel>().Score);
+            Assert.Equal(2, placed);
         }
 
         [Fact]
