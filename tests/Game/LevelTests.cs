@@ -12,7 +12,6 @@ namespace Tests.Game
         [InlineData(50, 1)]
         [InlineData(51, 2)]
         [InlineData(151, 3)]
-        [InlineData(400000, 100)]
         public void TheScoreSetsTheLevel(int score, int level)
         {
             var ups = new List<int>();

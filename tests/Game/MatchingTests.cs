@@ -20,12 +20,12 @@ namespace Tests.Game
             return joker ? TileVO.Joker(color) : TileVO.Normal(color, int.Parse(text.Substring(1)));
         }
 
-        // Lays the tiles along row 2 from the left; the last one is the tile just dropped.
-        private GridCellVO PlaceRow(string row)
+        // Lays the tiles along row 2 from the left (or down column 2 from the top); the last one is the tile just dropped.
+        private GridCellVO PlaceRow(string row, bool down = false)
         {
             var tiles = row.Split(' ');
-            for (var x = 0; x < tiles.Length; x++) Put(x, 2, Tile(tiles[x]));
-            return Game<IGridModel>().GetCell(tiles.Length - 1, 2);
+            for (var i = 0; i < tiles.Length; i++) Put(down ? 2 : i, down ? i : 2, Tile(tiles[i]));
+            return Game<IGridModel>().GetCell(down ? 2 : tiles.Length - 1, down ? tiles.Length - 1 : 2);
         }
 
         [Theory]
@@ -54,6 +54,16 @@ namespace Tests.Game
             Assert.Equal(lastNumbers ? 1 : 0, lastNumbersFound);
             Assert.Equal(matched, applied.DestroyedTiles.Count);
             Assert.Equal(matched > 0, cell.IsEmpty());
+        }
+
+        [Theory]
+        [InlineData("K9 R3 R4 R5", 3)] // a run down a column
+        [InlineData("K9 R3 R13", 2)] // last numbers one above the other
+        public void ColumnsMatchAsRowsDo(string column, int matched)
+        {
+            var cell = PlaceRow(column, true);
+
+            Assert.Equal(matched, Game<IMatchService>().Find(cell.Type, cell).Matches.Count);
         }
 
         [Theory]
