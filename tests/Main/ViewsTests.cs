@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using Assets.Core.OneSignalService;
+using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Signals;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services;
+using Assets.Main.Scripts.Services.Signals;
+using Assets.Main.Scripts.Services.VOs;
+using Assets.Main.Scripts.Views;
+using Assets.Main.Scripts.Views.InfoViews;
+using Assets.Main.Scripts.Views.LeaderboardViews;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    /// <summary>Each view opens through the code that opens it in the program, without an error.</summary>
+    public class ViewsTests : ProgramTest
+    {
+        private IViewManagerService _views;
+
+        private T Opened<T>(float seconds = 0.5f) where T : MonoBehaviour
+        {
+            Frames(seconds);
+            var view = _views.GetOnly<T>();
+            Assert.True(view != null && view.gameObject.activeInHierarchy, typeof(T).Name + " is not open");
+            Assert.Empty(PlayerLoop.Errors);
+            return view;
+        }
+
+        private static Dictionary<string, object> Challenge()
+        {
+            return new Dictionary<string, object>
+            {
+                { "type", "challenge" }, { "other_name", "Ann Lee" }, { "other_order", "4" }, { "other_score", "900" },
+                { "other_firstletters", "AL" }, { "other_photo", "" }, { "name", "Me" }, { "order", "5" },
+                { "score", "800" }, { "firstletters", "M" }, { "photo", "" }
+            };
+        }
+
+        private void Notify(Dictionary<string, object> data)
+        {
+            Get<OneSignalNotificationSignal>().Dispatch(new OSNotification { payload = new OSNotificationPayload { additionalData = data } }, false);
+        }
+
+        private IngameView StartGame()
+        {
+            Boot(1f);
+            _views = Get<IViewManagerService>();
+            var persistence = Get<IPersistenceService>();
+            persistence.SetBool("SuperTutorial.Active", false);
+            persistence.SetInt("SuperTutorial.Step", 4);
+            _views.GetOnly<MainView>().PlayButton.onClick.Invoke();
+            Assert.NotNull(_views.GetOnly<LoadingView>());
+            var ingame = Opened<IngameView>(1f);
+            Assert.Null(_views.GetOnly<LoadingView>());
+            return ingame;
+        }
+
+        [Fact]
+        public void TheMainMenuOpensItsLeaderboardsShopAndPopups()
+        {
+            Boot(1f);
+            _views = Get<IViewManagerService>();
+            var menu = _views.GetOnly<MainView>();
+
+            menu.LeaderboardsButton.onClick.Invoke();
+            var leaderboards = Opened<MainView>().Leaderboards.GetComponent<LeaderboardView>();
+            Assert.True(leaderboards.gameObject.activeSelf);
+            Get<LeaderboardReadySignal>().Dispatch(LeaderboardType.Global, new[]
+            {
+                new LeaderboardEntryVO { Name = "Ann Lee", Score = "900", Order = "1", Country = "DE" },
+                new LeaderboardEntryVO { Name = "Me", Score = "800", Order = "5", IsMine = true }
+            });
+            Opened<MainView>();
+            Assert.Equal(3, leaderboards.GlobalScroller.content.childCount);
+            Assert.NotNull(leaderboards.GlobalScroller.content.GetChild(2).GetComponent<LeaderboardItemView>());
+
+            menu.InAppPurchaseButton.onClick.Invoke();
+            Opened<IAPView>().CloseButton.onClick.Invoke();
+
+            Notify(Challenge());
+            Opened<ChallengeLoseView>().CloseButton.onClick.Invoke();
+
+            // The daily bonus is offered once ten seconds of the session have passed; closing it gives the diamonds.
+            Opened<DailyBonusView>(9f).CloseButton.onClick.Invoke();
+            Opened<RewardView>(0.1f);
+        }
+
+        [Fact]
+        public void TheGameOpensItsPauseAndInfoWindows()
+        {
+            var ingame = StartGame();
+
+            ingame.PauseButton.onClick.Invoke();
+            var pause = Opened<PauseView>();
+            pause.InfoButton.onClick.Invoke();
+            var info = Opened<InfoView>();
+            Assert.Equal(11, info.Container.childCount);
+            info.Container.GetChild(3).GetComponent<InfoItemView>().Button.onClick.Invoke();
+            Opened<HowToView>().CloseButton.onClick.Invoke();
+            info.CloseButton.onClick.Invoke();
+            Frames(0.5f);
+            pause.ContinueButton.onClick.Invoke();
+            Frames(0.5f);
+
+            ingame.InfoButton.onClick.Invoke();
+            Opened<InfoView>();
+        }
+
+        [Fact]
+        public void TheGameOpensItsLevelUpWindowsShopsLeaderboardAndGameOver()
+        {
+            var ingame = StartGame();
+
+            var model = Get<IIngameModel>();
+            model.Score = model.GetLevelScore(10);
+            Opened<BadgeView>();
+            Opened<CheckpointIngameView>(4f).CloseButton.onClick.Invoke();
+            Opened<NotificationPromptView>(1.5f).CloseButton.onClick.Invoke();
+            Opened<HowToView>(1.5f).CloseButton.onClick.Invoke();
+            Frames(1f);
+
+            ingame.TrashButton.onClick.Invoke();
+            var shop = Opened<IngameShopView>();
+            Assert.True(shop.TabTrash.activeSelf && !shop.TabMove.activeSelf);
+            shop.TabMoveButton.onClick.Invoke();
+            Assert.True(Opened<IngameShopView>().TabMove.activeSelf && !shop.TabTrash.activeSelf);
+            shop.CloseButton.onClick.Invoke();
+            ingame.MoveButton.onClick.Invoke();
+            Assert.True(Opened<IngameShopView>().TabMove.activeSelf);
+            _views.GetOnly<IngameShopView>().CloseButton.onClick.Invoke();
+
+            Get<IApplicationModel>().Diamonds = 0;
+            ingame.GetComponentInChildren<BoosterView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Opened<GoShopView>().CloseButton.onClick.Invoke();
+
+            Get<IngameLeaderboardReadySignal>().Dispatch(new[]
+            {
+                new LeaderboardEntryVO { Name = "Ann Lee", Score = "900", Order = "4" },
+                new LeaderboardEntryVO { Name = "Me", Score = "800", Order = "5", IsMine = true }
+            }, true);
+            var leaderboard = Opened<IngameLeaderboardView>(1f);
+            Assert.Equal(2, leaderboard.ItemContainer.childCount);
+            Assert.NotNull(leaderboard.ItemContainer.GetChild(1).GetComponent<IngameLeaderboardItemView>());
+            leaderboard.OverlayButton.onClick.Invoke();
+
+            Notify(Challenge());
+            Opened<ChallengeView>(1f).CloseButton.onClick.Invoke();
+
+            model.State = GameState.GameOver;
+            Get<GameOverSignal>().Dispatch();
+            Opened<GameOverView>(3f).HomeButton.onClick.Invoke();
+
+            // A new game offers to start from the checkpoint reached, now that a rewarded video is loaded.
+            Opened<MainView>(1f).PlayButton.onClick.Invoke();
+            Opened<CheckpointView>(1f);
+        }
+    }
+}
