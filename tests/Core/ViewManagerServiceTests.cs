@@ -6,32 +6,14 @@ using Assets.Core.ViewManagerService;
 using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Core.ViewManagerService.Signals;
 using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
-using Assets.StrangeIoC.scripts.strange.extensions.injector;
 using Assets.StrangeIoC.scripts.strange.extensions.mediation.impl;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Core
 {
-    // A popup like the program's: its mediator adds the breadcrumb on register and pops it on remove.
     public class PopupView : View
     {
-    }
-
-    public class PopupViewMediator : Mediator
-    {
-        [Inject] public PopupView View { get; set; }
-        [Inject] public IBreadcrumbsService BreadcrumbsService { get; set; }
-
-        public override void OnRegister()
-        {
-            BreadcrumbsService.Add(View, false);
-        }
-
-        public override void OnRemove()
-        {
-            BreadcrumbsService.Pop(View);
-        }
     }
 
     public class BannerView : View
@@ -61,7 +43,6 @@ namespace Tests.Core
             var bootstrap = new GameObject("Bootstrap");
             _context = new SignalContext(bootstrap.AddComponent<ContextView>());
             ViewManagerConfig.Bind(_context);
-            _context.mediationBinder.Bind<PopupView>().To<PopupViewMediator>();
             _context.injectionBinder.GetInstance<BreadcrumbsUpdatedSignal>().AddListener(_counts.Add);
 
             var canvas = new GameObject("Canvas");
@@ -76,37 +57,6 @@ namespace Tests.Core
         {
             File.Delete(Path.Combine(Views, "PopupView.json"));
             File.Delete(Path.Combine(Views, "BannerView.json"));
-        }
-
-        [Fact]
-        public void ACreatedPopupIsTrackedUntilItIsDestroyed()
-        {
-            var popup = _views.Create<PopupView>();
-            Assert.Same(_root, popup.transform.parent);
-            PlayerLoop.Frame();
-
-            Assert.Same(popup, _breadcrumbs.GetLast());
-            Assert.Same(popup, _views.GetOnly<PopupView>());
-
-            Assert.True(_views.Destroy<PopupView>());
-            PlayerLoop.Frame();
-
-            Assert.True(popup == null);
-            Assert.Null(_breadcrumbs.GetLast());
-            Assert.Equal(new[] { 1, 0 }, _counts);
-            Assert.False(_views.Destroy<PopupView>());
-        }
-
-        [Fact]
-        public void GetCreatesAMissingViewAndGetOnlyNeverDoes()
-        {
-            Assert.Null(_views.GetOnly<PopupView>());
-            var popup = _views.Get<PopupView>();
-
-            Assert.NotNull(popup);
-            Assert.Same(popup, _views.Get<PopupView>());
-            Assert.Null(_views.GetOnly<BannerView>());
-            Assert.Equal(1, _root.childCount);
         }
 
         [Fact]

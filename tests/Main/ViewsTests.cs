@@ -36,7 +36,7 @@ namespace Tests.Main
             return new Dictionary<string, object>
             {
                 { "type", "challenge" }, { "other_name", "Ann Lee" }, { "other_order", "4" }, { "other_score", "900" },
-                { "other_firstletters", "AL" }, { "other_photo", "" }, { "name", "Me" }, { "order", "5" },
+                { "other_firstletters", "AL" }, { "other_photo", "https://photos.example/ann.png" }, { "name", "Me" }, { "order", "5" },
                 { "score", "800" }, { "firstletters", "M" }, { "photo", "" }
             };
         }
@@ -77,7 +77,7 @@ namespace Tests.Main
             });
             Opened<MainView>();
             Assert.Equal(3, leaderboards.GlobalScroller.content.childCount);
-            Assert.NotNull(leaderboards.GlobalScroller.content.GetChild(2).GetComponent<LeaderboardItemView>());
+            Assert.IsType<Texture2D>(leaderboards.GlobalScroller.content.GetChild(0).GetComponent<LeaderboardItemView>().FlagPicture.texture);
 
             menu.InAppPurchaseButton.onClick.Invoke();
             Opened<IAPView>().CloseButton.onClick.Invoke();
@@ -149,7 +149,9 @@ namespace Tests.Main
             leaderboard.OverlayButton.onClick.Invoke();
 
             Notify(Challenge());
-            Opened<ChallengeView>(1f).CloseButton.onClick.Invoke();
+            var challenge = Opened<ChallengeView>(1f);
+            Assert.IsType<Texture2D>(challenge.BottomProfilePicture.texture);
+            challenge.CloseButton.onClick.Invoke();
 
             model.State = GameState.GameOver;
             Get<GameOverSignal>().Dispatch();
