@@ -80,7 +80,10 @@ namespace Tests.Main
             Assert.IsType<Texture2D>(leaderboards.GlobalScroller.content.GetChild(0).GetComponent<LeaderboardItemView>().FlagPicture.texture);
 
             menu.InAppPurchaseButton.onClick.Invoke();
-            Opened<IAPView>().CloseButton.onClick.Invoke();
+            var shop = Opened<IAPView>();
+            shop.BuyButton1K.onClick.Invoke();
+            Opened<AlertView>().CloseButton.onClick.Invoke();
+            shop.CloseButton.onClick.Invoke();
 
             Notify(Challenge());
             Opened<ChallengeLoseView>().CloseButton.onClick.Invoke();
