@@ -31,18 +31,15 @@ namespace Tests.Main
             return view;
         }
 
-        private static Dictionary<string, object> Challenge()
+        // The push a friend's game sends when it passes the player (UserToUserChallengeNotificationCommand).
+        private void NotifyChallenge()
         {
-            return new Dictionary<string, object>
+            var data = new Dictionary<string, object>
             {
                 { "type", "challenge" }, { "other_name", "Ann Lee" }, { "other_order", "4" }, { "other_score", "900" },
                 { "other_firstletters", "AL" }, { "other_photo", "https://photos.example/ann.png" }, { "name", "Me" }, { "order", "5" },
                 { "score", "800" }, { "firstletters", "M" }, { "photo", "" }
             };
-        }
-
-        private void Notify(Dictionary<string, object> data)
-        {
             Get<OneSignalNotificationSignal>().Dispatch(new OSNotification { payload = new OSNotificationPayload { additionalData = data } }, false);
         }
 
@@ -50,6 +47,7 @@ namespace Tests.Main
         {
             Boot(1f);
             _views = Get<IViewManagerService>();
+            // A returning player: the tutorial is done.
             var persistence = Get<IPersistenceService>();
             persistence.SetBool("SuperTutorial.Active", false);
             persistence.SetInt("SuperTutorial.Step", 4);
@@ -85,7 +83,7 @@ namespace Tests.Main
             Opened<AlertView>().CloseButton.onClick.Invoke();
             shop.CloseButton.onClick.Invoke();
 
-            Notify(Challenge());
+            NotifyChallenge();
             Opened<ChallengeLoseView>().CloseButton.onClick.Invoke();
 
             // The daily bonus is offered once ten seconds of the session have passed; closing it gives the diamonds.
@@ -151,7 +149,7 @@ namespace Tests.Main
             Assert.NotNull(leaderboard.ItemContainer.GetChild(1).GetComponent<IngameLeaderboardItemView>());
             leaderboard.OverlayButton.onClick.Invoke();
 
-            Notify(Challenge());
+            NotifyChallenge();
             var challenge = Opened<ChallengeView>(1f);
             Assert.IsType<Texture2D>(challenge.BottomProfilePicture.texture);
             challenge.CloseButton.onClick.Invoke();
