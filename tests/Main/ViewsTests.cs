@@ -101,7 +101,9 @@ namespace Tests.Main
             pause.InfoButton.onClick.Invoke();
             var info = Opened<InfoView>();
             Assert.Equal(11, info.Container.childCount);
-            info.Container.GetChild(3).GetComponent<InfoItemView>().Button.onClick.Invoke();
+            var item = info.Container.GetChild(3).GetComponent<InfoItemView>();
+            Assert.NotEmpty(item.ScoreText.text);
+            item.Button.onClick.Invoke();
             Opened<HowToView>().CloseButton.onClick.Invoke();
             info.CloseButton.onClick.Invoke();
             Frames(0.5f);
