@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.VOs;
+using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
+using Assets.Game.Scripts.Views;
+using Assets.Main.Scripts.Views;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Tests.Game
+{
+    /// <summary>Plays as a returning player: the tutorial finished, the main menu's Play pressed.</summary>
+    public abstract class GameTest : ProgramTest
+    {
+        /// <summary>Boots to the main menu, marks the tutorial done as TutorialService leaves it, optionally puts a
+        /// saved game in place, presses Play and lets the tray be dealt.</summary>
+        protected void Play(SaveGameVO saved = null)
+        {
+            Boot(3f);
+            var persistence = Get<IPersistenceService>();
+            persistence.SetBool("SuperTutorial.Active", false);
+            persistence.SetInt("SuperTutorial.Step", 2);
+            if (saved != null)
+            {
+                persistence.SetString("SaveGame", JsonConvert.SerializeObject(saved));
+            }
+            PressPlay();
+        }
+
+        protected void PressPlay()
+        {
+            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            Frames(2f);
+        }
+
+        /// <summary>A saved 5x5 game holding the given tiles by position and the given hand.</summary>
+        protected static SaveGameVO Saved(Dictionary<(int, int), TileVO> grid, params TileVO[] hand)
+        {
+            return new SaveGameVO
+            {
+                GridModel = new GridModelSaveVO
+                {
+                    Size = new GridPositionVO { X = 5, Y = 5 },
+                    Grid = grid.Select(c => new GridCellVO { Type = c.Value, Position = new GridPositionVO { X = c.Key.Item1, Y = c.Key.Item2 } }).ToList()
+                },
+                SuperRummyService = new SuperRummyServiceSaveVO
+                {
+                    NextTiles = hand,
+                    LuckyNumberCell = new GridCellVO { Position = new GridPositionVO { X = 4, Y = 4 }, LuckyNumber = 9 }
+                },
+                IngameModel = new IngameModelSaveVO { Level = 1 },
+                IngameStatsModel = new IngameStatsModelSaveVO()
+            };
+        }
+
+        protected static TileView[] Tray()
+        {
+            var tray = Object.FindObjectOfType<TileContainerView>().transform;
+            return Enumerable.Range(0, tray.childCount).Select(i => tray.GetChild(i).GetComponent<TileView>()).ToArray();
+        }
+
+        protected static GridTileView Cell(int x, int y)
+        {
+            return Object.FindObjectsOfType<GridTileView>().Single(c => c.Cell.Position.X == x && c.Cell.Position.Y == y);
+        }
+
+        /// <summary>Presses on the tile, drags it so that it (held 80 px above the finger) lies over the target, releases.</summary>
+        protected static void Drag(Component tile, Vector3 target, float after = 1f)
+        {
+            var camera = Camera.main;
+            var from = camera.WorldToScreenPoint(tile.transform.position);
+            var to = camera.WorldToScreenPoint(target) - new Vector3(0, 80, 0);
+            Input.SetMouse(from, true);
+            Frames(0.1f);
+            Input.SetMouse(from + (to - from) * 0.5f, true);
+            Frames(0.1f);
+            Input.SetMouse(to, true);
+            Frames(0.1f);
+            Input.SetMouse(to, false);
+            Frames(after);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.Views;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class PlayTests : GameTest
+    {
+        [Fact]
+        public void PlayCreatesTheGameAndShowsTheIngameScreen()
+        {
+            Play();
+
+            var app = Get<IApplicationModel>();
+            Assert.Equal("Game", app.GameInstance.name);
+            Assert.Equal(1, app.GameCount);
+            var views = Get<IViewManagerService>();
+            Assert.Equal("0", views.GetOnly<IngameView>().ScoreText.text);
+            Assert.Null(views.GetOnly<LoadingView>());
+            Assert.Equal(25, Object.FindObjectsOfType<GridTileView>().Length);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
