@@ -1,0 +1,37 @@
+using System.Linq;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class SaveGameTests : GameTest
+    {
+        [Fact]
+        public void AGameLeftForTheMenuIsResumedOnTheNextPlay()
+        {
+            Play();
+            var placed = Tray()[0].Tile;
+            Drag(Tray()[0], Cell(2, 2).transform.position);
+            var hand = Tray().Select(t => t.Tile).ToArray();
+
+            var views = Get<IViewManagerService>();
+            views.GetOnly<IngameView>().PauseButton.onClick.Invoke();
+            Frames(1f);
+            views.GetOnly<PauseView>().HomeButton.onClick.Invoke();
+            Frames(1f);
+            Assert.Null(Get<IApplicationModel>().GameInstance);
+            PressPlay();
+
+            Assert.Equal(placed, Get<IGridModel>().GetCell(2, 2).Type);
+            Assert.Equal(placed, Cell(2, 2).Tile.Tile);
+            Assert.Equal(hand, Tray().Select(t => t.Tile));
+            Assert.Equal(1, Get<IApplicationModel>().GameCount);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
