@@ -31,5 +31,19 @@ namespace Tests.Game
             Assert.Equal(3, Get<IApplicationModel>().HighScore);
             Assert.Empty(PlayerLoop.Errors);
         }
+
+        [Fact]
+        public void AScoreInTheLastLevelOfTheTableFillsItsShareOfTheProgressBar()
+        {
+            // The default table starts level n at 25 n (n - 1) points for 100 levels: level 99 spans 242550 to 247500.
+            var saved = Saved(new Dictionary<(int, int), TileVO>(), TileVO.Normal(TileColor.Red, 9));
+            saved.IngameModel.Score = 245025;
+            saved.IngameModel.Level = 99;
+            Play(saved);
+
+            var ingame = Get<IViewManagerService>().GetOnly<IngameView>();
+            Assert.Equal(99, Get<IIngameModel>().Level);
+            Assert.Equal(ingame.ProgressBarFullWidth / 2, ingame.ProgressBar.sizeDelta.x, 3);
+        }
     }
 }

@@ -265,7 +265,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
             var scoreRange = GetScoreRanges();
             // A level inside the table returns its entry. Otherwise the result is the last entry
             // times (level+1-Length); with 3 entries ending in 400, level 5 gives 400*3=1200.
-            if (level >= 0 && level < scoreRange.Length - 1)
+            if (level >= 0 && level < scoreRange.Length)
             {
                 return scoreRange[level];
             }
