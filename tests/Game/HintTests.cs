@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using UnityEngine;
@@ -28,9 +29,10 @@ namespace Tests.Game
             Assert.Equal(hinted.BackgroundHintedColor, hinted.Background.color);
             Assert.Equal(Cell(0, 0).BackgroundDefaultColor, Cell(0, 0).Background.color);
 
-            Input.SetMouse(from, false);
-            Frames(0.5f);
+            Drag(tile, hinted.transform.position);
             Assert.Equal(hinted.BackgroundDefaultColor, hinted.Background.color);
+            // The used three-in-a-row hint is counted; its counter holds such hints back from the second use on.
+            Assert.Equal(1, Get<IPersistenceService>().GetInt("Hint3X", 0));
             Assert.Empty(PlayerLoop.Errors);
         }
     }

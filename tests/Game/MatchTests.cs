@@ -13,18 +13,18 @@ namespace Tests.Game
     public class MatchTests : GameTest
     {
         [Fact]
-        public void ThreeTilesInARunAreMatchedScoredAndTheScoreShown()
+        public void ThreeTilesOfASetAreMatchedScoredAndTheScoreShown()
         {
             Play(Saved(new Dictionary<(int, int), TileVO>
             {
-                { (1, 2), TileVO.Normal(TileColor.Yellow, 3) },
-                { (2, 2), TileVO.Normal(TileColor.Yellow, 4) }
-            }, TileVO.Normal(TileColor.Yellow, 5), TileVO.Normal(TileColor.Red, 9), TileVO.Normal(TileColor.Blue, 7)));
+                { (2, 0), TileVO.Normal(TileColor.Red, 7) },
+                { (2, 1), TileVO.Normal(TileColor.Blue, 7) }
+            }, TileVO.Normal(TileColor.Yellow, 1), TileVO.Normal(TileColor.Black, 7), TileVO.Normal(TileColor.Blue, 2)));
 
-            Drag(Tray()[0], Cell(3, 2).transform.position, 3f);
+            Drag(Tray()[1], Cell(2, 2).transform.position, 3f);
 
             Assert.False(Get<IGridModel>().HasFilledCell());
-            Assert.True(Cell(2, 2).Tile == null);
+            Assert.True(Cell(2, 0).Tile == null);
             // Level 1 times three matched tiles.
             Assert.Equal(3, Get<IIngameModel>().Score);
             Assert.Equal("3", Get<IViewManagerService>().GetOnly<IngameView>().ScoreText.text);
