@@ -1,9 +1,9 @@
 using System.Linq;
 using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
+using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -12,24 +12,42 @@ namespace Tests.Game
     public class SaveGameTests : GameTest
     {
         [Fact]
-        public void AGameLeftForTheMenuIsResumedOnTheNextPlay()
+        public void AGameSavedAfterATurnIsResumedOnTheNextStart()
         {
             Play();
             var placed = Tray()[0].Tile;
             Drag(Tray()[0], Cell(2, 2).transform.position);
             var hand = Tray().Select(t => t.Tile).ToArray();
 
-            var views = Get<IViewManagerService>();
-            views.GetOnly<IngameView>().PauseButton.onClick.Invoke();
-            Frames(1f);
-            views.GetOnly<PauseView>().HomeButton.onClick.Invoke();
-            Frames(1f);
-            Assert.Null(Get<IApplicationModel>().GameInstance);
+            // The app is closed and started again on the same device data.
+            PlayerLoop.Reset();
+            MVCSContext.Reset();
+            Boot(3f);
             PressPlay();
 
             Assert.Equal(placed, Get<IGridModel>().GetCell(2, 2).Type);
             Assert.Equal(placed, Cell(2, 2).Tile.Tile);
             Assert.Equal(hand, Tray().Select(t => t.Tile));
+            Assert.Equal(1, Get<IApplicationModel>().GameCount);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void AGameLeftForTheMenuIsResumedOnTheNextPlay()
+        {
+            Play();
+            var placed = Tray()[0].Tile;
+            Drag(Tray()[0], Cell(2, 2).transform.position, 0.1f);
+
+            var views = Get<IViewManagerService>();
+            views.GetOnly<IngameView>().PauseButton.onClick.Invoke();
+            Frames(0.5f);
+            views.GetOnly<PauseView>().HomeButton.onClick.Invoke();
+            Frames(0.5f);
+            Assert.Null(Get<IApplicationModel>().GameInstance);
+            PressPlay();
+
+            Assert.Equal(placed, Cell(2, 2).Tile.Tile);
             Assert.Equal(1, Get<IApplicationModel>().GameCount);
             Assert.Empty(PlayerLoop.Errors);
         }
