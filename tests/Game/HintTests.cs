@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.VOs;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class HintTests : GameTest
+    {
+        [Fact]
+        public void DraggingATileHintsTheCellsWhereItWouldMatch()
+        {
+            Play(Saved(new Dictionary<(int, int), TileVO>
+            {
+                { (1, 2), TileVO.Normal(TileColor.Yellow, 3) },
+                { (2, 2), TileVO.Normal(TileColor.Yellow, 4) }
+            }, TileVO.Normal(TileColor.Yellow, 5), TileVO.Normal(TileColor.Red, 9), TileVO.Normal(TileColor.Blue, 7)));
+            var tile = Tray()[0];
+            var from = Camera.main.WorldToScreenPoint(tile.transform.position);
+
+            Input.SetMouse(from, true);
+            Frames(0.1f);
+            Input.SetMouse(from + new Vector3(0, 100, 0), true);
+            Frames(0.5f);
+
+            var hinted = Cell(3, 2);
+            Assert.Equal(hinted.BackgroundHintedColor, hinted.Background.color);
+            Assert.Equal(Cell(0, 0).BackgroundDefaultColor, Cell(0, 0).Background.color);
+
+            Drag(tile, hinted.transform.position);
+            Assert.Equal(hinted.BackgroundDefaultColor, hinted.Background.color);
+            // The used three-in-a-row hint is counted; its counter holds such hints back from the second use on.
+            Assert.Equal(1, Get<IPersistenceService>().GetInt("Hint3X", 0));
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
