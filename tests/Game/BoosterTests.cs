@@ -1,0 +1,55 @@
+using System.Linq;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class BoosterTests : GameTest
+    {
+        [Fact]
+        public void EachBoosterDraggedOntoTheGridClearsItsShareAndIsPaidAndLockedForTheTurn()
+        {
+            Play(SaveGame(new[]
+            {
+                "R1 R2 . . .",
+                ". . . . .",
+                "B5 K7 Y9 . .",
+                ". Y8 . . K3",
+                ". . . . ."
+            }, "Y5 Y6 Y7", 600, 5));
+            // Level 5 unlocks the boosters: the lock bar slides away and the how-to shows once.
+            var views = Get<IViewManagerService>();
+            views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
+            Get<IApplicationModel>().Diamonds = 1000;
+            Frames(1f);
+            Assert.False(views.GetOnly<IngameView>().BottomLockContainer.activeSelf);
+            Assert.Equal(new[] { "100", "150", "150", "300" }, new[] { Booster(BoosterType.Joker), Booster(BoosterType.HorizontalBomb), Booster(BoosterType.VerticalBomb), Booster(BoosterType.Tnt) }.Select(b => b.PriceText.text));
+
+            var grid = Get<IGridModel>();
+            Drag(Booster(BoosterType.Joker), Cell(2, 0));
+            Assert.True(grid.GetCell(0, 0).IsEmpty() && grid.GetCell(2, 0).IsEmpty());
+            Drag(Booster(BoosterType.HorizontalBomb), Cell(4, 2));
+            Assert.True(grid.GetCell(0, 2).IsEmpty() && grid.GetCell(2, 2).IsEmpty());
+            Drag(Booster(BoosterType.VerticalBomb), Cell(4, 0));
+            Assert.True(grid.GetCell(4, 3).IsEmpty());
+            Assert.False(grid.GetCell(1, 3).IsEmpty());
+            Drag(Booster(BoosterType.Tnt), Cell(0, 0));
+            Assert.False(grid.HasFilledCell());
+
+            Assert.Equal(1000 - 100 - 150 - 150 - 300, Get<IApplicationModel>().Diamonds);
+            Assert.True(Get<IIngameModel>().Score > 600);
+            Assert.All(Object.FindObjectsOfType<BoosterView>(), b => Assert.False(b.GetComponent<BoxCollider2D>().enabled));
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        private static BoosterView Booster(BoosterType type)
+        {
+            return Object.FindObjectsOfType<BoosterView>().Single(b => b.Type == type);
+        }
+    }
+}
