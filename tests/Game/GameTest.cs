@@ -77,11 +77,11 @@ namespace Tests.Game
             return Object.FindObjectsOfType<GridTileView>().Single(c => c.Cell.Position.X == x && c.Cell.Position.Y == y);
         }
 
-        /// <summary>The tray's tile in slot i (left to right), or null.</summary>
-        protected static TileView Tray(int i)
+        /// <summary>The tray's tile of the given notation (e.g. "R3"), or null.</summary>
+        protected static TileView Hand(string token)
         {
-            return Object.FindObjectsOfType<TileView>().Where(t => t.CellView == null && t.transform.parent.name == "TileContainerView")
-                .OrderBy(t => t.transform.position.x).ElementAtOrDefault(i);
+            var tile = Tile(token);
+            return Object.FindObjectsOfType<TileView>().FirstOrDefault(t => t.CellView == null && t.transform.parent.name == "TileContainerView" && t.Tile.Equals(tile));
         }
 
         /// <summary>Presses on the object, drags it so that it ends over the target (the dragged tile rides 80 px above the finger) and lets go.</summary>
