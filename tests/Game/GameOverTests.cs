@@ -1,0 +1,55 @@
+using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class GameOverTests : GameTest
+    {
+        /// <summary>A board with no match anywhere and one cell left at (4,4); the hand holds one tile.</summary>
+        internal static string AlmostFullBoard()
+        {
+            return SaveGame(new[]
+            {
+                "R1 B3 Y5 K7 R9",
+                "Y11 K13 R2 B4 Y6",
+                "K8 R10 B12 Y1 K3",
+                "B5 Y7 K9 R11 B13",
+                "R4 B6 Y8 K10 ."
+            }, ". . K6", 120, 2, luckyX: 0, luckyY: 0, lucky: 2);
+        }
+
+        [Fact]
+        public void AFullBoardEndsTheGameAndHomeGoesBackToTheMainMenu()
+        {
+            Play(AlmostFullBoard());
+            var views = Get<IViewManagerService>();
+
+            Drag(Hand("K6"), Cell(4, 4), 3f);
+
+            Assert.Equal(GameState.GameOver, Get<IIngameModel>().State);
+            Assert.Equal("", Get<IPersistenceService>().GetString("SaveGame"));
+            var gameOver = views.GetOnly<GameOverView>();
+            Assert.NotNull(gameOver);
+            Assert.Equal("120", gameOver.ScoreText.text);
+            Assert.Equal("120", gameOver.BestScoreText.text);
+            Assert.Equal(120, Get<IApplicationModel>().HighScore);
+
+            gameOver.HomeButton.onClick.Invoke();
+            Frames(1f);
+
+            Assert.Null(views.GetOnly<GameOverView>());
+            Assert.Null(views.GetOnly<IngameView>());
+            Assert.Null(Object.FindObjectOfType<GameBootstrap>());
+            Assert.True(views.GetOnly<MainView>().gameObject.activeSelf);
+            Assert.Equal("2", views.GetOnly<MainView>().LevelText.text);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
