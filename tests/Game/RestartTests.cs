@@ -1,0 +1,37 @@
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class RestartTests : GameTest
+    {
+        [Fact]
+        public void RestartOnTheGameOverScreenStartsAFreshGame()
+        {
+            Play(GameOverTests.AlmostFullBoard());
+            Drag(Hand("K6"), Cell(4, 4), 3f);
+            var views = Get<IViewManagerService>();
+            var games = Get<IApplicationModel>().GameCount;
+
+            views.GetOnly<GameOverView>().RestartButton.onClick.Invoke();
+            Frames(2f);
+
+            Assert.Null(views.GetOnly<GameOverView>());
+            Assert.Null(views.GetOnly<LoadingView>());
+            Assert.NotNull(views.GetOnly<IngameView>());
+            Assert.Equal(games + 1, Get<IApplicationModel>().GameCount);
+            var model = Get<IIngameModel>();
+            Assert.Equal(0, model.Score);
+            Assert.Equal(GameState.Idle, model.State);
+            Assert.False(Get<IGridModel>().HasFilledCell());
+            Assert.Equal(3, Get<ISuperRummyService>().NextTiles.Length);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
