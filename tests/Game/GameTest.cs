@@ -18,7 +18,7 @@ namespace Tests.Game
     /// </summary>
     public abstract class GameTest : ProgramTest
     {
-        protected void Play(string saveGame = null, bool tutorialDone = true)
+        protected void Play(string saveGame = null, bool tutorialDone = true, bool trashLessonDone = true)
         {
             Boot(3f);
             var prefs = Get<IPersistenceService>();
@@ -26,7 +26,7 @@ namespace Tests.Game
             {
                 prefs.SetBool("SuperTutorial.Active", false);
                 prefs.SetInt("SuperTutorial.Step", 2);
-                prefs.SetBool("SuperTutorial.Trash", true);
+                prefs.SetBool("SuperTutorial.Trash", trashLessonDone);
             }
             if (saveGame != null)
             {
@@ -38,9 +38,9 @@ namespace Tests.Game
 
         /// <summary>
         /// A saved game: five rows of five cells ("." empty, "J" joker, colour letter K/R/Y/B and number, e.g.
-        /// "R3"), the hand in the same notation, the score and level, and the lucky cell's number at (luckyX, luckyY).
+        /// "R3"), the hand in the same notation, the score and level, the lucky cell's number at (luckyX, luckyY) and the turn.
         /// </summary>
-        protected static string SaveGame(string[] rows, string hand, int score = 0, int level = 1, int luckyX = 4, int luckyY = 4, int lucky = 1)
+        protected static string SaveGame(string[] rows, string hand, int score = 0, int level = 1, int luckyX = 4, int luckyY = 4, int lucky = 1, int turn = 0)
         {
             var cells = new List<GridCellVO>();
             for (var y = 0; y < rows.Length; y++)
@@ -60,7 +60,7 @@ namespace Tests.Game
                     LuckyNumberCell = new GridCellVO { Position = new GridPositionVO { X = luckyX, Y = luckyY }, Type = cells[luckyY * 5 + luckyX].Type, LuckyNumber = lucky }
                 },
                 IngameModel = new IngameModelSaveVO { Score = score, Level = level },
-                IngameStatsModel = new IngameStatsModelSaveVO()
+                IngameStatsModel = new IngameStatsModelSaveVO { Turn = turn }
             });
         }
 

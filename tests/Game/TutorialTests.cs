@@ -1,0 +1,78 @@
+using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.Views;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    public class TutorialTests : GameTest
+    {
+        [Fact]
+        public void TheFirstGameIsTheScriptedTutorialStepByStep()
+        {
+            Play(tutorialDone: false);
+            Frames(1f);
+            var tutorial = Get<ITutorialService>();
+            var view = Object.FindObjectOfType<TutorialView>();
+            var grid = Get<IGridModel>();
+            Assert.True(view.Step11Container.activeSelf);
+
+            // Y1 Y2 + Y3, then R2 with Y2 B2, then the grid's Y4 moved beside R4 B4 K4 for a joker.
+            Drag(Hand("Y3"), Cell(2, 3), 3f);
+            Assert.True(view.Step12Container.activeSelf);
+            Drag(Hand("R2"), Cell(4, 2), 3f);
+            Assert.True(view.Step13Container.activeSelf);
+            Drag(Cell(0, 2).Tile, Cell(2, 0), 3f);
+            Assert.Equal(1, tutorial.Step);
+            Assert.True(grid.GetCell(2, 0).Type.IsJoker());
+            Assert.True(view.Step21Container.activeSelf);
+
+            // The joker how-to shows; then the joker completes R1 R2 _ R4 R5.
+            Get<IViewManagerService>().GetOnly<HowToView>().CloseButton.onClick.Invoke();
+            Frames(0.5f);
+            Drag(Cell(2, 0).Tile, Cell(2, 4));
+
+            Assert.False(tutorial.Active);
+            Assert.False(Get<IPersistenceService>().GetBool("SuperTutorial.Active", true));
+            Assert.True(grid.GetCell(0, 4).IsEmpty());
+            Assert.Equal(5, Get<IIngameModel>().MoveRightCount);
+            Assert.Equal(3, Get<ISuperRummyService>().NextTiles.Length);
+            Assert.NotNull(Hand("B2"));
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void OnTurnTwoTheTrashLessonShowsUntilATileIsTrashed()
+        {
+            Play(SaveGame(new[]
+            {
+                ". . . . .",
+                ". . . . .",
+                ". . . . .",
+                ". . . . .",
+                ". . . . ."
+            }, ". . K6", turn: 1), trashLessonDone: false);
+            var view = Object.FindObjectOfType<TutorialView>();
+            var views = Get<IViewManagerService>();
+
+            Drag(Hand("K6"), Cell(2, 2), 3f);
+            Assert.Equal(2, Get<IIngameStatsModel>().Turn);
+            Assert.True(view.Step31Container.activeSelf);
+            // Turn 2 also brings its how-to (remote-config Popups.Turns).
+            views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
+            Frames(0.5f);
+
+            var tile = Object.FindObjectOfType<TileContainerView>().transform.GetChild(0).GetComponent<TileView>();
+            Drag(tile, views.GetOnly<IngameView>().TrashButton);
+
+            Assert.False(view.Step31Container.activeSelf);
+            Assert.True(Get<IPersistenceService>().GetBool("SuperTutorial.Trash", false));
+            Assert.Equal(4, Get<IIngameModel>().TrashRightCount);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
