@@ -1,7 +1,9 @@
+using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.Views;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -31,6 +33,11 @@ namespace Tests.Game
             Assert.Equal(GameState.Idle, model.State);
             Assert.False(Get<IGridModel>().HasFilledCell());
             Assert.Equal(3, Get<ISuperRummyService>().NextTiles.Length);
+
+            // The new game is saved as it goes.
+            var tile = Object.FindObjectOfType<TileContainerView>().transform.GetChild(0).GetComponent<TileView>();
+            Drag(tile, Cell(2, 2));
+            Assert.Contains("\"Score\"", Get<IPersistenceService>().GetString("SaveGame"));
             Assert.Empty(PlayerLoop.Errors);
         }
     }
