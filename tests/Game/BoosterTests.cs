@@ -9,19 +9,20 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class BoosterTests : GameTest
+    public class BoosterTests : BoardTest
     {
         [Fact]
         public void EachBoosterDraggedOntoTheGridClearsItsShareAndIsPaidAndLockedForTheTurn()
         {
-            Play(SaveGame(new[]
-            {
+            var saved = Board("Y5 Y6 Y7",
                 "R1 R2 . . .",
                 ". . . . .",
                 "B5 K7 Y9 . .",
                 ". Y8 . . K3",
-                ". . . . ."
-            }, "Y5 Y6 Y7", 600, 5));
+                ". . . . .");
+            saved.IngameModel.Score = 600;
+            saved.IngameModel.Level = 5;
+            Play(saved);
             // Level 5 unlocks the boosters: the lock bar slides away and the how-to shows once.
             var views = Get<IViewManagerService>();
             views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
@@ -31,14 +32,14 @@ namespace Tests.Game
             Assert.Equal(new[] { "100", "150", "150", "300" }, new[] { Booster(BoosterType.Joker), Booster(BoosterType.HorizontalBomb), Booster(BoosterType.VerticalBomb), Booster(BoosterType.Tnt) }.Select(b => b.PriceText.text));
 
             var grid = Get<IGridModel>();
-            Drag(Booster(BoosterType.Joker), Cell(2, 0));
+            Drag(Booster(BoosterType.Joker), Cell(2, 0).transform.position);
             Assert.True(grid.GetCell(0, 0).IsEmpty() && grid.GetCell(2, 0).IsEmpty());
-            Drag(Booster(BoosterType.HorizontalBomb), Cell(4, 2));
+            Drag(Booster(BoosterType.HorizontalBomb), Cell(4, 2).transform.position);
             Assert.True(grid.GetCell(0, 2).IsEmpty() && grid.GetCell(2, 2).IsEmpty());
-            Drag(Booster(BoosterType.VerticalBomb), Cell(4, 0));
+            Drag(Booster(BoosterType.VerticalBomb), Cell(4, 0).transform.position);
             Assert.True(grid.GetCell(4, 3).IsEmpty());
             Assert.False(grid.GetCell(1, 3).IsEmpty());
-            Drag(Booster(BoosterType.Tnt), Cell(0, 0));
+            Drag(Booster(BoosterType.Tnt), Cell(0, 0).transform.position);
             Assert.False(grid.HasFilledCell());
 
             Assert.Equal(1000 - 100 - 150 - 150 - 300, Get<IApplicationModel>().Diamonds);

@@ -3,6 +3,7 @@ using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -10,19 +11,20 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class GameOverTests : GameTest
+    public class GameOverTests : BoardTest
     {
-        /// <summary>A board with no match anywhere and one cell left at (4,4); the hand holds one tile.</summary>
-        internal static string AlmostFullBoard()
+        /// <summary>A saved game at 120 points with no match anywhere and one cell left at (4,4); the hand holds one tile.</summary>
+        internal static SaveGameVO AlmostFullBoard()
         {
-            return SaveGame(new[]
-            {
+            var saved = Board(". . K6",
                 "R1 B3 Y5 K7 R9",
                 "Y11 K13 R2 B4 Y6",
                 "K8 R10 B12 Y1 K3",
                 "B5 Y7 K9 R11 B13",
-                "R4 B6 Y8 K10 ."
-            }, ". . K6", 120, 2, luckyX: 0, luckyY: 0, lucky: 2);
+                "R4 B6 Y8 K10 .");
+            saved.IngameModel.Score = 120;
+            saved.IngameModel.Level = 2;
+            return saved;
         }
 
         [Fact]
@@ -31,7 +33,7 @@ namespace Tests.Game
             Play(AlmostFullBoard());
             var views = Get<IViewManagerService>();
 
-            Drag(Hand("K6"), Cell(4, 4), 3f);
+            Drag(Hand("K6"), Cell(4, 4).transform.position, 3f);
 
             Assert.Equal(GameState.GameOver, Get<IIngameModel>().State);
             Assert.Equal("", Get<IPersistenceService>().GetString("SaveGame"));

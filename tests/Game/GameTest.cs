@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Core.ViewManagerService.Services.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
 using Assets.Game.Scripts.Views;
@@ -12,64 +11,54 @@ using UnityEngine;
 
 namespace Tests.Game
 {
-    /// <summary>
-    /// A game started from the main menu's Play button by a returning player (tutorial and trash lesson done),
-    /// optionally resuming a saved game written in the save service's format.
-    /// </summary>
+    /// <summary>Plays as a returning player: the tutorial finished, the main menu's Play pressed.</summary>
     public abstract class GameTest : ProgramTest
     {
-        protected void Play(string saveGame = null, bool tutorialDone = true, bool trashLessonDone = true)
+        /// <summary>Boots to the main menu, marks the tutorial done as TutorialService leaves it, optionally puts a
+        /// saved game in place, presses Play and lets the tray be dealt.</summary>
+        protected void Play(SaveGameVO saved = null)
         {
             Boot(3f);
-            var prefs = Get<IPersistenceService>();
-            if (tutorialDone)
+            var persistence = Get<IPersistenceService>();
+            persistence.SetBool("SuperTutorial.Active", false);
+            persistence.SetInt("SuperTutorial.Step", 2);
+            if (saved != null)
             {
-                prefs.SetBool("SuperTutorial.Active", false);
-                prefs.SetInt("SuperTutorial.Step", 2);
-                prefs.SetBool("SuperTutorial.Trash", trashLessonDone);
+                persistence.SetString("SaveGame", JsonConvert.SerializeObject(saved));
             }
-            if (saveGame != null)
-            {
-                prefs.SetString("SaveGame", saveGame);
-            }
+            PressPlay();
+        }
+
+        protected void PressPlay()
+        {
             Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
         }
 
-        /// <summary>
-        /// A saved game: five rows of five cells ("." empty, "J" joker, colour letter K/R/Y/B and number, e.g.
-        /// "R3"), the hand in the same notation, the score and level, the lucky cell's number at (luckyX, luckyY) and the turn.
-        /// </summary>
-        protected static string SaveGame(string[] rows, string hand, int score = 0, int level = 1, int luckyX = 4, int luckyY = 4, int lucky = 1, int turn = 0)
+        /// <summary>A saved 5x5 game holding the given tiles by position and the given hand.</summary>
+        protected static SaveGameVO Saved(Dictionary<(int, int), TileVO> grid, params TileVO[] hand)
         {
-            var cells = new List<GridCellVO>();
-            for (var y = 0; y < rows.Length; y++)
+            return new SaveGameVO
             {
-                var tokens = rows[y].Split(' ');
-                for (var x = 0; x < tokens.Length; x++)
+                GridModel = new GridModelSaveVO
                 {
-                    cells.Add(new GridCellVO { Position = new GridPositionVO { X = x, Y = y }, Type = Tile(tokens[x]) });
-                }
-            }
-            return JsonConvert.SerializeObject(new SaveGameVO
-            {
-                GridModel = new GridModelSaveVO { Size = new GridPositionVO { X = 5, Y = 5 }, Grid = cells },
+                    Size = new GridPositionVO { X = 5, Y = 5 },
+                    Grid = grid.Select(c => new GridCellVO { Type = c.Value, Position = new GridPositionVO { X = c.Key.Item1, Y = c.Key.Item2 } }).ToList()
+                },
                 SuperRummyService = new SuperRummyServiceSaveVO
                 {
-                    NextTiles = hand.Split(' ').Select(Tile).ToArray(),
-                    LuckyNumberCell = new GridCellVO { Position = new GridPositionVO { X = luckyX, Y = luckyY }, Type = cells[luckyY * 5 + luckyX].Type, LuckyNumber = lucky }
+                    NextTiles = hand,
+                    LuckyNumberCell = new GridCellVO { Position = new GridPositionVO { X = 4, Y = 4 }, LuckyNumber = 9 }
                 },
-                IngameModel = new IngameModelSaveVO { Score = score, Level = level },
-                IngameStatsModel = new IngameStatsModelSaveVO { Turn = turn }
-            });
+                IngameModel = new IngameModelSaveVO { Level = 1 },
+                IngameStatsModel = new IngameStatsModelSaveVO()
+            };
         }
 
-        private static TileVO Tile(string token)
+        protected static TileView[] Tray()
         {
-            if (token == ".") return null;
-            if (token == "J") return TileVO.Joker();
-            var color = new Dictionary<char, TileColor> { { 'K', TileColor.Black }, { 'R', TileColor.Red }, { 'Y', TileColor.Yellow }, { 'B', TileColor.Blue } }[token[0]];
-            return TileVO.Normal(color, int.Parse(token.Substring(1)));
+            var tray = Object.FindObjectOfType<TileContainerView>().transform;
+            return Enumerable.Range(0, tray.childCount).Select(i => tray.GetChild(i).GetComponent<TileView>()).ToArray();
         }
 
         protected static GridTileView Cell(int x, int y)
@@ -77,27 +66,20 @@ namespace Tests.Game
             return Object.FindObjectsOfType<GridTileView>().Single(c => c.Cell.Position.X == x && c.Cell.Position.Y == y);
         }
 
-        /// <summary>The tray's tile of the given notation (e.g. "R3"), or null.</summary>
-        protected static TileView Hand(string token)
+        /// <summary>Presses on the tile, drags it so that it (held 80 px above the finger) lies over the target, releases.</summary>
+        protected static void Drag(Component tile, Vector3 target, float after = 1f)
         {
-            var tile = Tile(token);
-            return Object.FindObjectsOfType<TileView>().FirstOrDefault(t => t.CellView == null && t.transform.parent.name == "TileContainerView" && t.Tile.Equals(tile));
-        }
-
-        /// <summary>Presses on the object, drags it so that it ends over the target (the dragged tile rides 80 px above the finger) and lets go.</summary>
-        protected static void Drag(Component from, Component to, float seconds = 2f)
-        {
-            var start = Camera.main.WorldToScreenPoint(from.transform.position);
-            var end = Camera.main.WorldToScreenPoint(to.transform.position) - new Vector3(0, 80, 0);
-            Input.SetMouse(start, true);
-            Frames(0.05f);
-            for (var i = 1; i <= 5; i++)
-            {
-                Input.SetMouse(start + (end - start) * (i / 5f), true);
-                Frames(1f / 60f);
-            }
-            Input.SetMouse(end, false);
-            Frames(seconds);
+            var camera = Camera.main;
+            var from = camera.WorldToScreenPoint(tile.transform.position);
+            var to = camera.WorldToScreenPoint(target) - new Vector3(0, 80, 0);
+            Input.SetMouse(from, true);
+            Frames(0.1f);
+            Input.SetMouse(from + (to - from) * 0.5f, true);
+            Frames(0.1f);
+            Input.SetMouse(to, true);
+            Frames(0.1f);
+            Input.SetMouse(to, false);
+            Frames(after);
         }
     }
 }

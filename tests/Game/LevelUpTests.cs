@@ -7,24 +7,23 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class LevelUpTests : GameTest
+    public class LevelUpTests : BoardTest
     {
         [Fact]
         public void AMatchThatPassesTheLevelsScoreRaisesTheLevelAndTheMaxLevel()
         {
             // Level 3 starts above 150 points (remote-config defaults); a run of three at level 2 scores 6.
-            Play(SaveGame(new[]
-            {
+            var saved = Board("R3 K9 Y9",
                 ". . . . .",
                 ". . . . .",
-                "R1 R2 . . .",
-                ". . . . .",
-                ". . . . ."
-            }, "R3 K9 Y9", 147, 2));
+                "R1 R2 . . .");
+            saved.IngameModel.Score = 147;
+            saved.IngameModel.Level = 2;
+            Play(saved);
             var view = Get<IViewManagerService>().GetOnly<IngameView>();
             Assert.False(view.LevelUpParticles.isPlaying);
 
-            Drag(Hand("R3"), Cell(2, 2), 4f);
+            Drag(Hand("R3"), Cell(2, 2).transform.position, 4f);
 
             var model = Get<IIngameModel>();
             Assert.Equal(153, model.Score);

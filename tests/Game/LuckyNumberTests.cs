@@ -1,34 +1,32 @@
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Main.Scripts.Models.Interfaces;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Game
 {
-    public class LuckyNumberTests : GameTest
+    public class LuckyNumberTests : BoardTest
     {
         [Fact]
         public void TheLuckyNumberPlacedScoresTenAndUsedInAMatchPaysDiamondsAndMovesOn()
         {
-            Play(SaveGame(new[]
-            {
-                ". . . . .",
-                ". . . . .",
-                ". . . . .",
-                ". . . . .",
-                ". . . . ."
-            }, "R3 R4 R5", 160, 3, luckyX: 2, luckyY: 2, lucky: 3));
+            var saved = Board("R3 R4 R5");
+            saved.IngameModel.Score = 160;
+            saved.IngameModel.Level = 3;
+            saved.SuperRummyService.LuckyNumberCell = new GridCellVO { Position = new GridPositionVO { X = 2, Y = 2 }, LuckyNumber = 3 };
+            Play(saved);
             Assert.Equal("3", Cell(2, 2).LuckyNumberText.text);
             var model = Get<IIngameModel>();
             var diamonds = Get<IApplicationModel>().Diamonds;
 
-            Drag(Hand("R3"), Cell(2, 2));
+            Drag(Hand("R3"), Cell(2, 2).transform.position);
             Assert.Equal(170, model.Score);
             Assert.True(Cell(2, 2).LuckyParticles.gameObject.activeSelf);
 
-            Drag(Hand("R4"), Cell(3, 2));
-            Drag(Hand("R5"), Cell(4, 2), 4f);
+            Drag(Hand("R4"), Cell(3, 2).transform.position);
+            Drag(Hand("R5"), Cell(4, 2).transform.position, 4f);
             // The run R3 R4 R5 uses the lucky number: its level rises, it pays level x 5 diamonds (at least 5), and a
             // new lucky cell is picked on an empty cell.
             Assert.Equal(1, model.LuckyNumberLevel);

@@ -3,7 +3,6 @@ using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
-using Assets.Game.Scripts.Views;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -11,13 +10,13 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class RestartTests : GameTest
+    public class RestartTests : BoardTest
     {
         [Fact]
         public void RestartOnTheGameOverScreenStartsAFreshGame()
         {
             Play(GameOverTests.AlmostFullBoard());
-            Drag(Hand("K6"), Cell(4, 4), 3f);
+            Drag(Hand("K6"), Cell(4, 4).transform.position, 3f);
             var views = Get<IViewManagerService>();
             var games = Get<IApplicationModel>().GameCount;
 
@@ -35,8 +34,7 @@ namespace Tests.Game
             Assert.Equal(3, Get<ISuperRummyService>().NextTiles.Length);
 
             // The new game is saved as it goes.
-            var tile = Object.FindObjectOfType<TileContainerView>().transform.GetChild(0).GetComponent<TileView>();
-            Drag(tile, Cell(2, 2));
+            Drag(Tray()[0], Cell(2, 2).transform.position);
             Assert.Contains("\"Score\"", Get<IPersistenceService>().GetString("SaveGame"));
             Assert.Empty(PlayerLoop.Errors);
         }

@@ -9,31 +9,27 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class TurnFlowTests : GameTest
+    public class TurnFlowTests : BoardTest
     {
         [Fact]
         public void TheHandsLastTileCascadesThenANewHandIsDealtWithAFreeTrash()
         {
-            Play(SaveGame(new[]
-            {
+            Play(Board("K9 Y9 R4",
                 ". . . B5 .",
                 ". . . B6 .",
-                "R1 R2 R3 . .",
-                ". . . . .",
-                ". . . . ."
-            }, "K9 Y9 R4", luckyX: 4, luckyY: 0));
+                "R1 R2 R3 . ."));
             Get<IApplicationModel>().Moves = 0;
             Get<IApplicationModel>().Trashes = 0;
 
-            Drag(Hand("K9"), Cell(0, 4));
-            Drag(Hand("Y9"), Cell(4, 4));
+            Drag(Hand("K9"), Cell(0, 4).transform.position);
+            Drag(Hand("Y9"), Cell(4, 3).transform.position);
             Assert.Equal(0, Get<IIngameStatsModel>().Turn);
-            Drag(Hand("R4"), Cell(3, 2), 4f);
+            Drag(Hand("R4"), Cell(3, 2).transform.position, 4f);
 
             // R1-R4 match and leave a joker at (3,2), which then matches B5 B6 in its column.
             var grid = Get<IGridModel>();
             Assert.True(grid.GetCell(0, 2).IsEmpty() && grid.GetCell(3, 0).IsEmpty() && grid.GetCell(3, 2).IsEmpty());
-            Assert.False(grid.GetCell(0, 4).IsEmpty() || grid.GetCell(4, 4).IsEmpty());
+            Assert.False(grid.GetCell(0, 4).IsEmpty() || grid.GetCell(4, 3).IsEmpty());
             Assert.True(Get<IIngameModel>().Score > 0);
             // The four-match gave a move; the spent-out trash comes back free with the new hand.
             var view = Get<IViewManagerService>().GetOnly<IngameView>();

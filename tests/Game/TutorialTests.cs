@@ -9,12 +9,13 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class TutorialTests : GameTest
+    public class TutorialTests : BoardTest
     {
         [Fact]
         public void TheFirstGameIsTheScriptedTutorialStepByStep()
         {
-            Play(tutorialDone: false);
+            Boot(3f);
+            PressPlay();
             Frames(1f);
             var tutorial = Get<ITutorialService>();
             var view = Object.FindObjectOfType<TutorialView>();
@@ -22,11 +23,11 @@ namespace Tests.Game
             Assert.True(view.Step11Container.activeSelf);
 
             // Y1 Y2 + Y3, then R2 with Y2 B2, then the grid's Y4 moved beside R4 B4 K4 for a joker.
-            Drag(Hand("Y3"), Cell(2, 3), 3f);
+            Drag(Hand("Y3"), Cell(2, 3).transform.position, 3f);
             Assert.True(view.Step12Container.activeSelf);
-            Drag(Hand("R2"), Cell(4, 2), 3f);
+            Drag(Hand("R2"), Cell(4, 2).transform.position, 3f);
             Assert.True(view.Step13Container.activeSelf);
-            Drag(Cell(0, 2).Tile, Cell(2, 0), 3f);
+            Drag(Cell(0, 2).Tile, Cell(2, 0).transform.position, 3f);
             Assert.Equal(1, tutorial.Step);
             Assert.True(grid.GetCell(2, 0).Type.IsJoker());
             Assert.True(view.Step21Container.activeSelf);
@@ -34,7 +35,7 @@ namespace Tests.Game
             // The joker how-to shows; then the joker completes R1 R2 _ R4 R5.
             Get<IViewManagerService>().GetOnly<HowToView>().CloseButton.onClick.Invoke();
             Frames(0.5f);
-            Drag(Cell(2, 0).Tile, Cell(2, 4));
+            Drag(Cell(2, 0).Tile, Cell(2, 4).transform.position, 2f);
 
             Assert.False(tutorial.Active);
             Assert.False(Get<IPersistenceService>().GetBool("SuperTutorial.Active", true));
@@ -48,26 +49,21 @@ namespace Tests.Game
         [Fact]
         public void OnTurnTwoTheTrashLessonShowsUntilATileIsTrashed()
         {
-            Play(SaveGame(new[]
-            {
-                ". . . . .",
-                ". . . . .",
-                ". . . . .",
-                ". . . . .",
-                ". . . . ."
-            }, ". . K6", turn: 1), trashLessonDone: false);
+            // The tutorial is done, its trash lesson not yet: it comes on turn 2.
+            var saved = Board(". . K6");
+            saved.IngameStatsModel.Turn = 1;
+            Play(saved);
             var view = Object.FindObjectOfType<TutorialView>();
             var views = Get<IViewManagerService>();
 
-            Drag(Hand("K6"), Cell(2, 2), 3f);
+            Drag(Hand("K6"), Cell(2, 2).transform.position, 3f);
             Assert.Equal(2, Get<IIngameStatsModel>().Turn);
             Assert.True(view.Step31Container.activeSelf);
             // Turn 2 also brings its how-to (remote-config Popups.Turns).
             views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
             Frames(0.5f);
 
-            var tile = Object.FindObjectOfType<TileContainerView>().transform.GetChild(0).GetComponent<TileView>();
-            Drag(tile, views.GetOnly<IngameView>().TrashButton);
+            Drag(Tray()[0], views.GetOnly<IngameView>().TrashButton.transform.position, 2f);
 
             Assert.False(view.Step31Container.activeSelf);
             Assert.True(Get<IPersistenceService>().GetBool("SuperTutorial.Trash", false));
