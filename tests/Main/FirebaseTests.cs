@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using Assets.Core.OneSignalService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Views;
+using Firebase.Database;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class FirebaseTests : ProgramTest
+    {
+        [Fact]
+        public void SignInWritesTheMemberRecordAndTakesInTheRecordsChanges()
+        {
+            Boot(3f);
+
+            var firebase = Get<IFirebaseService>();
+            var model = Get<IApplicationModel>();
+            Assert.Equal(model.AdvertisingId, firebase.User.UserId);
+            var record = (Dictionary<string, object>)FirebaseDatabase.DefaultInstance.RootReference
+                .Child("/Members/" + firebase.User.UserId).GetValueAsync().Result.Value;
+            Assert.Equal((long)model.Diamonds, record["diamonds"]);
+            Assert.Equal((long)model.MaxLevel, record["maxlevel"]);
+            Assert.Equal(model.AdvertisingId, record["idfa"]);
+            Assert.Equal(Get<IOneSignalService>().PlayerId, record["onesignal"]);
+            Assert.Equal("", record["country"]);
+
+            firebase.UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "diamonds", 777 }, { "highscore", 1500 }, { "name", "Ada" } });
+            Frames(2f);
+
+            Assert.Equal(777, model.Diamonds);
+            Assert.Equal(1500, model.HighScore);
+            Assert.Equal("Ada", Get<IUserDetailsModel>().Name);
+            Assert.Equal("777", Get<IViewManagerService>().GetOnly<MainView>().DiamondsText.text);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void StartupFetchFillsTheTilePercentagesFromTheDefaults()
+        {
+            Boot(1f);
+
+            var model = Get<IApplicationModel>();
+            Assert.Equal(new Dictionary<int, int> { { 1000, 10 } }, model.IceTilePercentages);
+            Assert.Equal(new Dictionary<int, int> { { 1000, 5 } }, model.ConcreteTilePercentages);
+        }
+    }
+}
