@@ -1,6 +1,7 @@
 // Stand-in for Facebook.Unity (Facebook SDK for Unity, absent here): init and login succeed for one local user; the
-// Graph requests the code makes (/me, /app/scores, posting to /me/scores) are answered from an in-memory store; an
-// app request finds no friend outside the app to invite, so it comes back cancelled; app events are recorded.
+// Graph requests the code makes (/me, /app/scores, posting to /me/scores) are answered from an in-memory store of
+// users and scores (friends who play post theirs there); an app request opens a dialog that stays open until the
+// user picks the friends to invite or closes it (ChooseRecipients, the stand-in's own entry); app events are recorded.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -77,8 +78,12 @@ namespace Facebook.Unity
             public string RawResult { get; private set; }
         }
 
-        // The Graph store: the score last posted per user id.
+        // The Graph store: the users' names and the score last posted per user id.
+        internal static readonly Dictionary<string, string> Users = new Dictionary<string, string>();
         internal static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+        // The app requests sent: the recipients of each.
+        internal static readonly List<string[]> Requests = new List<string[]>();
+        private static FacebookDelegate<IAppRequestResult> _requestDialog;
         internal static readonly List<KeyValuePair<string, Dictionary<string, object>>> AppEvents = new List<KeyValuePair<string, Dictionary<string, object>>>();
 
         static FB()
@@ -87,9 +92,14 @@ namespace Facebook.Unity
             {
                 IsInitialized = false;
                 AccessToken.CurrentAccessToken = null;
+                Users.Clear();
+                Users[LocalUserId] = LocalUserName;
                 Scores.Clear();
+                Requests.Clear();
+                _requestDialog = null;
                 AppEvents.Clear();
             });
+            Users[LocalUserId] = LocalUserName;
         }
 
         public static bool IsInitialized { get; private set; }
@@ -144,10 +154,22 @@ namespace Facebook.Unity
 
         public static void AppRequest(string message, IEnumerable<object> filters = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
-            if (callback != null)
+            _requestDialog = callback ?? (r => { });
+        }
+
+        // The user's answer to the open request dialog: the friends picked (the request is sent to them), or none
+        // (the dialog is closed and the callback told it was cancelled).
+        internal static void ChooseRecipients(params string[] friendIds)
+        {
+            var callback = _requestDialog;
+            _requestDialog = null;
+            if (friendIds.Length == 0)
             {
                 callback(new Result(new Dictionary<string, object> { { "cancelled", true } }));
+                return;
             }
+            Requests.Add(friendIds);
+            callback(new Result(new Dictionary<string, object> { { "request", Requests.Count.ToString() }, { "to", string.Join(",", friendIds) } }));
         }
 
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
@@ -174,14 +196,14 @@ namespace Facebook.Unity
             long score;
             if (method == HttpMethod.GET && path == "/me")
             {
-                return new Result(new Dictionary<string, object> { { "name", LocalUserName }, { "id", LocalUserId } });
+                return new Result(new Dictionary<string, object> { { "name", Users[LocalUserId] }, { "id", LocalUserId } });
             }
             if (method == HttpMethod.GET && path == "/app/scores")
             {
                 var data = Scores.OrderByDescending(s => s.Value).Select(s => (object)new Dictionary<string, object>
                 {
                     { "score", s.Value },
-                    { "user", new Dictionary<string, object> { { "name", LocalUserName }, { "id", s.Key } } }
+                    { "user", new Dictionary<string, object> { { "name", Users[s.Key] }, { "id", s.Key } } }
                 }).ToList();
                 return new Result(new Dictionary<string, object> { { "data", data } });
             }

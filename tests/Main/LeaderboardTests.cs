@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Views;
+using Assets.Main.Scripts.Views.LeaderboardViews;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class LeaderboardTests : ProgramTest
+    {
+        // Another player's client posting its high score to the leaderboard server, as LeaderboardService does.
+        internal static void PostScore(string id, string name, int score, string country)
+        {
+            var form = new WWWForm();
+            form.AddField("id", id);
+            form.AddField("name", name);
+            form.AddField("score", score.ToString());
+            form.AddField("country", country);
+            form.AddField("photo", "");
+            var hash = System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("The" + id + "D" + name + "G" + score + "ga" + country + "me"));
+            form.AddField("hash", string.Concat(hash.Select(b => b.ToString("x2"))));
+            Assert.Null(new WWW("http://leaderboard.example/api/Highscore", form).error);
+        }
+
+
+        // The rows of a leaderboard list as shown: "order name score", "-" for a separator, "invite" for the invite row.
+        internal static string[] Rows(Transform content)
+        {
+            return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<LeaderboardItemView>())
+                .Select(r => r.Seperator.activeSelf ? "-" : r.InviteContainer.activeSelf ? "invite" : r.OrderText.text + " " + r.NameText.text + " " + r.ScoreText.text)
+                .ToArray();
+        }
+
+        [Fact]
+        public void TheGlobalTabRanksThePostedScoresAndPinsThePlayer()
+        {
+            PlayerPrefs.SetInt("_HighScore", 120);
+            for (var i = 1; i <= 4; i++)
+            {
+                PostScore("p" + i, "Player " + i, 1000 * i, "DE");
+            }
+            Boot(61f);
+            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+
+            menu.LeaderboardsButton.onClick.Invoke();
+            Frames(1f);
+
+            var view = menu.Leaderboards.GetComponent<LeaderboardView>();
+            Assert.False(view.GlobalLoading.activeSelf);
+            Assert.Equal(new[] { "1 Player 4 4000", "2 Player 3 3000", "3 Player 2 2000", "4 Player 1 1000", "5 Anonym 120" }, Rows(view.GlobalScroller.content));
+            Assert.True(view.GlobalMineContainer.gameObject.activeSelf);
+            Assert.Equal("5", view.GlobalMineContainer.GetChild(1).GetComponent<LeaderboardItemView>().OrderText.text);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void TheFacebookTabLogsInOnceWithItsRewardAndTheUsersName()
+        {
+            Boot(2f);
+            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            menu.LeaderboardsButton.onClick.Invoke();
+            Frames(1f);
+            var view = menu.Leaderboards.GetComponent<LeaderboardView>();
+            Assert.True(view.FacebookDiamond.gameObject.activeSelf);
+            Assert.Equal("+50", view.FacebookRewardText.text);
+
+            view.FacebookButton.onClick.Invoke();
+            Frames(6f);
+
+            Assert.True(FB.IsLoggedIn);
+            Assert.Equal(1, PlayerPrefs.GetInt("_Facebook"));
+            Assert.Equal(250, Get<IApplicationModel>().Diamonds);
+            Assert.False(view.FacebookDiamond.gameObject.activeSelf);
+            Assert.Equal("Local Player", Get<IUserDetailsModel>().Name);
+            var record = (Dictionary<string, object>)Get<IFirebaseService>().UserDatabase.GetValueAsync().Result.Value;
+            Assert.Equal(AccessToken.CurrentAccessToken.UserId, record["facebook"]);
+            Assert.Equal("Local Player", record["name"]);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void InvitingPickedFriendsFromTheFacebookTabRewardsOnce()
+        {
+            FB.Users["100000000000002"] = "Bob";
+            FB.Scores["100000000000002"] = 3000;
+            Boot(2f);
+            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            menu.LeaderboardsButton.onClick.Invoke();
+            Frames(1f);
+            var view = menu.Leaderboards.GetComponent<LeaderboardView>();
+            view.FacebookButton.onClick.Invoke();
+            Frames(6f);
+            var diamonds = Get<IApplicationModel>().Diamonds;
+
+            Assert.Equal(new[] { "invite", "1 Bob 3000" }, Rows(view.FacebookScroller.content));
+            var invite = view.FacebookScroller.content.GetChild(0).GetComponent<Button>();
+            invite.onClick.Invoke();
+            FB.ChooseRecipients("100000000000003", "100000000000004");
+            Frames(2f);
+            invite.onClick.Invoke();
+            FB.ChooseRecipients("100000000000005");
+            Frames(2f);
+
+            Assert.Equal(2, FB.Requests.Count);
+            Assert.Equal(diamonds + 20, Get<IApplicationModel>().Diamonds);
+            Assert.True(PlayerPrefs.HasKey("_FacebookInvite"));
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
