@@ -1,10 +1,14 @@
 // Stand-in for OneSignal's Unity SDK 2.x (global namespace, absent here): init succeeds and the ids become
 // available (derived from the app id), the permission prompt (or the auto prompt at init) answers granted, and
-// tags and posted notifications are recorded in memory (Tags, Posted).
+// tags and posted notifications are recorded in memory (Tags, Posted); a notification posted to this device's
+// player id arrives on the next frame, its data as the additional data, at the received handler.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Newtonsoft.Json;
+using Stubs;
 using UnityEngine;
 
 public class OSNotificationPayload
@@ -75,6 +79,7 @@ public class OneSignal
 
         public UnityBuilder HandleNotificationReceived(NotificationReceived handler)
         {
+            _received = handler;
             return this;
         }
 
@@ -105,6 +110,7 @@ public class OneSignal
     private static string _pushToken;
     private static IdsAvailableCallback _idsAvailable;
     private static OSNotificationPermission _permission;
+    private static NotificationReceived _received;
 
     static OneSignal()
     {
@@ -114,6 +120,7 @@ public class OneSignal
             Posted.Clear();
             _playerId = _pushToken = null;
             _idsAvailable = null;
+            _received = null;
             _permission = OSNotificationPermission.NotDetermined;
         });
     }
@@ -170,9 +177,23 @@ public class OneSignal
     public static void PostNotification(Dictionary<string, object> data)
     {
         Posted.Add(data);
+        object to, payload;
+        if (_playerId == null || !data.TryGetValue("include_player_ids", out to) || !((IEnumerable<string>)to).Contains(_playerId))
+        {
+            return;
+        }
+        data.TryGetValue("data", out payload);
+        var json = JsonConvert.SerializeObject(payload ?? new Dictionary<string, object>());
+        Later.Post(() =>
+        {
+            if (_received != null)
+            {
+                _received(new OSNotification { payload = new OSNotificationPayload { additionalData = JsonConvert.DeserializeObject<Dictionary<string, object>>(json) } });
+            }
+        });
     }
 
-    // Nothing is ever delivered to this device, so the tray is always clear.
+    // Delivered notifications are handed to the app at once and never kept in a tray, so there is nothing to clear.
     public static void ClearOneSignalNotifications()
     {
     }

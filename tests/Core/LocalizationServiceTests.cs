@@ -35,6 +35,7 @@ namespace Tests.Core
             Assert.Equal(SystemLanguage.Unknown, _service.GetCurrentLanguage());
             Assert.Equal("Play", _service._("Play"));
             Assert.Equal("{0} move", _service._n("{0} move", "{0} moves", 3));
+            Assert.Equal("Day 3", _service._("Day {0}", 3));
             Assert.False(_service.ChangeLanguage(SystemLanguage.Turkish));
         }
 
