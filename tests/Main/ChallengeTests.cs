@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
 using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
+using Facebook.Unity;
+using Firebase.Database;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +13,39 @@ namespace Tests.Main
 {
     public class ChallengeTests : ProgramTest
     {
+        [Fact]
+        public void PassingAFacebookFriendShowsTheChallengeAndPushesItToTheFriend()
+        {
+            PlayerPrefs.SetInt("_Facebook", 1);
+            FB.Users["100000000000002"] = "Bob";
+            FB.Scores["100000000000002"] = 300;
+            FB.Scores[FB.LocalUserId] = 100;
+            // Bob's own app wrote his member record.
+            FirebaseDatabase.DefaultInstance.RootReference.Child("/Members/bob-uid").UpdateChildrenAsync(new Dictionary<string, object>
+            {
+                { "facebook", "100000000000002" }, { "onesignal", "bob-player" }
+            });
+            NotificationTests.TutorialPlayed();
+            Boot(2f);
+
+            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            Frames(2f);
+            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", 400 } });
+            Frames(2f);
+
+            var challenge = Get<IViewManagerService>().GetOnly<ChallengeView>();
+            Assert.Equal("Local Player", challenge.BottomNameText.text);
+            Assert.Equal("1", challenge.BottomOrderText.text);
+            Assert.Equal("Bob", challenge.TopNameText.text);
+            var push = OneSignal.Posted[OneSignal.Posted.Count - 1];
+            Assert.Equal(new List<string> { "bob-player" }, push["include_player_ids"]);
+            var data = (Dictionary<string, object>)push["data"];
+            Assert.Equal("Local Player", data["other_name"]);
+            Assert.Equal("400", data["other_score"]);
+            Assert.Equal("Bob", data["name"]);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
         [Fact]
         public void AFriendsChallengePushShowsTheNewsAndPlayNowStartsAGame()
         {

@@ -1,11 +1,33 @@
+using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Main
 {
     public class NotificationTests : ProgramTest
     {
+        // A returning player: the tutorial was played in an earlier session.
+        internal static void TutorialPlayed()
+        {
+            PlayerPrefs.SetInt("_SuperTutorial.Active", 0);
+            PlayerPrefs.SetInt("_SuperTutorial.Step", 100);
+            PlayerPrefs.SetInt("_SuperTutorial.Trash", 1);
+        }
+
+        // Plays on from the main menu; the server then gifts the in-game score through the member record.
+        internal void PlayAndGetTheServersScoreGift(int score)
+        {
+            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            Frames(2f);
+            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", score } });
+            Frames(1f);
+        }
+
         [Fact]
         public void StartupInitsOneSignalWithoutPromptAndTagsThePlayer()
         {
@@ -18,6 +40,30 @@ namespace Tests.Main
             Assert.Equal(model.Diamonds.ToString(), OneSignal.Tags["diamonds"]);
             Assert.Equal(model.AdvertisingId, OneSignal.Tags["idfa"]);
             Assert.Equal("1", OneSignal.Tags["maxlevel"]);
+        }
+
+        [Fact]
+        public void ReachingLevelFiveAsksForNotificationsAndYesRewards()
+        {
+            TutorialPlayed();
+            Boot(2f);
+            PlayAndGetTheServersScoreGift(600);
+            var views = Get<IViewManagerService>();
+            views.GetOnly<BadgeView>().OverlayButton.onClick.Invoke();
+            Frames(5f);
+
+            var prompt = views.GetOnly<NotificationPromptView>();
+            Assert.Equal("NOTIFICATIONS", prompt.TitleText.text);
+            Assert.Equal("+20", prompt.YesButtonRewardText.text);
+            var diamonds = Get<IApplicationModel>().Diamonds;
+            prompt.YesButton.onClick.Invoke();
+            Frames(3f);
+
+            Assert.Null(views.GetOnly<NotificationPromptView>());
+            Assert.True(Get<IOneSignalService>().IsAuthorized);
+            Assert.Equal(diamonds + 20, Get<IApplicationModel>().Diamonds);
+            Assert.Equal("600", OneSignal.Tags["highscore"]);
+            Assert.Empty(PlayerLoop.Errors);
         }
     }
 }
