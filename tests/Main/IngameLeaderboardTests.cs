@@ -1,0 +1,44 @@
+using System.Linq;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Main.Scripts.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class IngameLeaderboardTests : ProgramTest
+    {
+        [Fact]
+        public void TheInGameButtonShowsThePlayerAmongTheNeighbouringRanks()
+        {
+            PlayerPrefs.SetInt("_HighScore", 500);
+            LeaderboardTests.PostScore("p1", "Ann", 1000, "DE");
+            LeaderboardTests.PostScore("p2", "Ben", 400, "DE");
+            LeaderboardTests.PostScore("p3", "Cem", 300, "TR");
+            LeaderboardTests.PostScore("p4", "Dan", 200, "DE");
+            LeaderboardTests.PostScore("p5", "Eve", 100, "DE");
+            NotificationTests.TutorialPlayed();
+            Boot(61f);
+            var views = Get<IViewManagerService>();
+            var menu = views.GetOnly<MainView>();
+            menu.LeaderboardsButton.onClick.Invoke();
+            Frames(1f);
+            menu.PlayButton.onClick.Invoke();
+            Frames(2f);
+
+            views.GetOnly<IngameView>().IngameLeaderboardButton.onClick.Invoke();
+            Frames(1f);
+
+            var popup = views.GetOnly<IngameLeaderboardView>();
+            var rows = Enumerable.Range(0, popup.ItemContainer.childCount).Select(i => popup.ItemContainer.GetChild(i).GetComponent<IngameLeaderboardItemView>())
+                .Select(r => r.OrderText.text + " " + r.NameText.text + " " + r.ScoreText.text).OrderBy(r => r).ToArray();
+            Assert.Equal(new[] { "1 Ann 1000", "2  500", "3 Ben 400", "4 Cem 300", "5 Dan 200" }, rows);
+
+            popup.OverlayButton.onClick.Invoke();
+            Frames(2f);
+            Assert.Null(views.GetOnly<IngameLeaderboardView>());
+            Assert.True(views.GetOnly<IngameView>().IngameLeaderboardButton.interactable);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.IO;
+using System.Linq;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Game.Scripts.Views;
+using Assets.Main.Scripts.Views;
+using Assets.Plugins;
+using Fabric.Answers;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class ShareTests : ProgramTest
+    {
+        // Plays on from the main menu: drops each tray tile on the first empty cell and closes the popups on the way,
+        // until the grid is full and the game-over screen shows.
+        private GameOverView PlayUntilGameOver()
+        {
+            var views = Get<IViewManagerService>();
+            views.GetOnly<MainView>().PlayButton.onClick.Invoke();
+            Frames(2f);
+            for (var drops = 0; drops < 60 && views.GetOnly<GameOverView>() == null; drops++)
+            {
+                if (views.GetOnly<DailyBonusView>() != null) views.GetOnly<DailyBonusView>().CloseButton.onClick.Invoke();
+                if (views.GetOnly<HowToView>() != null) views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
+                if (views.GetOnly<BadgeView>() != null) views.GetOnly<BadgeView>().OverlayButton.onClick.Invoke();
+                Frames(0.5f);
+                var tile = Object.FindObjectsOfType<TileView>().FirstOrDefault(t => t.transform.parent != null && t.transform.parent.GetComponent<TileContainerView>() != null);
+                var cell = Object.FindObjectsOfType<GridTileView>().FirstOrDefault(c => c.Cell != null && c.Cell.IsEmpty());
+                if (tile == null || cell == null) continue;
+                var target = Camera.main.WorldToScreenPoint(cell.transform.position) - new Vector3(0, 80, 0);
+                Input.SetMouse(Camera.main.WorldToScreenPoint(tile.transform.position), true);
+                Frames(0.1f);
+                Input.SetMouse(target, true);
+                Frames(0.1f);
+                Input.SetMouse(target, false);
+                Frames(1f);
+            }
+            return views.GetOnly<GameOverView>();
+        }
+
+        [Fact]
+        public void SharingFromTheGameOverScreenSharesAScreenshot()
+        {
+            NotificationTests.TutorialPlayed();
+            Boot(2f);
+            var gameOver = PlayUntilGameOver();
+
+            gameOver.ShareButton.onClick.Invoke();
+            Frames(0.5f);
+
+            var share = Assert.Single(NativeShare.Shares);
+            Assert.Equal(new[] { "Can you beat my score at #SuperRummy", Application.persistentDataPath + "/screenshot.png", "https://share.example/app", "Beat My Score!" }, share);
+            Assert.True(File.Exists(share[1]));
+            Assert.True(gameOver.ButtonContainer.activeSelf);
+            Assert.False(gameOver.ShareLogo.activeSelf);
+            Assert.Contains(Answers.Events, e => e.Key == "Share");
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
