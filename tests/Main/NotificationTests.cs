@@ -20,7 +20,7 @@ namespace Tests.Main
         }
 
         // Plays on from the main menu; the server then gifts the in-game score through the member record.
-        internal void PlayAndGetTheServersScoreGift(int score)
+        private void PlayAndGetTheServersScoreGift(int score)
         {
             Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
