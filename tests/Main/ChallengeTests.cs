@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using Assets.Core.OneSignalService.Services.Interfaces;
+using Assets.Core.ViewManagerService.Services.Interfaces;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Views;
+using Facebook.Unity;
+using Firebase.Database;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class ChallengeTests : ProgramTest
+    {
+        [Fact]
+        public void PassingAFacebookFriendShowsTheChallengeAndPushesItToTheFriend()
+        {
+            PlayerPrefs.SetInt("_Facebook", 1);
+            FB.Users["100000000000002"] = "Bob";
+            FB.Scores["100000000000002"] = 300;
+            FB.Scores[FB.LocalUserId] = 100;
+            // Bob's own app wrote his member record.
+            FirebaseDatabase.DefaultInstance.RootReference.Child("/Members/bob-uid").UpdateChildrenAsync(new Dictionary<string, object>
+            {
+                { "facebook", "100000000000002" }, { "onesignal", "bob-player" }
+            });
+            NotificationTests.TutorialPlayed();
+            Boot(2f);
+
+            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            Frames(2f);
+            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", 400 } });
+            Frames(2f);
+
+            var challenge = Get<IViewManagerService>().GetOnly<ChallengeView>();
+            Assert.Equal("Local Player", challenge.BottomNameText.text);
+            Assert.Equal("1", challenge.BottomOrderText.text);
+            Assert.Equal("Bob", challenge.TopNameText.text);
+            var push = OneSignal.Posted[OneSignal.Posted.Count - 1];
+            Assert.Equal(new List<string> { "bob-player" }, push["include_player_ids"]);
+            var data = (Dictionary<string, object>)push["data"];
+            Assert.Equal("Local Player", data["other_name"]);
+            Assert.Equal("400", data["other_score"]);
+            Assert.Equal("Bob", data["name"]);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void AFriendsChallengePushShowsTheNewsAndPlayNowStartsAGame()
+        {
+            Boot(2f);
+
+            // The friend's app, having passed this player, posts the challenge to this device's player id.
+            OneSignal.PostNotification(new Dictionary<string, object>
+            {
+                { "collapse_id", "challenge" },
+                { "include_player_ids", new List<string> { Get<IOneSignalService>().PlayerId } },
+                { "data", new Dictionary<string, object>
+                    {
+                        { "type", "challenge" },
+                        { "other_name", "Bob" }, { "other_order", "1" }, { "other_score", "3100" }, { "other_firstletters", "BO" }, { "other_photo", "" },
+                        { "name", "Local Player" }, { "order", "2" }, { "score", "3000" }, { "firstletters", "LP" }, { "photo", "" }
+                    }
+                }
+            });
+            Frames(1f);
+
+            var news = Get<IViewManagerService>().GetOnly<ChallengeLoseView>();
+            Assert.Equal("Bob\npassed you!", news.DescriptionText.text);
+            Assert.Equal("3100", news.WinnerScoreText.text);
+            Assert.Equal("Local Player", news.LoserNameText.text);
+
+            news.PlayNowButton.onClick.Invoke();
+            Frames(2f);
+
+            Assert.Null(Get<IViewManagerService>().GetOnly<ChallengeLoseView>());
+            Assert.NotNull(Get<IApplicationModel>().GameInstance);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
