@@ -8,7 +8,7 @@ namespace Assets.Core.LocalizationService.Services
 {
     /// <summary>
     /// gettext lookups backed by a catalog loaded from Resources/Languages/&lt;SystemLanguage
-    /// name&gt;; without a catalog, every lookup returns the source text.
+    /// name&gt;; without a catalog, every lookup returns the source text (its arguments filled in).
     /// </summary>
     internal class Service : ILocalizationService
     {
@@ -107,7 +107,7 @@ namespace Assets.Core.LocalizationService.Services
         {
             if (_catalog == null)
             {
-                return text;
+                return string.Format(text, args);
             }
 
             return _catalog.GetString(text, args);
@@ -130,7 +130,7 @@ namespace Assets.Core.LocalizationService.Services
         {
             if (_catalog == null)
             {
-                return text;
+                return string.Format(text, args);
             }
 
             return _catalog.GetPluralString(text, pluralText, n, args);
