@@ -1,9 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.Views;
+using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
 
@@ -12,13 +15,14 @@ namespace Tests.Main
     /// <summary>A game started with the main menu's Play button by a returning player who has done the tutorial.</summary>
     public abstract class IngameTest : ProgramTest
     {
-        internal IngameView Play()
+        internal IngameView Play(Action<IPersistenceService> returning = null)
         {
             Boot(3f);
             var prefs = Get<IPersistenceService>();
             prefs.SetBool("SuperTutorial.Active", false);
             prefs.SetInt("SuperTutorial.Step", 2);
             prefs.SetBool("SuperTutorial.Trash", true);
+            if (returning != null) returning(prefs);
             View<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
             return View<IngameView>();
@@ -29,11 +33,25 @@ namespace Tests.Main
             return Get<IViewManagerService>().GetOnly<T>();
         }
 
+        /// <summary>Lets minutes of game time pass in half-second frames.</summary>
+        protected static void Wait(float seconds)
+        {
+            Host.Program.Run(seconds, 0.5f);
+        }
+
+        /// <summary>The server gives the score that reaches the level, as the cloud profile's in-game gift.</summary>
+        protected void GiftLevel(int level)
+        {
+            var score = Get<IIngameModel>().GetLevelScore(level - 1) + 1;
+            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", score } });
+            Frames(0.1f);
+        }
+
         /// <summary>Presses on the first tile of the tray, moves the finger up and lets go; tells whether a drag began.</summary>
         protected bool Press()
         {
-            var tray = Object.FindObjectOfType<TileContainerView>().transform;
-            var tile = Object.FindObjectsOfType<TileView>().First(t => t.transform.parent == tray);
+            var tray = UnityEngine.Object.FindObjectOfType<TileContainerView>().transform;
+            var tile = UnityEngine.Object.FindObjectsOfType<TileView>().First(t => t.transform.parent == tray);
             var start = Camera.main.WorldToScreenPoint(tile.transform.position);
             Input.SetMouse(start, true);
             Frames(0.05f);
