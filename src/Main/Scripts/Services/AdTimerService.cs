@@ -112,7 +112,7 @@ namespace Assets.Main.Scripts.Services
         public void SetAdShowable(bool status)
         {
             _showable = status;
-            if (_show)
+            if (_show && _showable)
                 ShowAd();
         }
 

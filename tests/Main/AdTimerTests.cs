@@ -1,0 +1,49 @@
+using System.Linq;
+using Assets.Core.AdService.Enums;
+using Assets.Core.AdService.Interfaces;
+using Assets.Game.Scripts.Views;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class AdTimerTests : IngameTest
+    {
+        [Fact]
+        public void FromLevelTwentyTheTimerCountsDownAndItsInterstitialWaitsForTheDragToEnd()
+        {
+            var ingame = Play();
+            GiftLevel(20);
+            Frames(1f);
+            Assert.True(ingame.AdTimerText.gameObject.activeSelf);
+            Assert.Equal("Ad 09:59", ingame.AdTimerText.text);
+            var firebase = Get<IFirebaseService>();
+
+            Wait(600f);
+            Assert.Equal(0, firebase.ShownInterstitialCount);
+            // The time ran out before any drag: the interstitial waits while a drag goes on and shows when it ends.
+            var tray = Object.FindObjectOfType<TileContainerView>().transform;
+            var tile = Object.FindObjectsOfType<TileView>().First(t => t.transform.parent == tray);
+            var start = Camera.main.WorldToScreenPoint(tile.transform.position);
+            Input.SetMouse(start, true);
+            Frames(0.05f);
+            Input.SetMouse(start + new Vector3(0, 100, 0), true);
+            Frames(0.5f);
+            Assert.Equal(0, firebase.ShownInterstitialCount);
+
+            Input.SetMouse(start + new Vector3(0, 100, 0), false);
+            Frames(0.5f);
+            Assert.Equal(1, firebase.ShownInterstitialCount);
+            Frames(1f);
+            Assert.StartsWith("Ad 09:5", ingame.AdTimerText.text);
+
+            // The next round shows one again, loaded anew after the first was used.
+            Wait(600f);
+            Press();
+            Assert.Equal(2, firebase.ShownInterstitialCount);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}

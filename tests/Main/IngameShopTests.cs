@@ -1,0 +1,51 @@
+using Assets.Core.PersistenceService.Services;
+using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Views;
+using Assets.Main.Scripts.Views.IngameShopViews;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class IngameShopTests : IngameTest
+    {
+        [Fact]
+        public void FromLevelTenTheMoveButtonSellsMovesForDiamondsAndTheTrashTabGivesTwoForAVideo()
+        {
+            new PlayerPrefsService().SetInt("Diamonds", 1000);
+            var ingame = Play();
+            GiftLevel(10);
+            var app = Get<IApplicationModel>();
+            var diamonds = app.Diamonds;
+
+            ingame.MoveButton.onClick.Invoke();
+            Frames(0.2f);
+            var shop = View<IngameShopView>();
+            var moves = Object.FindObjectOfType<IngameMoveShopView>();
+            Assert.True(shop.TabMove.activeSelf);
+            Assert.Equal("+5", moves.Label5.text);
+            Assert.False(Press());
+
+            moves.Button5.onClick.Invoke();
+            Frames(2f);
+            Assert.Equal(diamonds - 250, app.Diamonds);
+            Assert.Equal(10, app.Moves);
+            Assert.Equal("10", ingame.MoveRightCountText.text);
+
+            shop.TabTrashButton.onClick.Invoke();
+            Frames(0.2f);
+            var trashes = Object.FindObjectOfType<IngameTrashShopView>();
+            Assert.True(trashes.Button2.interactable);
+            trashes.Button2.onClick.Invoke();
+            Frames(2f);
+            Assert.Equal(7, app.Trashes);
+            Assert.Equal("7", ingame.TrashRightCountText.text);
+
+            shop.CloseButton.onClick.Invoke();
+            Frames(0.2f);
+            Assert.Null(View<IngameShopView>());
+            Assert.True(Press());
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
