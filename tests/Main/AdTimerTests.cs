@@ -14,14 +14,15 @@ namespace Tests.Main
         [Fact]
         public void FromLevelTwentyTheTimerCountsDownAndItsInterstitialWaitsForTheDragToEnd()
         {
-            var ingame = Play();
+            // The returning player's timer kept 30 seconds from the last session.
+            var ingame = Play(prefs => prefs.SetInt("AdTimer", 30));
             GiftLevel(20);
             Frames(1f);
             Assert.True(ingame.AdTimerText.gameObject.activeSelf);
-            Assert.Equal("Ad 09:59", ingame.AdTimerText.text);
+            Assert.Equal("Ad 00:29", ingame.AdTimerText.text);
             var firebase = Get<IFirebaseService>();
 
-            Wait(600f);
+            Wait(30f);
             Assert.Equal(0, firebase.ShownInterstitialCount);
             // The time ran out before any drag: the interstitial waits while a drag goes on and shows when it ends.
             var tray = Object.FindObjectOfType<TileContainerView>().transform;
