@@ -1,9 +1,12 @@
+using System.Linq;
 using Assets.Core.IAPService;
 using Assets.Core.IAPService.Services.Interfaces;
 using Assets.Main.Scripts;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
+using Assets.Game.Scripts.SuperRummyService.Enums;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Main
@@ -11,7 +14,7 @@ namespace Tests.Main
     public class DiamondShopTests : IngameTest
     {
         [Fact]
-        public void TheMenuShopOffersThePacksAndAnUnpaidPurchaseEndsInTheFailureAlert()
+        public void TheMenuShopOffersThePacksAnUnpaidPurchaseEndsInTheFailureAlertAndRestoreIsConfirmed()
         {
             Boot(3f);
             View<MainView>().InAppPurchaseButton.onClick.Invoke();
@@ -26,6 +29,13 @@ namespace Tests.Main
             Assert.StartsWith("Failed to buy ", View<AlertView>().ContentText.text);
             Assert.Null(View<LoadingView>());
             Assert.Equal(200, Get<IApplicationModel>().Diamonds);
+
+            View<AlertView>().CloseButton.onClick.Invoke();
+            Frames(0.5f);
+            Assert.Null(View<AlertView>());
+            shop.RestorePurchasesButton.onClick.Invoke();
+            Frames(0.2f);
+            Assert.Equal("Purchases restored!", View<AlertView>().ContentText.text);
             Assert.Empty(PlayerLoop.Errors);
         }
 
@@ -47,6 +57,26 @@ namespace Tests.Main
 
             Frames(2f);
             Assert.Equal(8200, app.Diamonds);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void ABoosterShortOfDiamondsOffersMoreDiamondsAndTheGameGoesOnWhenTheShopCloses()
+        {
+            Play();
+            Object.FindObjectsOfType<BoosterView>().Single(b => b.Type == BoosterType.Tnt).GetComponent<Button>().onClick.Invoke();
+            Frames(0.2f);
+            var prompt = View<GoShopView>();
+            Assert.Equal("Need More Diamonds", prompt.DescriptionText.text);
+            Assert.False(Press());
+
+            prompt.MoreDiamondsButton.onClick.Invoke();
+            Frames(0.5f);
+            Assert.Null(View<GoShopView>());
+            View<IAPView>().CloseButton.onClick.Invoke();
+            Frames(0.2f);
+            Assert.Null(View<IAPView>());
+            Assert.True(Press());
             Assert.Empty(PlayerLoop.Errors);
         }
     }
