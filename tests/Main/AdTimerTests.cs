@@ -1,8 +1,3 @@
-using System.Linq;
-using Assets.Core.AdService.Enums;
-using Assets.Core.AdService.Interfaces;
-using Assets.Game.Scripts.Views;
-using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using UnityEngine;
 using Xunit;
@@ -25,17 +20,11 @@ namespace Tests.Main
             Wait(30f);
             Assert.Equal(0, firebase.ShownInterstitialCount);
             // The time ran out before any drag: the interstitial waits while a drag goes on and shows when it ends.
-            var tray = Object.FindObjectOfType<TileContainerView>().transform;
-            var tile = Object.FindObjectsOfType<TileView>().First(t => t.transform.parent == tray);
-            var start = Camera.main.WorldToScreenPoint(tile.transform.position);
-            Input.SetMouse(start, true);
-            Frames(0.05f);
-            Input.SetMouse(start + new Vector3(0, 100, 0), true);
+            var finger = Hold();
             Frames(0.5f);
             Assert.Equal(0, firebase.ShownInterstitialCount);
 
-            Input.SetMouse(start + new Vector3(0, 100, 0), false);
-            Frames(0.5f);
+            LetGo(finger);
             Assert.Equal(1, firebase.ShownInterstitialCount);
             Frames(1f);
             Assert.StartsWith("Ad 09:5", ingame.AdTimerText.text);

@@ -28,8 +28,7 @@ namespace Tests.Main
             var model = Get<IIngameModel>();
             Assert.Equal(1, model.Level);
             var offer = View<CheckpointView>();
-            Assert.Contains("5", offer.DescriptionText.text);
-            Assert.StartsWith("DO YOU WANT TO START FROM LEVEL ", offer.DescriptionText.text);
+            Assert.Equal("DO YOU WANT TO START FROM LEVEL <color=#E63C6C><b><size=70>5</size></b></color>?", offer.DescriptionText.text);
 
             offer.YesButton.onClick.Invoke();
             Frames(1f);

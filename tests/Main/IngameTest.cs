@@ -50,6 +50,15 @@ namespace Tests.Main
         /// <summary>Presses on the first tile of the tray, moves the finger up and lets go; tells whether a drag began.</summary>
         protected bool Press()
         {
+            var finger = Hold();
+            var dragging = Get<IIngameModel>().State == GameState.Dragging;
+            LetGo(finger);
+            return dragging;
+        }
+
+        /// <summary>Presses on the first tile of the tray and moves the finger up, keeping it down; gives where it is.</summary>
+        protected static Vector3 Hold()
+        {
             var tray = UnityEngine.Object.FindObjectOfType<TileContainerView>().transform;
             var tile = UnityEngine.Object.FindObjectsOfType<TileView>().First(t => t.transform.parent == tray);
             var start = Camera.main.WorldToScreenPoint(tile.transform.position);
@@ -57,10 +66,13 @@ namespace Tests.Main
             Frames(0.05f);
             Input.SetMouse(start + new Vector3(0, 100, 0), true);
             Frames(0.05f);
-            var dragging = Get<IIngameModel>().State == GameState.Dragging;
-            Input.SetMouse(start + new Vector3(0, 100, 0), false);
+            return start + new Vector3(0, 100, 0);
+        }
+
+        protected static void LetGo(Vector3 finger)
+        {
+            Input.SetMouse(finger, false);
             Frames(0.5f);
-            return dragging;
         }
     }
 }
