@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
-using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
 
