@@ -17,7 +17,7 @@ namespace Tests.Main
             Assert.Equal("Day 1", bonus.ItemDayText.text);
             Assert.Equal("+10", bonus.ItemRewardText.text);
             Assert.Equal("Day 2", bonus.ItemRightDayText.text);
-            Assert.False(bonus.ItemLeft.gameObject.activeSelf);
+            Assert.False(bonus.ItemLeftDayText.gameObject.activeInHierarchy);
 
             bonus.CloseButton.onClick.Invoke();
             Frames(2f);
