@@ -1,0 +1,39 @@
+using Assets.Main.Scripts.Services.Interfaces;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Main
+{
+    public class AdTimerTests : IngameTest
+    {
+        [Fact]
+        public void FromLevelTwentyTheTimerCountsDownAndItsInterstitialWaitsForTheDragToEnd()
+        {
+            // The returning player's timer kept 30 seconds from the last session.
+            var ingame = Play(prefs => prefs.SetInt("AdTimer", 30));
+            GiftLevel(20);
+            Frames(1f);
+            Assert.True(ingame.AdTimerText.gameObject.activeSelf);
+            Assert.Equal("Ad 00:29", ingame.AdTimerText.text);
+            var firebase = Get<IFirebaseService>();
+
+            Wait(30f);
+            Assert.Equal(0, firebase.ShownInterstitialCount);
+            // The time ran out before any drag: the interstitial waits while a drag goes on and shows when it ends.
+            var finger = Hold();
+            Frames(0.5f);
+            Assert.Equal(0, firebase.ShownInterstitialCount);
+
+            LetGo(finger);
+            Assert.Equal(1, firebase.ShownInterstitialCount);
+            Frames(1f);
+            Assert.StartsWith("Ad 09:5", ingame.AdTimerText.text);
+
+            // The next round shows one again, loaded anew after the first was used.
+            Wait(600f);
+            Press();
+            Assert.Equal(2, firebase.ShownInterstitialCount);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+    }
+}
