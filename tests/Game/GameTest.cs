@@ -15,8 +15,8 @@ namespace Tests.Game
     public abstract class GameTest : ProgramTest
     {
         /// <summary>Boots to the main menu, marks the tutorial done as TutorialService leaves it, optionally puts a
-        /// saved game in place, presses Play and lets the tray be dealt.</summary>
-        protected void Play(SaveGameVO saved = null)
+        /// saved game or other device data in place, presses Play and lets the tray be dealt.</summary>
+        internal void Play(SaveGameVO saved = null, System.Action<IPersistenceService> returning = null)
         {
             Boot(3f);
             var persistence = Get<IPersistenceService>();
@@ -26,6 +26,7 @@ namespace Tests.Game
             {
                 persistence.SetString("SaveGame", JsonConvert.SerializeObject(saved));
             }
+            if (returning != null) returning(persistence);
             PressPlay();
         }
 

@@ -8,23 +8,21 @@ using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.Views;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
+using Tests.Game;
 using UnityEngine;
 
 namespace Tests.Main
 {
     /// <summary>A game started with the main menu's Play button by a returning player who has done the tutorial.</summary>
-    public abstract class IngameTest : ProgramTest
+    public abstract class IngameTest : GameTest
     {
         internal IngameView Play(Action<IPersistenceService> returning = null)
         {
-            Boot(3f);
-            var prefs = Get<IPersistenceService>();
-            prefs.SetBool("SuperTutorial.Active", false);
-            prefs.SetInt("SuperTutorial.Step", 2);
-            prefs.SetBool("SuperTutorial.Trash", true);
-            if (returning != null) returning(prefs);
-            View<MainView>().PlayButton.onClick.Invoke();
-            Frames(2f);
+            Play(null, prefs =>
+            {
+                prefs.SetBool("SuperTutorial.Trash", true);
+                if (returning != null) returning(prefs);
+            });
             return View<IngameView>();
         }
 
