@@ -49,6 +49,7 @@ namespace Tests.Core
             canvas.transform.SetParent(bootstrap.transform, false);
             _views = _context.injectionBinder.GetInstance<IViewManagerService>();
             _views.SetRoot(canvas.AddComponent<Canvas>());
+            _views.BasePath = "Views/";
             _root = canvas.transform;
             _breadcrumbs = _context.injectionBinder.GetInstance<IBreadcrumbsService>();
         }

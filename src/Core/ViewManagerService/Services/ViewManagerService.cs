@@ -12,7 +12,7 @@ namespace Assets.Core.ViewManagerService.Services
     /// </summary>
     public class ViewManagerService : IViewManagerService
     {
-        public string BasePath { get; set; } = "Views/";
+        public string BasePath { get; set; }
 
         private Canvas _root;
         private readonly List<MonoBehaviour> _views = new List<MonoBehaviour>();
