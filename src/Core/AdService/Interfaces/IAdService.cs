@@ -9,11 +9,9 @@ namespace Assets.Core.AdService.Interfaces
     {
         bool IsReady(AdType type);
         bool IsShowing(AdType type);
-        bool IsBlocked(AdType type);
         void Load(AdType type, bool cache = false);
         void Load(AdType type, AdPosition position, bool cache = false);
         void Show(AdType type);
-        void Hide();
         void Hide(AdType type);
         void SetBlocked(AdType type, bool status);
     }

@@ -12,12 +12,6 @@ namespace Assets.Core.AudioService.Models.Interfaces
 
         float MasterVolume { get; set; }
 
-        float ToggleVolume();
-
-        bool RegisterClip(int id, AudioClip clip);
-
-        bool UnregisterClip(int id);
-
         AudioClip GetClip(int id);
     }
 }
