@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Assets.Core;
 using Assets.Main.Scripts;
-using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
 using UnityEngine;
 
 namespace Tests
@@ -19,7 +18,6 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _persistent);
             PlayerLoop.Reset();
-            MVCSContext.Reset();
         }
 
         /// <summary>Builds the first scene as the host does and runs the given seconds of frames.</summary>
@@ -44,7 +42,6 @@ namespace Tests
         public virtual void Dispose()
         {
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
             if (Directory.Exists(_persistent))
             {

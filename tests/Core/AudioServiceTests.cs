@@ -19,7 +19,6 @@ namespace Tests.Core
         public AudioServiceTests()
         {
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             _context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
             PersistenceServiceConfig.Bind<PlayerPrefsService>(_context);
             AudioServiceConfig.Bind(_context);

@@ -18,7 +18,6 @@ namespace Tests.Core
         public LocalizationServiceTests()
         {
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             var context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
             LocalizationConfig.Bind(context);
             _service = context.injectionBinder.GetInstance<ILocalizationService>();

@@ -16,7 +16,6 @@ namespace Tests.Core
         public void TheClipAlonePlaysAtFullVolume()
         {
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             var context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
             PersistenceServiceConfig.Bind<PlayerPrefsService>(context);
             AudioServiceConfig.Bind(context);

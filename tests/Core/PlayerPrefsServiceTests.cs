@@ -30,7 +30,6 @@ namespace Tests.Core
 
         private static IPersistenceService BoundService()
         {
-            MVCSContext.Reset();
             var context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
             PersistenceServiceConfig.Bind<PlayerPrefsService>(context);
             return context.injectionBinder.GetInstance<IPersistenceService>();

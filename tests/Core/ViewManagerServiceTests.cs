@@ -32,7 +32,6 @@ namespace Tests.Core
         public ViewManagerServiceTests()
         {
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             foreach (var name in new[] { "PopupView", "BannerView" })
             {
                 Directory.CreateDirectory(Views);

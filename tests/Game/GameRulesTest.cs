@@ -26,7 +26,6 @@ namespace Tests.Game
         protected void Start()
         {
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             Boot();
             _game = new SignalContext(new GameObject("Game").AddComponent<ContextView>());
             SuperRummyServiceConfig.Bind(_game);

@@ -3,7 +3,6 @@ using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
-using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +20,6 @@ namespace Tests.Game
 
             // The app is closed and started again on the same device data.
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             Boot(3f);
             PressPlay();
 

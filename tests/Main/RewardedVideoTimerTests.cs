@@ -4,7 +4,6 @@ using System.Globalization;
 using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Services.Signals;
-using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +20,6 @@ namespace Tests.Main
             Get<IPersistenceService>().SetString("RewardedVideoLastWatch", DateTime.Now.AddHours(-1).ToString(CultureInfo.CurrentCulture));
             Get<IPersistenceService>().Save();
             PlayerLoop.Reset();
-            MVCSContext.Reset();
             Boot();
             return Get<IRewardedVideoTimerService>();
         }

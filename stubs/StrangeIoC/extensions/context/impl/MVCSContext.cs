@@ -16,6 +16,12 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.context.impl
     {
         internal static MVCSContext firstContext;
 
+        // An engine reset (tests starting the app again) forgets the first context and so the shared bindings.
+        static MVCSContext()
+        {
+            PlayerLoop.ResetHooks.Add(() => firstContext = null);
+        }
+
         public MVCSContext(MonoBehaviour view, ContextStartupFlags flags)
         {
             var binder = new CrossContextInjectionBinder();
@@ -65,12 +71,6 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.context.impl
 
         protected virtual void mapBindings()
         {
-        }
-
-        // Forgets the first context and so the shared bindings, for tests that start the app again.
-        internal static void Reset()
-        {
-            firstContext = null;
         }
     }
 }
