@@ -24,7 +24,9 @@ namespace UnityEngine
         internal static GameObject Read(string file)
         {
             List<KeyValuePair<JObject, GameObject>> nodes = new List<KeyValuePair<JObject, GameObject>>();
-            GameObject root = Build(JObject.Parse(File.ReadAllText(file)), null, nodes);
+            // Fields the file sets to null stay empty: no placeholder is made for them.
+            HashSet<Tuple<object, string>> leftEmpty = new HashSet<Tuple<object, string>>();
+            GameObject root = Build(JObject.Parse(File.ReadAllText(file)), null, nodes, leftEmpty);
             foreach (KeyValuePair<JObject, GameObject> node in nodes)
             {
                 JObject fields = node.Key["fields"] as JObject;
@@ -33,18 +35,18 @@ namespace UnityEngine
                 {
                     object target = FindComponent(node.Value, component.Name);
                     if (target == null) throw new InvalidDataException(file + ": no component " + component.Name + " on " + node.Value.name);
-                    SetMembers(target, (JObject)component.Value, nodes, file);
+                    SetMembers(target, (JObject)component.Value, nodes, leftEmpty, file);
                 }
             }
             foreach (KeyValuePair<JObject, GameObject> node in nodes)
             {
-                foreach (Component c in node.Value.components.ToArray()) FillUnset(c, 0);
+                foreach (Component c in node.Value.components.ToArray()) FillUnset(c, 0, leftEmpty);
             }
-            leftEmpty.Clear();
             return root;
         }
 
-        private static GameObject Build(JObject json, Transform parent, List<KeyValuePair<JObject, GameObject>> nodes)
+        private static GameObject Build(JObject json, Transform parent, List<KeyValuePair<JObject, GameObject>> nodes,
+            HashSet<Tuple<object, string>> leftEmpty)
         {
             GameObject go = new GameObject((string)json["name"] ?? "GameObject", true);
             nodes.Add(new KeyValuePair<JObject, GameObject>(json, go));
@@ -56,11 +58,11 @@ namespace UnityEngine
             {
                 foreach (JToken name in components) go.AddComponent(FindType((string)name));
             }
-            if (json["position"] != null) go.transform.localPosition = (Vector3)Convert(json["position"], typeof(Vector3), nodes, "");
+            if (json["position"] != null) go.transform.localPosition = (Vector3)Convert(json["position"], typeof(Vector3), nodes, leftEmpty, "");
             JArray children = json["children"] as JArray;
             if (children != null)
             {
-                foreach (JToken child in children) Build((JObject)child, go.transform, nodes);
+                foreach (JToken child in children) Build((JObject)child, go.transform, nodes, leftEmpty);
             }
             return go;
         }
@@ -91,10 +93,8 @@ namespace UnityEngine
             return null;
         }
 
-        // Fields the file sets to null stay empty: no placeholder is made for them.
-        private static readonly HashSet<Tuple<object, string>> leftEmpty = new HashSet<Tuple<object, string>>();
-
-        private static void SetMembers(object target, JObject values, List<KeyValuePair<JObject, GameObject>> nodes, string file)
+        private static void SetMembers(object target, JObject values, List<KeyValuePair<JObject, GameObject>> nodes,
+            HashSet<Tuple<object, string>> leftEmpty, string file)
         {
             foreach (JProperty value in values.Properties())
             {
@@ -106,13 +106,14 @@ namespace UnityEngine
                     property = field == null ? t.GetProperty(value.Name, Members | BindingFlags.DeclaredOnly) : null;
                 }
                 if (field != null && value.Value.Type == JTokenType.Null) leftEmpty.Add(Tuple.Create(target, field.Name));
-                if (field != null) field.SetValue(target, Convert(value.Value, field.FieldType, nodes, file));
-                else if (property != null && property.CanWrite) property.SetValue(target, Convert(value.Value, property.PropertyType, nodes, file));
+                if (field != null) field.SetValue(target, Convert(value.Value, field.FieldType, nodes, leftEmpty, file));
+                else if (property != null && property.CanWrite) property.SetValue(target, Convert(value.Value, property.PropertyType, nodes, leftEmpty, file));
                 else throw new InvalidDataException(file + ": no member " + value.Name + " on " + target.GetType().Name);
             }
         }
 
-        private static object Convert(JToken token, Type type, List<KeyValuePair<JObject, GameObject>> nodes, string file)
+        private static object Convert(JToken token, Type type, List<KeyValuePair<JObject, GameObject>> nodes,
+            HashSet<Tuple<object, string>> leftEmpty, string file)
         {
             if (token == null || token.Type == JTokenType.Null) return null;
             string text = token.Type == JTokenType.String ? (string)token : null;
@@ -131,7 +132,7 @@ namespace UnityEngine
                 IList list = type.IsArray ? (IList)Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
                 for (int i = 0; i < items.Count; i++)
                 {
-                    object item = Convert(items[i], element, nodes, file);
+                    object item = Convert(items[i], element, nodes, leftEmpty, file);
                     if (type.IsArray) list[i] = item;
                     else list.Add(item);
                 }
@@ -142,7 +143,7 @@ namespace UnityEngine
             if (members != null)
             {
                 object instance = Activator.CreateInstance(type, true);
-                SetMembers(instance, members, nodes, file);
+                SetMembers(instance, members, nodes, leftEmpty, file);
                 return instance;
             }
             return token.ToObject(type);
@@ -157,7 +158,7 @@ namespace UnityEngine
             return null;
         }
 
-        private static void FillUnset(Component component, int depth)
+        private static void FillUnset(Component component, int depth, HashSet<Tuple<object, string>> leftEmpty)
         {
             for (Type t = component.GetType(); t != null && t != typeof(Component); t = t.BaseType)
             {
@@ -181,7 +182,7 @@ namespace UnityEngine
                         f.SetValue(component, placeholder);
                         if (depth < 2)
                         {
-                            foreach (Component c in child.components.ToArray()) FillUnset(c, depth + 1);
+                            foreach (Component c in child.components.ToArray()) FillUnset(c, depth + 1, leftEmpty);
                         }
                     }
                     else
