@@ -65,14 +65,9 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
         {
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
-            foreach (GameObject go in Scene.objects.ToArray())
+            foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
             {
-                if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                {
-                    Collider2D collider = c as Collider2D;
-                    if (collider != null && !c.m_Destroyed && collider.enabled && collider.Contains(origin)) hits.Add(new RaycastHit2D(collider));
-                }
+                if (collider.enabled && collider.Contains(origin)) hits.Add(new RaycastHit2D(collider));
             }
             return hits.ToArray();
         }
