@@ -88,9 +88,7 @@ namespace UnityEngine
             float scale = 2f * m_WorldCamera.orthographicSize / Screen.height;
             Vector3 eye = m_WorldCamera.transform.position;
             transform.position = new Vector3(eye.x, eye.y, 0);
-            Vector3 parentScale = transform.parent == null ? Vector3.one : transform.parent.lossyScale;
-            transform.localScale = new Vector3(parentScale.x == 0 ? 0 : scale / parentScale.x, parentScale.y == 0 ? 0 : scale / parentScale.y,
-                parentScale.z == 0 ? 0 : scale / parentScale.z);
+            transform.SetLossyScale(new Vector3(scale, scale, scale));
             RectTransform rect = transform as RectTransform;
             if (rect != null) rect.sizeDelta = new Vector2(Screen.width, Screen.height);
         }

@@ -54,9 +54,15 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = world;
-                m_LocalScale = newParent == null ? scale : Divide(scale, newParent.lossyScale);
+                SetLossyScale(scale);
             }
             if (!gameObject.isAsset && wasActive != gameObject.activeInHierarchy) Scene.Refresh(gameObject);
+        }
+
+        // Sets the local scale that gives this world (lossy) scale under the current parent.
+        internal void SetLossyScale(Vector3 s)
+        {
+            m_LocalScale = m_Parent == null ? s : Divide(s, m_Parent.lossyScale);
         }
 
         public void SetAsFirstSibling()
