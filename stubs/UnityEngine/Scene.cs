@@ -29,18 +29,8 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray()) RefreshComponent(c);
             foreach (Transform child in go.transform.m_Children.ToArray())
             {
-                if (child.m_GameObject.m_Active || HasRunning(child.m_GameObject)) Refresh(child.m_GameObject);
+                if (child.m_GameObject.m_Active) Refresh(child.m_GameObject);
             }
-        }
-
-        private static bool HasRunning(GameObject go)
-        {
-            foreach (Component c in go.components)
-            {
-                Behaviour b = c as Behaviour;
-                if (b != null && b.m_Running) return true;
-            }
-            return false;
         }
 
         internal static void RefreshComponent(Component c)
