@@ -17,7 +17,7 @@ namespace UnityEngine
             if (map == null) map = new Dictionary<Object, Object>();
             List<GameObject> created = new List<GameObject>();
             GameObject root = CloneTree(original, map, created);
-            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+            foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
             }
@@ -78,7 +78,7 @@ namespace UnityEngine
 
         private static bool IsSerializable(Type type)
         {
-            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType) return true;
+            if (type == typeof(string) || type.IsValueType) return true;
             if (typeof(Object).IsAssignableFrom(type)) return true;
             if (type.IsArray) return type.GetArrayRank() == 1 && IsSerializable(type.GetElementType());
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(type.GetGenericArguments()[0]);
