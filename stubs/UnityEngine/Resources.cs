@@ -23,20 +23,19 @@ namespace UnityEngine
         {
             string key = type.FullName + ":" + path;
             Object asset;
-            if (cache.TryGetValue(key, out asset) && (object)asset != null) return asset;
+            if (cache.TryGetValue(key, out asset)) return asset;
             asset = Read(path, type);
-            cache[key] = asset;
+            if ((object)asset != null) cache[key] = asset;
             return asset;
         }
 
         private static Object Read(string path, Type type)
         {
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(GameObject))
             {
                 string file = Path.Combine(Root, path + ".json");
                 if (!File.Exists(file)) return null;
-                GameObject prefab = Prefab.Read(file);
-                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+                return Prefab.Read(file);
             }
             if (type == typeof(TextAsset))
             {
