@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
-        public static bool GetMouseButton(int button) { return button == 0 && (pressed || down); }
-
         internal static void NextFrame()
         {
             down = pendingDown;

@@ -100,11 +100,7 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
     }
 
-    public class Renderer : Component
-    {
-    }
-
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         [SerializeField] private Color m_Color = Color.white;
 

@@ -6,14 +6,12 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float delta)
         {
-            unscaledDeltaTime = delta;
             deltaTime = delta * timeScale;
             time += deltaTime;
             realtimeSinceStartup += delta;
@@ -22,7 +20,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+            time = deltaTime = realtimeSinceStartup = 0;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Social, UnityEngine.SocialPlatforms (ILocalUser, IUserProfile) and
 // UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform (Unity's game-services front, absent here): the local
-// user signs in at once, ReportScore records the score and answers true, ShowLeaderboardUI is recorded.
+// user signs in at once, ReportScore records the score and answers true, ShowLeaderboardUI shows nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -46,7 +46,6 @@ namespace UnityEngine
     {
         private static LocalUser user = new LocalUser();
         internal static readonly List<KeyValuePair<string, long>> ReportedScores = new List<KeyValuePair<string, long>>();
-        internal static int LeaderboardShown;
 
         static Social()
         {
@@ -54,7 +53,6 @@ namespace UnityEngine
             {
                 user = new LocalUser();
                 ReportedScores.Clear();
-                LeaderboardShown = 0;
             });
         }
 
@@ -68,7 +66,6 @@ namespace UnityEngine
 
         public static void ShowLeaderboardUI()
         {
-            LeaderboardShown++;
         }
     }
 }
