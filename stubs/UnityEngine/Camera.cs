@@ -37,17 +37,23 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             Vector3 eye = transform.position;
-            float halfHeight = orthographicSize, halfWidth = orthographicSize * Screen.width / Screen.height;
-            return new Vector3(eye.x + (position.x / Screen.width * 2f - 1f) * halfWidth,
-                eye.y + (position.y / Screen.height * 2f - 1f) * halfHeight, eye.z + position.z);
+            Vector2 half = HalfSize();
+            return new Vector3(eye.x + (position.x / Screen.width * 2f - 1f) * half.x,
+                eye.y + (position.y / Screen.height * 2f - 1f) * half.y, eye.z + position.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 eye = transform.position;
-            float halfHeight = orthographicSize, halfWidth = orthographicSize * Screen.width / Screen.height;
-            return new Vector3(((position.x - eye.x) / halfWidth + 1f) * 0.5f * Screen.width,
-                ((position.y - eye.y) / halfHeight + 1f) * 0.5f * Screen.height, position.z - eye.z);
+            Vector2 half = HalfSize();
+            return new Vector3(((position.x - eye.x) / half.x + 1f) * 0.5f * Screen.width,
+                ((position.y - eye.y) / half.y + 1f) * 0.5f * Screen.height, position.z - eye.z);
+        }
+
+        // Half the view's width and height in world units.
+        private Vector2 HalfSize()
+        {
+            return new Vector2(orthographicSize * Screen.width / Screen.height, orthographicSize);
         }
 
         public Ray ScreenPointToRay(Vector3 position)

@@ -76,7 +76,7 @@ namespace UnityEngine
         internal bool Ready()
         {
             if (done) return false;
-            if (wait is WaitForEndOfFrame) return false;
+            if (WaitsForEndOfFrame) return false;
             if (Time.frameCount <= waitFrame) return false;
             if (wait is WaitForSeconds) return Time.time >= waitUntil;
             if (wait is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= waitUntil;
