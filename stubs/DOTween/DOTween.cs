@@ -1,6 +1,7 @@
-// Stand-in for DG.Tweening.DOTween (DOTween, absent here): makes sequences and keeps the running tweens. Its update
-// runs in the engine's frame loop (PlayerLoop.FrameHooks) and moves every running, unpaused tween by the frame's game
-// time; tweens made during that update start in the next frame. The engine's reset kills every tween.
+// Stand-in for DG.Tweening.DOTween (DOTween, absent here): makes sequences and keeps the running tweens (a tween nested
+// in a sequence leaves them). Its update runs in the engine's frame loop (PlayerLoop.FrameHooks) and moves every
+// running, unpaused tween by the frame's game time; tweens made during that update start in the next frame. The
+// engine's reset kills every running tween (a nested one then stops with its sequence).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,6 +27,12 @@ namespace DG.Tweening
             tweens.Add(tween);
         }
 
+        // A tween nested in a sequence leaves the list: the sequence moves it from then on.
+        internal static void Remove(Tween tween)
+        {
+            tweens.Remove(tween);
+        }
+
         internal static T To<T>(T tweener, object target, float duration, System.Action startup, System.Action<float> setter)
             where T : Tweener
         {
@@ -36,13 +43,13 @@ namespace DG.Tweening
             return tweener;
         }
 
-        // Kills (or completes, then kills) the running tweens of a target; tweens nested in a sequence are not its own.
+        // Kills (or completes, then kills) the running tweens of a target; tweens nested in a sequence are not among them.
         internal static int Kill(object target, bool complete)
         {
             int count = 0;
             foreach (Tween tween in tweens.ToArray())
             {
-                if (tween.killed || tween.sequence != null || tween.target != target) continue;
+                if (tween.killed || tween.target != target) continue;
                 tween.DoKill(complete);
                 count++;
             }
@@ -54,11 +61,11 @@ namespace DG.Tweening
             float delta = Time.deltaTime;
             foreach (Tween tween in tweens.ToArray())
             {
-                if (tween.killed || tween.paused || tween.sequence != null) continue;
+                if (tween.killed || tween.paused) continue;
                 tween.elapsed += delta;
                 if (tween.elapsed >= tween.delay) tween.Goto(tween.elapsed - tween.delay);
             }
-            tweens.RemoveAll(t => t.killed || t.sequence != null);
+            tweens.RemoveAll(t => t.killed);
         }
 
         private static void Reset()

@@ -22,6 +22,7 @@ namespace DG.Tweening
         internal Sequence DoInsert(float at, Tween tween)
         {
             tween.sequence = this;
+            DOTween.Remove(tween);
             at += tween.delay;
             tween.delay = 0;
             if (tween.loops < 0) tween.loops = 1;
