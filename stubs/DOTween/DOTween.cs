@@ -33,7 +33,7 @@ namespace DG.Tweening
             tweens.Remove(tween);
         }
 
-        internal static T To<T>(T tweener, object target, float duration, System.Action startup, System.Action<float> setter)
+        internal static T To<T>(T tweener, object target, float duration, TweenCallback startup, System.Action<float> setter)
             where T : Tweener
         {
             tweener.target = target;

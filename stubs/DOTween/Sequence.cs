@@ -38,10 +38,6 @@ namespace DG.Tweening
             return this;
         }
 
-        protected override void Startup()
-        {
-        }
-
         protected override void Apply(float time)
         {
             for (int i = 0; i < items.Count && !killed; i++)

@@ -34,7 +34,10 @@ namespace DG.Tweening
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
 
-        protected abstract void Startup();
+        // Reads the start values when the tween starts.
+        protected virtual void Startup()
+        {
+        }
 
         // Sets the state at the given time within one loop (0 to duration, already turned round for a Yoyo loop).
         protected abstract void Apply(float time);
@@ -94,16 +97,19 @@ namespace DG.Tweening
             killed = true;
         }
 
-        internal static void Call(TweenCallback callback)
+        // Runs a callback, if any, reporting its exception; false when it threw.
+        internal static bool Call(TweenCallback callback)
         {
-            if (callback == null) return;
+            if (callback == null) return true;
             try
             {
                 callback();
+                return true;
             }
             catch (Exception e)
             {
                 UnityEngine.PlayerLoop.Report(e);
+                return false;
             }
         }
 
@@ -115,24 +121,19 @@ namespace DG.Tweening
 
     public abstract class Tweener : Tween
     {
-        internal Action startup;
+        internal TweenCallback startup;
         internal Action<float> setter;
 
         protected override void Startup()
         {
-            if (startup != null) Guard(startup);
+            if (!Call(startup)) killed = true;
         }
 
         protected override void Apply(float time)
         {
-            Guard(() => setter(Evaluate(ease, duration > 0 ? time / duration : 1)));
-        }
-
-        private void Guard(Action action)
-        {
             try
             {
-                action();
+                setter(Evaluate(ease, duration > 0 ? time / duration : 1));
             }
             catch (Exception e)
             {
