@@ -19,7 +19,7 @@ namespace DG.Tweening
         public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
         {
             return DOTween.To(new TweenerCore<float, float, FloatOptions>(), null, duration, null,
-                e => onVirtualUpdate(from + (to - from) * e));
+                e => onVirtualUpdate(ShortcutExtensions.Lerp(from, to, e)));
         }
     }
 }

@@ -6,6 +6,7 @@ using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using UnityEngine.UI;
+using static DG.Tweening.ShortcutExtensions;
 
 namespace DG.Tweening
 {
@@ -18,24 +19,20 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return DOTween.To(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
-                () => from = target.position, e => target.position = Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
+                () => target.position, (from, e) => target.position = Lerp(from, endValue, e));
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.To(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
-                () => from = target.position.y,
-                e => target.position = new Vector3(target.position.x, Lerp(from, endValue, e), target.position.z));
+            return FromStart(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration, () => target.position.y,
+                (from, e) => target.position = new Vector3(target.position.x, Lerp(from, endValue, e), target.position.z));
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return DOTween.To(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
-                () => from = target.localScale, e => target.localScale = Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
+                () => target.localScale, (from, e) => target.localScale = Lerp(from, endValue, e));
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
@@ -61,12 +58,20 @@ namespace DG.Tweening
         // Swings about the start angles by up to strength, vibrato half-swings, back to the start at the end; no randomness.
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato, float randomness, bool fadeOut)
         {
-            Vector3 from = Vector3.zero;
-            Tweener tweener = DOTween.To(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
-                () => from = target.rotation.eulerAngles,
-                e => target.rotation = Quaternion.Euler(from + strength * ((float)Math.Sin(e * vibrato * Math.PI) * (fadeOut ? 1 - e : 1))));
+            Tweener tweener = FromStart(new TweenerCore<Vector3, Vector3, VectorOptions>(), target, duration,
+                () => target.rotation.eulerAngles,
+                (from, e) => target.rotation = Quaternion.Euler(from + strength * ((float)Math.Sin(e * vibrato * Math.PI) * (fadeOut ? 1 - e : 1))));
             tweener.ease = Ease.Linear;
             return tweener;
+        }
+
+        // A shortcut's tween: get reads the value when the tween starts; set is given that start value and the eased
+        // 0..1 of each frame.
+        internal static T FromStart<T, TValue>(T tweener, Component target, float duration, Func<TValue> get, Action<TValue, float> set)
+            where T : Tweener
+        {
+            TValue from = default(TValue);
+            return DOTween.To(tweener, target, duration, () => from = get(), e => set(from, e));
         }
 
         internal static float Lerp(float a, float b, float e)
@@ -76,12 +81,12 @@ namespace DG.Tweening
 
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float e)
         {
-            return new Vector3(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e), Lerp(a.z, b.z, e));
+            return a + (b - a) * e;
         }
 
         internal static Vector2 Lerp(Vector2 a, Vector2 b, float e)
         {
-            return new Vector2(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e));
+            return a + (b - a) * e;
         }
 
         internal static Color Lerp(Color a, Color b, float e)
@@ -100,42 +105,35 @@ namespace DG.Tweening
     {
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            Vector2 from = Vector2.zero;
-            return DOTween.To(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
-                () => from = target.anchoredPosition, e => target.anchoredPosition = ShortcutExtensions.Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
+                () => target.anchoredPosition, (from, e) => target.anchoredPosition = Lerp(from, endValue, e));
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.To(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
-                () => from = target.anchoredPosition.x,
-                e => target.anchoredPosition = new Vector2(ShortcutExtensions.Lerp(from, endValue, e), target.anchoredPosition.y));
+            return FromStart(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration, () => target.anchoredPosition.x,
+                (from, e) => target.anchoredPosition = new Vector2(Lerp(from, endValue, e), target.anchoredPosition.y));
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.To(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
-                () => from = target.anchoredPosition.y,
-                e => target.anchoredPosition = new Vector2(target.anchoredPosition.x, ShortcutExtensions.Lerp(from, endValue, e)));
+            return FromStart(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration, () => target.anchoredPosition.y,
+                (from, e) => target.anchoredPosition = new Vector2(target.anchoredPosition.x, Lerp(from, endValue, e)));
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            Vector2 from = Vector2.zero;
-            return DOTween.To(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
-                () => from = target.sizeDelta, e => target.sizeDelta = ShortcutExtensions.Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
+                () => target.sizeDelta, (from, e) => target.sizeDelta = Lerp(from, endValue, e));
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOPreferredSize(this LayoutElement target, Vector2 endValue, float duration)
         {
-            Vector2 from = Vector2.zero;
-            return DOTween.To(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
-                () => from = new Vector2(target.preferredWidth, target.preferredHeight),
-                e =>
+            return FromStart(new TweenerCore<Vector2, Vector2, VectorOptions>(), target, duration,
+                () => new Vector2(target.preferredWidth, target.preferredHeight),
+                (from, e) =>
                 {
-                    Vector2 size = ShortcutExtensions.Lerp(from, endValue, e);
+                    Vector2 size = Lerp(from, endValue, e);
                     target.preferredWidth = size.x;
                     target.preferredHeight = size.y;
                 });
@@ -143,24 +141,20 @@ namespace DG.Tweening
 
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this Image target, Color endValue, float duration)
         {
-            Color from = Color.white;
-            return DOTween.To(new TweenerCore<Color, Color, ColorOptions>(), target, duration,
-                () => from = target.color, e => target.color = ShortcutExtensions.Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<Color, Color, ColorOptions>(), target, duration,
+                () => target.color, (from, e) => target.color = Lerp(from, endValue, e));
         }
 
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Image target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.To(new TweenerCore<Color, Color, ColorOptions>(), target, duration,
-                () => from = target.color.a,
-                e => target.color = new Color(target.color.r, target.color.g, target.color.b, ShortcutExtensions.Lerp(from, endValue, e)));
+            return FromStart(new TweenerCore<Color, Color, ColorOptions>(), target, duration, () => target.color.a,
+                (from, e) => target.color = new Color(target.color.r, target.color.g, target.color.b, Lerp(from, endValue, e)));
         }
 
         public static TweenerCore<float, float, FloatOptions> DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.To(new TweenerCore<float, float, FloatOptions>(), target, duration,
-                () => from = target.alpha, e => target.alpha = ShortcutExtensions.Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<float, float, FloatOptions>(), target, duration,
+                () => target.alpha, (from, e) => target.alpha = Lerp(from, endValue, e));
         }
     }
 
@@ -168,17 +162,14 @@ namespace DG.Tweening
     {
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
-            Color from = Color.white;
-            return DOTween.To(new TweenerCore<Color, Color, ColorOptions>(), target, duration,
-                () => from = target.color, e => target.color = ShortcutExtensions.Lerp(from, endValue, e));
+            return FromStart(new TweenerCore<Color, Color, ColorOptions>(), target, duration,
+                () => target.color, (from, e) => target.color = Lerp(from, endValue, e));
         }
 
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.To(new TweenerCore<Color, Color, ColorOptions>(), target, duration,
-                () => from = target.color.a,
-                e => target.color = new Color(target.color.r, target.color.g, target.color.b, ShortcutExtensions.Lerp(from, endValue, e)));
+            return FromStart(new TweenerCore<Color, Color, ColorOptions>(), target, duration, () => target.color.a,
+                (from, e) => target.color = new Color(target.color.r, target.color.g, target.color.b, Lerp(from, endValue, e)));
         }
     }
 }
