@@ -5,7 +5,6 @@
 // first dispatch.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Assets.StrangeIoC.scripts.strange.extensions.injector.impl;
 using Assets.StrangeIoC.scripts.strange.extensions.signal.impl;
 
@@ -50,13 +49,18 @@ namespace Assets.StrangeIoC.scripts.strange.extensions.command.impl
 
         public void Unbind<T>()
         {
-            Unbind(typeof(T), GetBinding<T>());
+            CommandBinding binding;
+            if (_bindings.Remove(typeof(T), out binding))
+            {
+                binding.Signal.CommandListener -= binding.Listener;
+            }
         }
 
+        // A Once() binding removes itself only while it is still the one bound to its signal.
         private void Unbind(Type key, CommandBinding binding)
         {
             CommandBinding held;
-            if (binding != null && _bindings.TryGetValue(key, out held) && held == binding)
+            if (_bindings.TryGetValue(key, out held) && held == binding)
             {
                 binding.Signal.CommandListener -= binding.Listener;
                 _bindings.Remove(key);
