@@ -33,7 +33,7 @@ namespace Stubs
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    PlayerLoop.Report(e);
                 }
             }
         }
