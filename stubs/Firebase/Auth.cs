@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Stubs;
 using UnityEngine;
 
 namespace Firebase.Auth
@@ -34,7 +33,7 @@ namespace Firebase.Auth
             add
             {
                 _stateChanged += value;
-                Later.Post(() =>
+                PlayerLoop.Post(() =>
                 {
                     if (_stateChanged != null && _stateChanged.GetInvocationList().Contains(value))
                     {
@@ -70,7 +69,7 @@ namespace Firebase.Auth
             }
 
             CurrentUser = new FirebaseUser(uid);
-            Later.Post(() =>
+            PlayerLoop.Post(() =>
             {
                 if (_stateChanged != null)
                 {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Stubs;
 using UnityEngine;
 
 namespace Firebase.Database
@@ -215,7 +214,7 @@ namespace Firebase.Database
                 return;
             }
             Pending.Add(listener);
-            Later.Post(() =>
+            PlayerLoop.Post(() =>
             {
                 Pending.Remove(listener);
                 if (Listeners.Contains(listener))

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
-using Stubs;
 using UnityEngine;
 
 public class OSNotificationPayload
@@ -184,7 +183,7 @@ public class OneSignal
         }
         data.TryGetValue("data", out payload);
         var json = JsonConvert.SerializeObject(payload ?? new Dictionary<string, object>());
-        Later.Post(() =>
+        PlayerLoop.Post(() =>
         {
             if (_received != null)
             {

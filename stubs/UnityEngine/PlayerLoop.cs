@@ -1,8 +1,9 @@
 // Part of the stand-in for the Unity engine (absent here): the frame loop, the stand-in's one extra entry.
-// PlayerLoop.Frame advances Time, runs the Task continuations queued by earlier frames, then Starts, Updates,
-// coroutines, FrameHooks (DOTween), end-of-frame coroutines and deferred destroys. Frame code runs under a
-// SynchronizationContext and a TaskScheduler of the loop (messages sent outside a frame too), so continuations (await, ContinueWith) run on this
-// thread in a later frame, as on Unity's main thread. Reset clears all engine state for the tests.
+// PlayerLoop.Frame advances Time, runs the Task continuations and the work posted (Post) by earlier frames, then
+// Starts, Updates, coroutines, FrameHooks (DOTween), end-of-frame coroutines and deferred destroys. Frame code runs
+// under a SynchronizationContext and a TaskScheduler of the loop (messages sent outside a frame too), so
+// continuations (await, ContinueWith) run on this thread in a later frame, as on Unity's main thread. Reset clears
+// all engine state for the tests.
 using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
@@ -79,6 +80,12 @@ namespace UnityEngine
             {
                 if (!mb.m_Destroyed && mb.m_Running) Scene.Send(mb, "OnApplicationPause", paused);
             }
+        }
+
+        // Runs an action at the start of the next frame, with the loop's queued continuations.
+        internal static void Post(Action a)
+        {
+            context.Post(_ => a(), null);
         }
 
         internal static void Report(Exception e)
