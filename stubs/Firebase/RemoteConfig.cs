@@ -1,5 +1,5 @@
 // Stand-in for Firebase.RemoteConfig (Firebase Unity SDK, absent here): holds the defaults the app sets; a fetch
-// brings nothing new, so the values read are the defaults, and a key without one reads "" / false / 0.
+// brings nothing new, so the values read are the defaults, and a key without one reads "" / false.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -87,24 +87,6 @@ namespace Firebase.RemoteConfig
                     case "1": case "true": case "t": case "yes": case "y": case "on": return true;
                     default: return false;
                 }
-            }
-        }
-
-        public long LongValue
-        {
-            get
-            {
-                long value;
-                return long.TryParse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
-            }
-        }
-
-        public double DoubleValue
-        {
-            get
-            {
-                double value;
-                return double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
             }
         }
     }
