@@ -96,6 +96,8 @@ namespace Firebase.Database
             return Task.FromResult(Snapshot());
         }
 
+        // A query keeps the children whose OrderByChild value equals EqualTo's, the first LimitToFirst of them in key
+        // order; it does not sort by the child value (the game's only query asks for one value).
         private DataSnapshot Snapshot()
         {
             var value = Copy(Read(Root, Path));
@@ -107,11 +109,10 @@ namespace Firebase.Database
             if (node != null && (_orderBy != null || _limit > 0))
             {
                 IEnumerable<KeyValuePair<string, object>> children = node;
-                if (_orderBy != null)
+                if (_orderBy != null && _equalTo != null)
                 {
                     var by = Split(_orderBy);
-                    children = children.Where(c => _equalTo == null || Equals(Read(c.Value, by), _equalTo))
-                        .OrderBy(c => JsonConvert.SerializeObject(Read(c.Value, by)), StringComparer.Ordinal);
+                    children = children.Where(c => Equals(Read(c.Value, by), _equalTo));
                 }
                 if (_limit > 0)
                 {
