@@ -57,12 +57,7 @@ namespace Stubs
 
         internal static string Md5(string text)
         {
-            var sb = new StringBuilder();
-            foreach (var b in MD5.HashData(Encoding.UTF8.GetBytes(text)))
-            {
-                sb.Append(b.ToString("x2"));
-            }
-            return sb.ToString();
+            return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
         }
 
         private static Dictionary<string, string> ParseQuery(string query)
