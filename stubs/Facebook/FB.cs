@@ -88,18 +88,21 @@ namespace Facebook.Unity
 
         static FB()
         {
-            PlayerLoop.ResetHooks.Add(() =>
-            {
-                IsInitialized = false;
-                AccessToken.CurrentAccessToken = null;
-                Users.Clear();
-                Users[LocalUserId] = LocalUserName;
-                Scores.Clear();
-                Requests.Clear();
-                _requestDialog = null;
-                AppEvents.Clear();
-            });
+            Reset();
+            PlayerLoop.ResetHooks.Add(Reset);
+        }
+
+        // The state at startup: not initialized, nobody logged in, only the local user in the store.
+        private static void Reset()
+        {
+            IsInitialized = false;
+            AccessToken.CurrentAccessToken = null;
+            Users.Clear();
             Users[LocalUserId] = LocalUserName;
+            Scores.Clear();
+            Requests.Clear();
+            _requestDialog = null;
+            AppEvents.Clear();
         }
 
         public static bool IsInitialized { get; private set; }
