@@ -22,6 +22,7 @@ namespace DG.Tweening
         internal Sequence DoInsert(float at, Tween tween)
         {
             tween.sequence = this;
+            DOTween.Remove(tween);
             at += tween.delay;
             tween.delay = 0;
             if (tween.loops < 0) tween.loops = 1;
@@ -35,10 +36,6 @@ namespace DG.Tweening
             items.Add(new Item { at = at, callback = callback });
             duration = Math.Max(duration, at);
             return this;
-        }
-
-        protected override void Startup()
-        {
         }
 
         protected override void Apply(float time)
