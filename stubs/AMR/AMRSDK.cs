@@ -3,7 +3,6 @@
 // watched (rewarded: complete, then dismiss). Nothing is drawn.
 using System;
 using AMR.Enums;
-using Stubs;
 using UnityEngine;
 
 namespace AMR
@@ -123,7 +122,7 @@ namespace AMR
         private static void Load(Action ready, Action fail)
         {
             var started = _config != null;
-            Later.Post(() =>
+            PlayerLoop.Post(() =>
             {
                 if (started)
                 {

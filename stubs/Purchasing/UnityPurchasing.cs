@@ -3,7 +3,6 @@
 // Nothing here can make a purchase pass.
 using System.Collections.Generic;
 using System.Linq;
-using Stubs;
 
 namespace UnityEngine.Purchasing
 {
@@ -186,13 +185,13 @@ namespace UnityEngine.Purchasing
             // The payment is never taken: the store answers on the next frame that it was declined.
             public void InitiatePurchase(Product product)
             {
-                Later.Post(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
+                PlayerLoop.Post(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
             }
         }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            Later.Post(() =>
+            PlayerLoop.Post(() =>
             {
                 if (builder == null || builder.Products.Count == 0)
                 {
