@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Assets.Core;
+using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts;
 using UnityEngine;
 
@@ -37,6 +38,12 @@ namespace Tests
         protected T Get<T>()
         {
             return ((SignalContext)UnityEngine.Object.FindObjectOfType<Bootstrap>().context).injectionBinder.GetInstance<T>();
+        }
+
+        /// <summary>The open view of type T, as the view manager has it; null when none is open.</summary>
+        internal T View<T>() where T : MonoBehaviour
+        {
+            return Get<IViewManagerService>().GetOnly<T>();
         }
 
         public virtual void Dispose()

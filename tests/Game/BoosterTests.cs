@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
@@ -24,11 +23,10 @@ namespace Tests.Game
             saved.IngameModel.Level = 5;
             Play(saved);
             // Level 5 unlocks the boosters: the lock bar slides away and the how-to shows once.
-            var views = Get<IViewManagerService>();
-            views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
+            View<HowToView>().CloseButton.onClick.Invoke();
             Get<IApplicationModel>().Diamonds = 1000;
             Frames(1f);
-            Assert.False(views.GetOnly<IngameView>().BottomLockContainer.activeSelf);
+            Assert.False(View<IngameView>().BottomLockContainer.activeSelf);
             Assert.Equal(new[] { "100", "150", "150", "300" }, new[] { Booster(BoosterType.Joker), Booster(BoosterType.HorizontalBomb), Booster(BoosterType.VerticalBomb), Booster(BoosterType.Tnt) }.Select(b => b.PriceText.text));
 
             var grid = Get<IGridModel>();

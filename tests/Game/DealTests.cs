@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -16,7 +15,7 @@ namespace Tests.Game
 
             var tray = Tray();
             Assert.Equal(Get<ISuperRummyService>().NextTiles, tray.Select(t => t.Tile));
-            var slots = Get<IViewManagerService>().GetOnly<IngameView>().TileContainers;
+            var slots = View<IngameView>().TileContainers;
             Assert.Equal(3, tray.Length);
             for (var i = 0; i < 3; i++)
             {

@@ -1,5 +1,4 @@
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
@@ -31,13 +30,12 @@ namespace Tests.Game
         public void AFullBoardEndsTheGameAndHomeGoesBackToTheMainMenu()
         {
             Play(AlmostFullBoard());
-            var views = Get<IViewManagerService>();
 
             Drag(Hand("K6"), Cell(4, 4).transform.position, 3f);
 
             Assert.Equal(GameState.GameOver, Get<IIngameModel>().State);
             Assert.Equal("", Get<IPersistenceService>().GetString("SaveGame"));
-            var gameOver = views.GetOnly<GameOverView>();
+            var gameOver = View<GameOverView>();
             Assert.NotNull(gameOver);
             Assert.Equal("120", gameOver.ScoreText.text);
             Assert.Equal("120", gameOver.BestScoreText.text);
@@ -46,11 +44,11 @@ namespace Tests.Game
             gameOver.HomeButton.onClick.Invoke();
             Frames(1f);
 
-            Assert.Null(views.GetOnly<GameOverView>());
-            Assert.Null(views.GetOnly<IngameView>());
+            Assert.Null(View<GameOverView>());
+            Assert.Null(View<IngameView>());
             Assert.Null(Object.FindObjectOfType<GameBootstrap>());
-            Assert.True(views.GetOnly<MainView>().gameObject.activeSelf);
-            Assert.Equal("2", views.GetOnly<MainView>().LevelText.text);
+            Assert.True(View<MainView>().gameObject.activeSelf);
+            Assert.Equal("2", View<MainView>().LevelText.text);
             Assert.Empty(PlayerLoop.Errors);
         }
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
 using Assets.Game.Scripts.Views;
@@ -32,7 +31,7 @@ namespace Tests.Game
 
         protected void PressPlay()
         {
-            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            View<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
         }
 

@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -20,7 +19,7 @@ namespace Tests.Game
             saved.IngameModel.Score = 147;
             saved.IngameModel.Level = 2;
             Play(saved);
-            var view = Get<IViewManagerService>().GetOnly<IngameView>();
+            var view = View<IngameView>();
             Assert.False(view.LevelUpParticles.isPlaying);
 
             Drag(Hand("R3"), Cell(2, 2).transform.position, 4f);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.VOs;
@@ -27,7 +26,7 @@ namespace Tests.Game
             Assert.True(Cell(2, 0).Tile == null);
             // Level 1 times three matched tiles.
             Assert.Equal(3, Get<IIngameModel>().Score);
-            Assert.Equal("3", Get<IViewManagerService>().GetOnly<IngameView>().ScoreText.text);
+            Assert.Equal("3", View<IngameView>().ScoreText.text);
             Assert.Equal(3, Get<IApplicationModel>().HighScore);
             Assert.Empty(PlayerLoop.Errors);
         }
@@ -41,7 +40,7 @@ namespace Tests.Game
             saved.IngameModel.Level = 99;
             Play(saved);
 
-            var ingame = Get<IViewManagerService>().GetOnly<IngameView>();
+            var ingame = View<IngameView>();
             Assert.Equal(99, Get<IIngameModel>().Level);
             Assert.Equal(ingame.ProgressBarFullWidth / 2, ingame.ProgressBar.sizeDelta.x, 3);
         }

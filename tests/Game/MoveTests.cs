@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -23,7 +22,7 @@ namespace Tests.Game
             Assert.Equal(tile.Tile, grid.GetCell(0, 4).Type);
             Assert.Same(tile, Cell(0, 4).Tile);
             Assert.Equal(4, Get<IIngameModel>().MoveRightCount);
-            Assert.Equal("4", Get<IViewManagerService>().GetOnly<IngameView>().MoveRightCountText.text);
+            Assert.Equal("4", View<IngameView>().MoveRightCountText.text);
             Assert.Empty(PlayerLoop.Errors);
         }
     }

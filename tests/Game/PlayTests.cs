@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.Views;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -17,9 +16,8 @@ namespace Tests.Game
             var app = Get<IApplicationModel>();
             Assert.Equal("Game", app.GameInstance.name);
             Assert.Equal(1, app.GameCount);
-            var views = Get<IViewManagerService>();
-            Assert.Equal("0", views.GetOnly<IngameView>().ScoreText.text);
-            Assert.Null(views.GetOnly<LoadingView>());
+            Assert.Equal("0", View<IngameView>().ScoreText.text);
+            Assert.Null(View<LoadingView>());
             Assert.Equal(25, Object.FindObjectsOfType<GridTileView>().Length);
             Assert.Empty(PlayerLoop.Errors);
         }

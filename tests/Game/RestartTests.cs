@@ -1,5 +1,4 @@
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
@@ -17,15 +16,14 @@ namespace Tests.Game
         {
             Play(GameOverTests.AlmostFullBoard());
             Drag(Hand("K6"), Cell(4, 4).transform.position, 3f);
-            var views = Get<IViewManagerService>();
             var games = Get<IApplicationModel>().GameCount;
 
-            views.GetOnly<GameOverView>().RestartButton.onClick.Invoke();
+            View<GameOverView>().RestartButton.onClick.Invoke();
             Frames(2f);
 
-            Assert.Null(views.GetOnly<GameOverView>());
-            Assert.Null(views.GetOnly<LoadingView>());
-            Assert.NotNull(views.GetOnly<IngameView>());
+            Assert.Null(View<GameOverView>());
+            Assert.Null(View<LoadingView>());
+            Assert.NotNull(View<IngameView>());
             Assert.Equal(games + 1, Get<IApplicationModel>().GameCount);
             var model = Get<IIngameModel>();
             Assert.Equal(0, model.Score);

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -37,10 +36,9 @@ namespace Tests.Game
             var placed = Tray()[0].Tile;
             Drag(Tray()[0], Cell(2, 2).transform.position, 0.1f);
 
-            var views = Get<IViewManagerService>();
-            views.GetOnly<IngameView>().PauseButton.onClick.Invoke();
+            View<IngameView>().PauseButton.onClick.Invoke();
             Frames(0.5f);
-            views.GetOnly<PauseView>().HomeButton.onClick.Invoke();
+            View<PauseView>().HomeButton.onClick.Invoke();
             Frames(0.5f);
             Assert.Null(Get<IApplicationModel>().GameInstance);
             PressPlay();

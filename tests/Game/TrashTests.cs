@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -15,7 +14,7 @@ namespace Tests.Game
         {
             Play();
             var tile = Tray()[0];
-            var ingame = Get<IViewManagerService>().GetOnly<IngameView>();
+            var ingame = View<IngameView>();
 
             Drag(tile, ingame.TrashButton.transform.position);
 

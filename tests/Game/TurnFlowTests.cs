@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
@@ -32,7 +31,7 @@ namespace Tests.Game
             Assert.False(grid.GetCell(0, 4).IsEmpty() || grid.GetCell(4, 3).IsEmpty());
             Assert.True(Get<IIngameModel>().Score > 0);
             // The four-match gave a move; the spent-out trash comes back free with the new hand.
-            var view = Get<IViewManagerService>().GetOnly<IngameView>();
+            var view = View<IngameView>();
             Assert.Equal("1", view.MoveRightCountText.text);
             Assert.Equal("1", view.TrashRightCountText.text);
             Assert.Equal(1, Get<IIngameStatsModel>().Turn);

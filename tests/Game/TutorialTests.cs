@@ -1,5 +1,4 @@
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Game.Scripts.Views;
@@ -33,7 +32,7 @@ namespace Tests.Game
             Assert.True(view.Step21Container.activeSelf);
 
             // The joker how-to shows; then the joker completes R1 R2 _ R4 R5.
-            Get<IViewManagerService>().GetOnly<HowToView>().CloseButton.onClick.Invoke();
+            View<HowToView>().CloseButton.onClick.Invoke();
             Frames(0.5f);
             Drag(Cell(2, 0).Tile, Cell(2, 4).transform.position, 2f);
 
@@ -54,16 +53,15 @@ namespace Tests.Game
             saved.IngameStatsModel.Turn = 1;
             Play(saved);
             var view = Object.FindObjectOfType<TutorialView>();
-            var views = Get<IViewManagerService>();
 
             Drag(Hand("K6"), Cell(2, 2).transform.position, 3f);
             Assert.Equal(2, Get<IIngameStatsModel>().Turn);
             Assert.True(view.Step31Container.activeSelf);
             // Turn 2 also brings its how-to (remote-config Popups.Turns).
-            views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
+            View<HowToView>().CloseButton.onClick.Invoke();
             Frames(0.5f);
 
-            Drag(Tray()[0], views.GetOnly<IngameView>().TrashButton.transform.position, 2f);
+            Drag(Tray()[0], View<IngameView>().TrashButton.transform.position, 2f);
 
             Assert.False(view.Step31Container.activeSelf);
             Assert.True(Get<IPersistenceService>().GetBool("SuperTutorial.Trash", false));

@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Fabric.Answers;
 using Firebase.Analytics;
@@ -12,14 +11,14 @@ namespace Tests.Main
         public void OpeningAndClosingTheShopTracksTheScreens()
         {
             Boot(1f);
-            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            var menu = View<MainView>();
 
             menu.InAppPurchaseButton.onClick.Invoke();
             Frames(0.5f);
             Assert.Equal("IAPView", FirebaseAnalytics.Screen);
             Assert.Contains(Answers.Events, e => e.Key == "main_iap_view");
 
-            Get<IViewManagerService>().GetOnly<IAPView>().CloseButton.onClick.Invoke();
+            View<IAPView>().CloseButton.onClick.Invoke();
             Frames(1f);
             Assert.Equal("MainView", FirebaseAnalytics.Screen);
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -28,12 +27,12 @@ namespace Tests.Main
             NotificationTests.TutorialPlayed();
             Boot(2f);
 
-            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            View<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
             Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", 400 } });
             Frames(2f);
 
-            var challenge = Get<IViewManagerService>().GetOnly<ChallengeView>();
+            var challenge = View<ChallengeView>();
             Assert.Equal("Local Player", challenge.BottomNameText.text);
             Assert.Equal("1", challenge.BottomOrderText.text);
             Assert.Equal("Bob", challenge.TopNameText.text);
@@ -66,7 +65,7 @@ namespace Tests.Main
             });
             Frames(1f);
 
-            var news = Get<IViewManagerService>().GetOnly<ChallengeLoseView>();
+            var news = View<ChallengeLoseView>();
             Assert.Equal("Bob\npassed you!", news.DescriptionText.text);
             Assert.Equal("3100", news.WinnerScoreText.text);
             Assert.Equal("Local Player", news.LoserNameText.text);
@@ -74,7 +73,7 @@ namespace Tests.Main
             news.PlayNowButton.onClick.Invoke();
             Frames(2f);
 
-            Assert.Null(Get<IViewManagerService>().GetOnly<ChallengeLoseView>());
+            Assert.Null(View<ChallengeLoseView>());
             Assert.NotNull(Get<IApplicationModel>().GameInstance);
             Assert.Empty(PlayerLoop.Errors);
         }

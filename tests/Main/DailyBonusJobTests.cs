@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class DailyBonusJobTests : IngameTest
+    public class DailyBonusJobTests : ProgramTest
     {
         [Fact]
         public void TheMenuOffersTheFirstDayAndClosingItPaysAndMovesToTheNextDay()

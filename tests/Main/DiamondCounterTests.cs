@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -12,7 +11,7 @@ namespace Tests.Main
         public void TheMainMenuCountsUpToTheNewDiamondTotalInASecond()
         {
             Boot(2f);
-            var text = Get<IViewManagerService>().GetOnly<MainView>().DiamondsText;
+            var text = View<MainView>().DiamondsText;
             Assert.Equal("200", text.text);
 
             Get<IApplicationModel>().Diamonds = 500;

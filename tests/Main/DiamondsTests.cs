@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class DiamondsTests : IngameTest
+    public class DiamondsTests : ProgramTest
     {
         [Fact]
         public void GivenDiamondsFlyToTheCounterBeforeTheyAreAdded()

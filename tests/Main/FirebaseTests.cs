@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -34,7 +33,7 @@ namespace Tests.Main
             Assert.Equal(777, model.Diamonds);
             Assert.Equal(1500, model.HighScore);
             Assert.Equal("Ada", Get<IUserDetailsModel>().Name);
-            Assert.Equal("777", Get<IViewManagerService>().GetOnly<MainView>().DiamondsText.text);
+            Assert.Equal("777", View<MainView>().DiamondsText.text);
             Assert.Empty(PlayerLoop.Errors);
         }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
@@ -19,25 +18,24 @@ namespace Tests.Main
             LeaderboardTests.PostScore("p5", "Eve", 100, "DE");
             NotificationTests.TutorialPlayed();
             Boot(61f);
-            var views = Get<IViewManagerService>();
-            var menu = views.GetOnly<MainView>();
+            var menu = View<MainView>();
             menu.LeaderboardsButton.onClick.Invoke();
             Frames(1f);
             menu.PlayButton.onClick.Invoke();
             Frames(2f);
 
-            views.GetOnly<IngameView>().IngameLeaderboardButton.onClick.Invoke();
+            View<IngameView>().IngameLeaderboardButton.onClick.Invoke();
             Frames(1f);
 
-            var popup = views.GetOnly<IngameLeaderboardView>();
+            var popup = View<IngameLeaderboardView>();
             var rows = Enumerable.Range(0, popup.ItemContainer.childCount).Select(i => popup.ItemContainer.GetChild(i).GetComponent<IngameLeaderboardItemView>())
                 .Select(r => r.OrderText.text + " " + r.NameText.text + " " + r.ScoreText.text).OrderBy(r => r).ToArray();
             Assert.Equal(new[] { "1 Ann 1000", "2  500", "3 Ben 400", "4 Cem 300", "5 Dan 200" }, rows);
 
             popup.OverlayButton.onClick.Invoke();
             Frames(2f);
-            Assert.Null(views.GetOnly<IngameLeaderboardView>());
-            Assert.True(views.GetOnly<IngameView>().IngameLeaderboardButton.interactable);
+            Assert.Null(View<IngameLeaderboardView>());
+            Assert.True(View<IngameView>().IngameLeaderboardButton.interactable);
             Assert.Empty(PlayerLoop.Errors);
         }
     }

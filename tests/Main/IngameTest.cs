@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.Views;
@@ -24,11 +23,6 @@ namespace Tests.Main
                 if (returning != null) returning(prefs);
             });
             return View<IngameView>();
-        }
-
-        internal T View<T>() where T : MonoBehaviour
-        {
-            return Get<IViewManagerService>().GetOnly<T>();
         }
 
         /// <summary>Lets minutes of game time pass in half-second frames.</summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -46,7 +45,7 @@ namespace Tests.Main
                 PostScore("p" + i, "Player " + i, 1000 * i, "DE");
             }
             Boot(61f);
-            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            var menu = View<MainView>();
 
             menu.LeaderboardsButton.onClick.Invoke();
             Frames(1f);
@@ -63,7 +62,7 @@ namespace Tests.Main
         public void TheFacebookTabLogsInOnceWithItsRewardAndTheUsersName()
         {
             Boot(2f);
-            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            var menu = View<MainView>();
             menu.LeaderboardsButton.onClick.Invoke();
             Frames(1f);
             var view = menu.Leaderboards.GetComponent<LeaderboardView>();
@@ -90,7 +89,7 @@ namespace Tests.Main
             FB.Users["100000000000002"] = "Bob";
             FB.Scores["100000000000002"] = 3000;
             Boot(2f);
-            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            var menu = View<MainView>();
             menu.LeaderboardsButton.onClick.Invoke();
             Frames(1f);
             var view = menu.Leaderboards.GetComponent<LeaderboardView>();

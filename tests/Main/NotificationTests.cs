@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -22,7 +21,7 @@ namespace Tests.Main
         // Plays on from the main menu; the server then gifts the in-game score through the member record.
         private void PlayAndGetTheServersScoreGift(int score)
         {
-            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
+            View<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
             Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", score } });
             Frames(1f);
@@ -48,18 +47,17 @@ namespace Tests.Main
             TutorialPlayed();
             Boot(2f);
             PlayAndGetTheServersScoreGift(600);
-            var views = Get<IViewManagerService>();
-            views.GetOnly<BadgeView>().OverlayButton.onClick.Invoke();
+            View<BadgeView>().OverlayButton.onClick.Invoke();
             Frames(5f);
 
-            var prompt = views.GetOnly<NotificationPromptView>();
+            var prompt = View<NotificationPromptView>();
             Assert.Equal("NOTIFICATIONS", prompt.TitleText.text);
             Assert.Equal("+20", prompt.YesButtonRewardText.text);
             var diamonds = Get<IApplicationModel>().Diamonds;
             prompt.YesButton.onClick.Invoke();
             Frames(3f);
 
-            Assert.Null(views.GetOnly<NotificationPromptView>());
+            Assert.Null(View<NotificationPromptView>());
             Assert.True(Get<IOneSignalService>().IsAuthorized);
             Assert.Equal(diamonds + 20, Get<IApplicationModel>().Diamonds);
             Assert.Equal("600", OneSignal.Tags["highscore"]);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.Views;
 using Assets.Main.Scripts.Views;
 using Assets.Plugins;
@@ -16,14 +15,13 @@ namespace Tests.Main
         // until the grid is full and the game-over screen shows.
         private GameOverView PlayUntilGameOver()
         {
-            var views = Get<IViewManagerService>();
-            views.GetOnly<MainView>().PlayButton.onClick.Invoke();
+            View<MainView>().PlayButton.onClick.Invoke();
             Frames(2f);
-            for (var drops = 0; drops < 60 && views.GetOnly<GameOverView>() == null; drops++)
+            for (var drops = 0; drops < 60 && View<GameOverView>() == null; drops++)
             {
-                if (views.GetOnly<DailyBonusView>() != null) views.GetOnly<DailyBonusView>().CloseButton.onClick.Invoke();
-                if (views.GetOnly<HowToView>() != null) views.GetOnly<HowToView>().CloseButton.onClick.Invoke();
-                if (views.GetOnly<BadgeView>() != null) views.GetOnly<BadgeView>().OverlayButton.onClick.Invoke();
+                if (View<DailyBonusView>() != null) View<DailyBonusView>().CloseButton.onClick.Invoke();
+                if (View<HowToView>() != null) View<HowToView>().CloseButton.onClick.Invoke();
+                if (View<BadgeView>() != null) View<BadgeView>().OverlayButton.onClick.Invoke();
                 Frames(0.5f);
                 var tile = Object.FindObjectsOfType<TileView>().FirstOrDefault(t => t.transform.parent != null && t.transform.parent.GetComponent<TileContainerView>() != null);
                 var cell = Object.FindObjectsOfType<GridTileView>().FirstOrDefault(c => c.Cell != null && c.Cell.IsEmpty());
@@ -36,7 +34,7 @@ namespace Tests.Main
                 Input.SetMouse(target, false);
                 Frames(1f);
             }
-            return views.GetOnly<GameOverView>();
+            return View<GameOverView>();
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -14,7 +13,7 @@ namespace Tests.Main
             Boot(3f);
 
             Assert.Equal(5.25f, Camera.main.orthographicSize);
-            var menu = Get<IViewManagerService>().GetOnly<MainView>();
+            var menu = View<MainView>();
             Assert.NotNull(menu);
             Assert.Equal("1", menu.LevelText.text);
             Assert.Equal(Get<IApplicationModel>().Diamonds.ToString(), menu.DiamondsText.text);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService;
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Signals;
@@ -20,12 +19,10 @@ namespace Tests.Main
     /// <summary>Each view opens through the code that opens it in the program, without an error.</summary>
     public class ViewsTests : ProgramTest
     {
-        private IViewManagerService _views;
-
         private T Opened<T>(float seconds = 0.5f) where T : MonoBehaviour
         {
             Frames(seconds);
-            var view = _views.GetOnly<T>();
+            var view = View<T>();
             Assert.True(view != null && view.gameObject.activeInHierarchy, typeof(T).Name + " is not open");
             Assert.Empty(PlayerLoop.Errors);
             return view;
@@ -46,15 +43,14 @@ namespace Tests.Main
         private IngameView StartGame()
         {
             Boot(1f);
-            _views = Get<IViewManagerService>();
             // A returning player: the tutorial is done.
             var persistence = Get<IPersistenceService>();
             persistence.SetBool("SuperTutorial.Active", false);
             persistence.SetInt("SuperTutorial.Step", 4);
-            _views.GetOnly<MainView>().PlayButton.onClick.Invoke();
-            Assert.NotNull(_views.GetOnly<LoadingView>());
+            View<MainView>().PlayButton.onClick.Invoke();
+            Assert.NotNull(View<LoadingView>());
             var ingame = Opened<IngameView>(1f);
-            Assert.Null(_views.GetOnly<LoadingView>());
+            Assert.Null(View<LoadingView>());
             return ingame;
         }
 
@@ -62,8 +58,7 @@ namespace Tests.Main
         public void TheMainMenuOpensItsLeaderboardsShopAndPopups()
         {
             Boot(1f);
-            _views = Get<IViewManagerService>();
-            var menu = _views.GetOnly<MainView>();
+            var menu = View<MainView>();
 
             menu.LeaderboardsButton.onClick.Invoke();
             var leaderboards = Opened<MainView>().Leaderboards.GetComponent<LeaderboardView>();
@@ -135,7 +130,7 @@ namespace Tests.Main
             shop.CloseButton.onClick.Invoke();
             ingame.MoveButton.onClick.Invoke();
             Assert.True(Opened<IngameShopView>().TabMove.activeSelf);
-            _views.GetOnly<IngameShopView>().CloseButton.onClick.Invoke();
+            View<IngameShopView>().CloseButton.onClick.Invoke();
 
             Get<IApplicationModel>().Diamonds = 0;
             ingame.GetComponentInChildren<BoosterView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
