@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class BoosterTests : BoardTest
+    public class BoosterTests : GameTest
     {
         [Fact]
         public void EachBoosterDraggedOntoTheGridClearsItsShareAndIsPaidAndLockedForTheTurn()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class GameOverTests : BoardTest
+    public class GameOverTests : GameTest
     {
         /// <summary>A saved game at 120 points with no match anywhere and one cell left at (4,4); the hand holds one tile.</summary>
         internal static SaveGameVO AlmostFullBoard()

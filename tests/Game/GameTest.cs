@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
 using Assets.Game.Scripts.Views;
@@ -35,8 +36,23 @@ namespace Tests.Game
             Frames(2f);
         }
 
+        /// <summary>A saved game written as rows of tiles (see Tile; "." an empty cell) and the hand.</summary>
+        protected static SaveGameVO Board(string hand, params string[] rows)
+        {
+            var grid = new Dictionary<(int, int), TileVO>();
+            for (var y = 0; y < rows.Length; y++)
+            {
+                var tokens = rows[y].Split(' ');
+                for (var x = 0; x < tokens.Length; x++)
+                {
+                    if (tokens[x] != ".") grid[(x, y)] = Tile(tokens[x]);
+                }
+            }
+            return Saved(grid, hand.Split(' ').Select(Tile).ToArray());
+        }
+
         /// <summary>A saved 5x5 game holding the given tiles by position and the given hand.</summary>
-        protected static SaveGameVO Saved(Dictionary<(int, int), TileVO> grid, params TileVO[] hand)
+        private static SaveGameVO Saved(Dictionary<(int, int), TileVO> grid, params TileVO[] hand)
         {
             return new SaveGameVO
             {
@@ -59,6 +75,22 @@ namespace Tests.Game
         {
             var tray = Object.FindObjectOfType<TileContainerView>().transform;
             return Enumerable.Range(0, tray.childCount).Select(i => tray.GetChild(i).GetComponent<TileView>()).ToArray();
+        }
+
+        protected static TileView Hand(string token)
+        {
+            return Tray().FirstOrDefault(t => t.Tile.Equals(Tile(token)));
+        }
+
+        /// <summary>A tile written as text: "." none, "J" a colourless joker, else a colour (K black, R red, Y yellow,
+        /// B blue) and a number, or "J" and a colour for a joker of that colour ("JR" a red joker).</summary>
+        internal static TileVO Tile(string token)
+        {
+            if (token == ".") return null;
+            if (token == "J") return TileVO.Joker();
+            var joker = token[0] == 'J';
+            var color = new Dictionary<char, TileColor> { { 'K', TileColor.Black }, { 'R', TileColor.Red }, { 'Y', TileColor.Yellow }, { 'B', TileColor.Blue } }[token[joker ? 1 : 0]];
+            return joker ? TileVO.Joker(color) : TileVO.Normal(color, int.Parse(token.Substring(1)));
         }
 
         protected static GridTileView Cell(int x, int y)

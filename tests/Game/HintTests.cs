@@ -1,7 +1,4 @@
-using System.Collections.Generic;
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.Enums;
-using Assets.Game.Scripts.SuperRummyService.VOs;
 using UnityEngine;
 using Xunit;
 
@@ -12,11 +9,10 @@ namespace Tests.Game
         [Fact]
         public void DraggingATileHintsTheCellsWhereItWouldMatch()
         {
-            Play(Saved(new Dictionary<(int, int), TileVO>
-            {
-                { (1, 2), TileVO.Normal(TileColor.Yellow, 3) },
-                { (2, 2), TileVO.Normal(TileColor.Yellow, 4) }
-            }, TileVO.Normal(TileColor.Yellow, 5), TileVO.Normal(TileColor.Red, 9), TileVO.Normal(TileColor.Blue, 7)));
+            Play(Board("Y5 R9 B7",
+                ". . . . .",
+                ". . . . .",
+                ". Y3 Y4 . ."));
             var tile = Tray()[0];
             var from = Camera.main.WorldToScreenPoint(tile.transform.position);
 

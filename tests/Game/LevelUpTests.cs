@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class LevelUpTests : BoardTest
+    public class LevelUpTests : GameTest
     {
         [Fact]
         public void AMatchThatPassesTheLevelsScoreRaisesTheLevelAndTheMaxLevel()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class LuckyNumberTests : BoardTest
+    public class LuckyNumberTests : GameTest
     {
         [Fact]
         public void TheLuckyNumberPlacedScoresTenAndUsedInAMatchPaysDiamondsAndMovesOn()

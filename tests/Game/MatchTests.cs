@@ -1,7 +1,4 @@
-using System.Collections.Generic;
-using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -14,11 +11,9 @@ namespace Tests.Game
         [Fact]
         public void ThreeTilesOfASetAreMatchedScoredAndTheScoreShown()
         {
-            Play(Saved(new Dictionary<(int, int), TileVO>
-            {
-                { (2, 0), TileVO.Normal(TileColor.Red, 7) },
-                { (2, 1), TileVO.Normal(TileColor.Blue, 7) }
-            }, TileVO.Normal(TileColor.Yellow, 1), TileVO.Normal(TileColor.Black, 7), TileVO.Normal(TileColor.Blue, 2)));
+            Play(Board("Y1 K7 B2",
+                ". . R7 . .",
+                ". . B7 . ."));
 
             Drag(Tray()[1], Cell(2, 2).transform.position, 3f);
 
@@ -35,7 +30,7 @@ namespace Tests.Game
         public void AScoreInTheLastLevelOfTheTableFillsItsShareOfTheProgressBar()
         {
             // The default table starts level n at 25 n (n - 1) points for 100 levels: level 99 spans 242550 to 247500.
-            var saved = Saved(new Dictionary<(int, int), TileVO>(), TileVO.Normal(TileColor.Red, 9));
+            var saved = Board("R9");
             saved.IngameModel.Score = 245025;
             saved.IngameModel.Level = 99;
             Play(saved);

@@ -11,20 +11,11 @@ namespace Tests.Game
 {
     public class MatchingTests : GameRulesTest
     {
-        // "R4" is a red 4 (K black, B blue, Y yellow), "J" a colourless joker, "JR" a red joker.
-        private static TileVO Tile(string text)
-        {
-            var joker = text[0] == 'J';
-            if (text == "J") return TileVO.Joker();
-            var color = new[] { TileColor.Black, TileColor.Red, TileColor.Blue, TileColor.Yellow }["KRBY".IndexOf(text[joker ? 1 : 0])];
-            return joker ? TileVO.Joker(color) : TileVO.Normal(color, int.Parse(text.Substring(1)));
-        }
-
-        // Lays the tiles along row 2 from the left (or down column 2 from the top); the last one is the tile just dropped.
+        // Lays the tiles (written as GameTest.Tile reads them) along row 2 from the left (or down column 2 from the top); the last one is the tile just dropped.
         private GridCellVO PlaceRow(string row, bool down = false)
         {
             var tiles = row.Split(' ');
-            for (var i = 0; i < tiles.Length; i++) Put(down ? 2 : i, down ? i : 2, Tile(tiles[i]));
+            for (var i = 0; i < tiles.Length; i++) Put(down ? 2 : i, down ? i : 2, GameTest.Tile(tiles[i]));
             return Game<IGridModel>().GetCell(down ? 2 : tiles.Length - 1, down ? tiles.Length - 1 : 2);
         }
 
@@ -85,7 +76,7 @@ namespace Tests.Game
             var before = Get<IApplicationModel>().Moves;
             var cell = PlaceRow(row);
             var ice = Put(1, 2, TileVO.Ice(TileColor.Red, 5));
-            if (above != null) Put(cell.Position.X, 1, Tile(above));
+            if (above != null) Put(cell.Position.X, 1, GameTest.Tile(above));
 
             var match = Game<IMatchService>().Find(cell.Type, cell);
             var applied = Game<IMatchService>().Apply(match);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class RestartTests : BoardTest
+    public class RestartTests : GameTest
     {
         [Fact]
         public void RestartOnTheGameOverScreenStartsAFreshGame()

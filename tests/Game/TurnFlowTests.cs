@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class TurnFlowTests : BoardTest
+    public class TurnFlowTests : GameTest
     {
         [Fact]
         public void TheHandsLastTileCascadesThenANewHandIsDealtWithAFreeTrash()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    public class TutorialTests : BoardTest
+    public class TutorialTests : GameTest
     {
         [Fact]
         public void TheFirstGameIsTheScriptedTutorialStepByStep()
