@@ -1,8 +1,7 @@
 using Assets.Core;
+using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.Services;
-using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
 using UnityEngine;
@@ -29,9 +28,7 @@ namespace Tests.Game
             Boot();
             _game = new SignalContext(new GameObject("Game").AddComponent<ContextView>());
             SuperRummyServiceConfig.Bind(_game);
-            var tutorial = (TutorialService)Game<ITutorialService>();
-            tutorial.Active = false;
-            tutorial.Step = 3;
+            GameTest.TutorialFinished(Get<IPersistenceService>());
             Game<IGridModel>().Generate(5, 5);
         }
 

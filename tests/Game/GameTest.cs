@@ -14,20 +14,30 @@ namespace Tests.Game
     /// <summary>Plays as a returning player: the tutorial finished, the main menu's Play pressed.</summary>
     public abstract class GameTest : ProgramTest
     {
-        /// <summary>Boots to the main menu, marks the tutorial done as TutorialService leaves it, optionally puts a
-        /// saved game or other device data in place, presses Play and lets the tray be dealt.</summary>
-        internal void Play(SaveGameVO saved = null, System.Action<IPersistenceService> returning = null)
+        /// <summary>Boots to the main menu, leaves the tutorial finished (TutorialFinished, with or without the trash
+        /// lesson), optionally puts a saved game or other device data in place, presses Play and lets the tray be
+        /// dealt.</summary>
+        internal void Play(SaveGameVO saved = null, System.Action<IPersistenceService> returning = null, bool trashLesson = false)
         {
             Boot(3f);
             var persistence = Get<IPersistenceService>();
-            persistence.SetBool("SuperTutorial.Active", false);
-            persistence.SetInt("SuperTutorial.Step", 2);
+            TutorialFinished(persistence, trashLesson);
             if (saved != null)
             {
                 persistence.SetString("SaveGame", JsonConvert.SerializeObject(saved));
             }
             if (returning != null) returning(persistence);
             PressPlay();
+        }
+
+        /// <summary>Leaves the device data as TutorialService leaves a finished tutorial: switched off at its last step,
+        /// 2 (its Done, Step 3 or more, stays false). The trash lesson comes after it, on turn 2 of a game; trashLesson
+        /// marks that done too.</summary>
+        internal static void TutorialFinished(IPersistenceService persistence, bool trashLesson = false)
+        {
+            persistence.SetBool("SuperTutorial.Active", false);
+            persistence.SetInt("SuperTutorial.Step", 2);
+            if (trashLesson) persistence.SetBool("SuperTutorial.Trash", true);
         }
 
         protected void PressPlay()

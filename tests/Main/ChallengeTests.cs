@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class ChallengeTests : ProgramTest
+    public class ChallengeTests : IngameTest
     {
         [Fact]
         public void PassingAFacebookFriendShowsTheChallengeAndPushesItToTheFriend()
@@ -24,11 +24,7 @@ namespace Tests.Main
             {
                 { "facebook", "100000000000002" }, { "onesignal", "bob-player" }
             });
-            NotificationTests.TutorialPlayed();
-            Boot(2f);
-
-            View<MainView>().PlayButton.onClick.Invoke();
-            Frames(2f);
+            Play();
             Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", 400 } });
             Frames(2f);
 

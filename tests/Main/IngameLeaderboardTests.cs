@@ -1,11 +1,12 @@
 using System.Linq;
+using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Main
 {
-    public class IngameLeaderboardTests : ProgramTest
+    public class IngameLeaderboardTests : IngameTest
     {
         [Fact]
         public void TheInGameButtonShowsThePlayerAmongTheNeighbouringRanks()
@@ -16,13 +17,11 @@ namespace Tests.Main
             LeaderboardTests.PostScore("p3", "Cem", 300, "TR");
             LeaderboardTests.PostScore("p4", "Dan", 200, "DE");
             LeaderboardTests.PostScore("p5", "Eve", 100, "DE");
-            NotificationTests.TutorialPlayed();
             Boot(61f);
-            var menu = View<MainView>();
-            menu.LeaderboardsButton.onClick.Invoke();
+            TutorialFinished(Get<IPersistenceService>(), true);
+            View<MainView>().LeaderboardsButton.onClick.Invoke();
             Frames(1f);
-            menu.PlayButton.onClick.Invoke();
-            Frames(2f);
+            PressPlay();
 
             View<IngameView>().IngameLeaderboardButton.onClick.Invoke();
             Frames(1f);

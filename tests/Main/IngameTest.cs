@@ -17,11 +17,7 @@ namespace Tests.Main
     {
         internal IngameView Play(Action<IPersistenceService> returning = null)
         {
-            Play(null, prefs =>
-            {
-                prefs.SetBool("SuperTutorial.Trash", true);
-                if (returning != null) returning(prefs);
-            });
+            Play(null, returning, true);
             return View<IngameView>();
         }
 

@@ -8,21 +8,11 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class NotificationTests : ProgramTest
+    public class NotificationTests : IngameTest
     {
-        // A returning player: the tutorial was played in an earlier session.
-        internal static void TutorialPlayed()
+        // The server gifts the in-game score through the member record.
+        private void GetTheServersScoreGift(int score)
         {
-            PlayerPrefs.SetInt("_SuperTutorial.Active", 0);
-            PlayerPrefs.SetInt("_SuperTutorial.Step", 100);
-            PlayerPrefs.SetInt("_SuperTutorial.Trash", 1);
-        }
-
-        // Plays on from the main menu; the server then gifts the in-game score through the member record.
-        private void PlayAndGetTheServersScoreGift(int score)
-        {
-            View<MainView>().PlayButton.onClick.Invoke();
-            Frames(2f);
             Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", score } });
             Frames(1f);
         }
@@ -44,9 +34,8 @@ namespace Tests.Main
         [Fact]
         public void ReachingLevelFiveAsksForNotificationsAndYesRewards()
         {
-            TutorialPlayed();
-            Boot(2f);
-            PlayAndGetTheServersScoreGift(600);
+            Play();
+            GetTheServersScoreGift(600);
             View<BadgeView>().OverlayButton.onClick.Invoke();
             Frames(5f);
 

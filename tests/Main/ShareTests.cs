@@ -9,14 +9,13 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class ShareTests : ProgramTest
+    public class ShareTests : IngameTest
     {
-        // Plays on from the main menu: drops each tray tile on the first empty cell and closes the popups on the way,
+        // Plays a game from the main menu: drops each tray tile on the first empty cell and closes the popups on the way,
         // until the grid is full and the game-over screen shows.
         private GameOverView PlayUntilGameOver()
         {
-            View<MainView>().PlayButton.onClick.Invoke();
-            Frames(2f);
+            Play();
             for (var drops = 0; drops < 60 && View<GameOverView>() == null; drops++)
             {
                 if (View<DailyBonusView>() != null) View<DailyBonusView>().CloseButton.onClick.Invoke();
@@ -40,8 +39,6 @@ namespace Tests.Main
         [Fact]
         public void SharingFromTheGameOverScreenSharesAScreenshot()
         {
-            NotificationTests.TutorialPlayed();
-            Boot(2f);
             var gameOver = PlayUntilGameOver();
 
             gameOver.ShareButton.onClick.Invoke();

@@ -11,6 +11,7 @@ using Assets.Main.Scripts.Services.VOs;
 using Assets.Main.Scripts.Views;
 using Assets.Main.Scripts.Views.InfoViews;
 using Assets.Main.Scripts.Views.LeaderboardViews;
+using Tests.Game;
 using UnityEngine;
 using Xunit;
 
@@ -44,9 +45,7 @@ namespace Tests.Main
         {
             Boot(1f);
             // A returning player: the tutorial is done.
-            var persistence = Get<IPersistenceService>();
-            persistence.SetBool("SuperTutorial.Active", false);
-            persistence.SetInt("SuperTutorial.Step", 4);
+            GameTest.TutorialFinished(Get<IPersistenceService>());
             View<MainView>().PlayButton.onClick.Invoke();
             Assert.NotNull(View<LoadingView>());
             var ingame = Opened<IngameView>(1f);
