@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
-using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Facebook.Unity;
 using Firebase.Database;
@@ -25,8 +24,7 @@ namespace Tests.Main
                 { "facebook", "100000000000002" }, { "onesignal", "bob-player" }
             });
             Play();
-            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", 400 } });
-            Frames(2f);
+            GiftScore(400, 2f);
 
             var challenge = View<ChallengeView>();
             Assert.Equal("Local Player", challenge.BottomNameText.text);

@@ -30,9 +30,14 @@ namespace Tests.Main
         /// <summary>The server gives the score that reaches the level, as the cloud profile's in-game gift.</summary>
         protected void GiftLevel(int level)
         {
-            var score = Get<IIngameModel>().GetLevelScore(level - 1) + 1;
+            GiftScore(Get<IIngameModel>().GetLevelScore(level - 1) + 1);
+        }
+
+        /// <summary>The server gives the in-game score through the player's member record, the cloud profile's gift.</summary>
+        protected void GiftScore(int score, float after = 0.1f)
+        {
             Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", score } });
-            Frames(0.1f);
+            Frames(after);
         }
 
         /// <summary>Presses on the first tile of the tray, moves the finger up and lets go; tells whether a drag began.</summary>

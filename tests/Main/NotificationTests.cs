@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
-using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
@@ -10,13 +8,6 @@ namespace Tests.Main
 {
     public class NotificationTests : IngameTest
     {
-        // The server gifts the in-game score through the member record.
-        private void GetTheServersScoreGift(int score)
-        {
-            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", score } });
-            Frames(1f);
-        }
-
         [Fact]
         public void StartupInitsOneSignalWithoutPromptAndTagsThePlayer()
         {
@@ -35,7 +26,7 @@ namespace Tests.Main
         public void ReachingLevelFiveAsksForNotificationsAndYesRewards()
         {
             Play();
-            GetTheServersScoreGift(600);
+            GiftScore(600, 1f);
             View<BadgeView>().OverlayButton.onClick.Invoke();
             Frames(5f);
 
