@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
+using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Game.Scripts.SuperRummyService.VOs.SaveGame;
 using Assets.Game.Scripts.Views;
@@ -122,6 +123,32 @@ namespace Tests.Game
             Frames(0.1f);
             Input.SetMouse(to, false);
             Frames(after);
+        }
+
+        /// <summary>Presses on the first tile of the tray, moves the finger up and lets go; tells whether a drag began.</summary>
+        protected bool Press()
+        {
+            var finger = Hold();
+            var dragging = Get<IIngameModel>().State == GameState.Dragging;
+            LetGo(finger);
+            return dragging;
+        }
+
+        /// <summary>Presses on the first tile of the tray and moves the finger up, keeping it down; gives where it is.</summary>
+        protected static Vector3 Hold()
+        {
+            var start = Camera.main.WorldToScreenPoint(Tray()[0].transform.position);
+            Input.SetMouse(start, true);
+            Frames(0.05f);
+            Input.SetMouse(start + new Vector3(0, 100, 0), true);
+            Frames(0.05f);
+            return start + new Vector3(0, 100, 0);
+        }
+
+        protected static void LetGo(Vector3 finger)
+        {
+            Input.SetMouse(finger, false);
+            Frames(0.5f);
         }
     }
 }

@@ -14,11 +14,9 @@ namespace Tests.Game
                 ". . . . .",
                 ". Y3 Y4 . ."));
             var tile = Tray()[0];
-            var from = Camera.main.WorldToScreenPoint(tile.transform.position);
 
-            Input.SetMouse(from, true);
-            Frames(0.1f);
-            Input.SetMouse(from + new Vector3(0, 100, 0), true);
+            Hold();
+            // The hint colour fades in over 0.2 s.
             Frames(0.5f);
 
             var hinted = Cell(3, 2);
