@@ -82,6 +82,29 @@ namespace Tests.Game
             };
         }
 
+        /// <summary>A saved game at 120 points with no match anywhere and one cell left at (4,4); the hand holds one tile.</summary>
+        protected static SaveGameVO AlmostFullBoard()
+        {
+            var saved = Board(". . K6",
+                "R1 B3 Y5 K7 R9",
+                "Y11 K13 R2 B4 Y6",
+                "K8 R10 B12 Y1 K3",
+                "B5 Y7 K9 R11 B13",
+                "R4 B6 Y8 K10 .");
+            saved.IngameModel.Score = 120;
+            saved.IngameModel.Level = 2;
+            return saved;
+        }
+
+        /// <summary>Plays the almost full board and drops the hand's tile on its last cell, which fills the grid and ends
+        /// the game; gives the game-over screen.</summary>
+        internal GameOverView PlayUntilGameOver()
+        {
+            Play(AlmostFullBoard());
+            Drag(Hand("K6"), Cell(4, 4).transform.position, 3f);
+            return View<GameOverView>();
+        }
+
         protected static TileView[] Tray()
         {
             var tray = Object.FindObjectOfType<TileContainerView>().transform;

@@ -14,11 +14,10 @@ namespace Tests.Game
         [Fact]
         public void RestartOnTheGameOverScreenStartsAFreshGame()
         {
-            Play(GameOverTests.AlmostFullBoard());
-            Drag(Hand("K6"), Cell(4, 4).transform.position, 3f);
+            var gameOver = PlayUntilGameOver();
             var games = Get<IApplicationModel>().GameCount;
 
-            View<GameOverView>().RestartButton.onClick.Invoke();
+            gameOver.RestartButton.onClick.Invoke();
             Frames(2f);
 
             Assert.Null(View<GameOverView>());
