@@ -29,6 +29,14 @@ namespace Tests
             return UnityEngine.Object.FindObjectOfType<Bootstrap>();
         }
 
+        /// <summary>Closes the app and starts it again on the same device data, as on its next launch: clears the engine
+        /// and contexts, then boots as Boot does.</summary>
+        internal Bootstrap Relaunch(float seconds = 1f)
+        {
+            PlayerLoop.Reset();
+            return Boot(seconds);
+        }
+
         protected static void Frames(float seconds)
         {
             Host.Program.Run(seconds);

@@ -24,8 +24,7 @@ namespace Tests.Game
         /// <summary>Starts the program and the game core afresh on what is saved, as on the app's next launch.</summary>
         protected void Start()
         {
-            PlayerLoop.Reset();
-            Boot();
+            Relaunch();
             _game = new SignalContext(new GameObject("Game").AddComponent<ContextView>());
             SuperRummyServiceConfig.Bind(_game);
             GameTest.TutorialFinished(Get<IPersistenceService>());

@@ -18,8 +18,7 @@ namespace Tests.Game
             var hand = Tray().Select(t => t.Tile).ToArray();
 
             // The app is closed and started again on the same device data.
-            PlayerLoop.Reset();
-            Boot(3f);
+            Relaunch(3f);
             PressPlay();
 
             Assert.Equal(placed, Get<IGridModel>().GetCell(2, 2).Type);

@@ -19,8 +19,7 @@ namespace Tests.Main
             Get<IPersistenceService>().SetInt("RewardedVideoCount", count);
             Get<IPersistenceService>().SetString("RewardedVideoLastWatch", DateTime.Now.AddHours(-1).ToString(CultureInfo.CurrentCulture));
             Get<IPersistenceService>().Save();
-            PlayerLoop.Reset();
-            Boot();
+            Relaunch();
             return Get<IRewardedVideoTimerService>();
         }
 
