@@ -45,10 +45,5 @@ namespace Tests.Game
             Assert.All(Object.FindObjectsOfType<BoosterView>(), b => Assert.False(b.GetComponent<BoxCollider2D>().enabled));
             Assert.Empty(PlayerLoop.Errors);
         }
-
-        private static BoosterView Booster(BoosterType type)
-        {
-            return Object.FindObjectsOfType<BoosterView>().Single(b => b.Type == type);
-        }
     }
 }

@@ -132,6 +132,12 @@ namespace Tests.Game
             return Object.FindObjectsOfType<GridTileView>().Single(c => c.Cell.Position.X == x && c.Cell.Position.Y == y);
         }
 
+        /// <summary>The in-game booster button of the given type.</summary>
+        protected static BoosterView Booster(BoosterType type)
+        {
+            return Object.FindObjectsOfType<BoosterView>().Single(b => b.Type == type);
+        }
+
         /// <summary>Presses on the tile, drags it so that it (held 80 px above the finger) lies over the target, releases.</summary>
         protected static void Drag(Component tile, Vector3 target, float after = 1f)
         {

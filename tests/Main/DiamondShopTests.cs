@@ -1,4 +1,3 @@
-using System.Linq;
 using Assets.Core.IAPService;
 using Assets.Core.IAPService.Services.Interfaces;
 using Assets.Main.Scripts;
@@ -64,7 +63,7 @@ namespace Tests.Main
         public void ABoosterShortOfDiamondsOffersMoreDiamondsAndTheGameGoesOnWhenTheShopCloses()
         {
             Play();
-            Object.FindObjectsOfType<BoosterView>().Single(b => b.Type == BoosterType.Tnt).GetComponent<Button>().onClick.Invoke();
+            Booster(BoosterType.Tnt).GetComponent<Button>().onClick.Invoke();
             Frames(0.2f);
             var prompt = View<GoShopView>();
             Assert.Equal("Need More Diamonds", prompt.DescriptionText.text);
