@@ -41,6 +41,17 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void TheClipAlonePlaysAtFullVolume()
+        {
+            Model.MasterVolume = 0.15f;
+            var clip = new AudioClip();
+
+            _context.injectionBinder.GetInstance<PlayAudioSignal>().Dispatch(clip);
+
+            Assert.Same(clip, Model.Source.lastClip);
+        }
+
+        [Fact]
         public void SoundsQuieterThanATenthAfterTheMasterVolumeAreSkipped()
         {
             var clip = new AudioClip();
