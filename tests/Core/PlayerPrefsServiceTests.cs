@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Assets.Core;
 using Assets.Core.PersistenceService;
 using Assets.Core.PersistenceService.Services;
@@ -10,24 +8,8 @@ using Xunit;
 
 namespace Tests.Core
 {
-    public class PlayerPrefsServiceTests : IDisposable
+    public class PlayerPrefsServiceTests : ProgramTest
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
-        private readonly string _previousFolder = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-
-        public PlayerPrefsServiceTests()
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _folder);
-            PlayerLoop.Reset();
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _previousFolder);
-            PlayerLoop.Reset();
-            Directory.Delete(_folder, true);
-        }
-
         private static IPersistenceService BoundService()
         {
             var context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
