@@ -27,6 +27,21 @@ namespace Tests.Main
             Assert.Null(new WWW("http://leaderboard.example/api/Highscore", form).error);
         }
 
+        // Opens the leaderboards from the main menu and lets them load.
+        private LeaderboardView OpenLeaderboards()
+        {
+            var menu = View<MainView>();
+            menu.LeaderboardsButton.onClick.Invoke();
+            Frames(1f);
+            return menu.Leaderboards.GetComponent<LeaderboardView>();
+        }
+
+        // Logs in with the Facebook tab's button and waits for the login and what follows it.
+        private static void LogInToFacebook(LeaderboardView view)
+        {
+            view.FacebookButton.onClick.Invoke();
+            Frames(6f);
+        }
 
         // The rows of a leaderboard list as shown: "order name score", "-" for a separator, "invite" for the invite row.
         internal static string[] Rows(Transform content)
@@ -45,12 +60,9 @@ namespace Tests.Main
                 PostScore("p" + i, "Player " + i, 1000 * i, "DE");
             }
             Boot(61f);
-            var menu = View<MainView>();
 
-            menu.LeaderboardsButton.onClick.Invoke();
-            Frames(1f);
+            var view = OpenLeaderboards();
 
-            var view = menu.Leaderboards.GetComponent<LeaderboardView>();
             Assert.False(view.GlobalLoading.activeSelf);
             Assert.Equal(new[] { "1 Player 4 4000", "2 Player 3 3000", "3 Player 2 2000", "4 Player 1 1000", "5 Anonym 120" }, Rows(view.GlobalScroller.content));
             Assert.True(view.GlobalMineContainer.gameObject.activeSelf);
@@ -62,15 +74,11 @@ namespace Tests.Main
         public void TheFacebookTabLogsInOnceWithItsRewardAndTheUsersName()
         {
             Boot(2f);
-            var menu = View<MainView>();
-            menu.LeaderboardsButton.onClick.Invoke();
-            Frames(1f);
-            var view = menu.Leaderboards.GetComponent<LeaderboardView>();
+            var view = OpenLeaderboards();
             Assert.True(view.FacebookDiamond.gameObject.activeSelf);
             Assert.Equal("+50", view.FacebookRewardText.text);
 
-            view.FacebookButton.onClick.Invoke();
-            Frames(6f);
+            LogInToFacebook(view);
 
             Assert.True(FB.IsLoggedIn);
             Assert.Equal(1, PlayerPrefs.GetInt("_Facebook"));
@@ -89,12 +97,8 @@ namespace Tests.Main
             FB.Users["100000000000002"] = "Bob";
             FB.Scores["100000000000002"] = 3000;
             Boot(2f);
-            var menu = View<MainView>();
-            menu.LeaderboardsButton.onClick.Invoke();
-            Frames(1f);
-            var view = menu.Leaderboards.GetComponent<LeaderboardView>();
-            view.FacebookButton.onClick.Invoke();
-            Frames(6f);
+            var view = OpenLeaderboards();
+            LogInToFacebook(view);
             var diamonds = Get<IApplicationModel>().Diamonds;
 
             Assert.Equal(new[] { "invite", "1 Bob 3000" }, Rows(view.FacebookScroller.content));
