@@ -16,6 +16,8 @@ namespace Tests.Main
             Frames(0.6f);
             var info = View<InfoView>();
             Assert.Equal("How To Play", info.TitleText.text);
+            Assert.Equal(11, info.Container.childCount);
+            Assert.NotEmpty(info.Container.GetChild(3).GetComponent<InfoItemView>().ScoreText.text);
             var item = Object.FindObjectsOfType<InfoItemView>().Single(i => i.Animation == HowToType.Match4Ordered);
             Assert.Equal("4 tiles in order", item.TitleText.text);
 

@@ -9,7 +9,6 @@ using Assets.Main.Scripts.Services;
 using Assets.Main.Scripts.Services.Signals;
 using Assets.Main.Scripts.Services.VOs;
 using Assets.Main.Scripts.Views;
-using Assets.Main.Scripts.Views.InfoViews;
 using Assets.Main.Scripts.Views.LeaderboardViews;
 using Tests.Game;
 using UnityEngine;
@@ -83,29 +82,6 @@ namespace Tests.Main
             // The daily bonus is offered once ten seconds of the session have passed; closing it gives the diamonds.
             Opened<DailyBonusView>(9f).CloseButton.onClick.Invoke();
             Opened<RewardView>(0.1f);
-        }
-
-        [Fact]
-        public void TheGameOpensItsPauseAndInfoWindows()
-        {
-            var ingame = StartGame();
-
-            ingame.PauseButton.onClick.Invoke();
-            var pause = Opened<PauseView>();
-            pause.InfoButton.onClick.Invoke();
-            var info = Opened<InfoView>();
-            Assert.Equal(11, info.Container.childCount);
-            var item = info.Container.GetChild(3).GetComponent<InfoItemView>();
-            Assert.NotEmpty(item.ScoreText.text);
-            item.Button.onClick.Invoke();
-            Opened<HowToView>().CloseButton.onClick.Invoke();
-            info.CloseButton.onClick.Invoke();
-            Frames(0.5f);
-            pause.ContinueButton.onClick.Invoke();
-            Frames(0.5f);
-
-            ingame.InfoButton.onClick.Invoke();
-            Opened<InfoView>();
         }
 
         [Fact]
