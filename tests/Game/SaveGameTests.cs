@@ -54,27 +54,50 @@ namespace Tests.Game
             Assert.Equal(9, Game<IIngameStatsModel>().DestroyedTileCount);
         }
 
-        [Theory]
-        [InlineData("corrupt")] // a save that does not parse is no save
-        [InlineData("restarted")] // a restart drops the save and saves no more
-        [InlineData("tutorial")] // a player in the tutorial gets no save
-        public void NoRoundIsRestoredWhen(string reason)
+        // After the next launch nothing of the played round is loaded.
+        private void AssertNoRoundIsRestored()
         {
-            PlayARound();
-            if (reason == "restarted")
-            {
-                Get<RestartGameSignal>().Dispatch(false);
-                Game<ISaveGameService>().Save();
-                Get<IPersistenceService>().Save(); // as Unity writes the prefs when the app quits
-            }
-
-            Start();
-            if (reason == "corrupt") Get<IPersistenceService>().SetString("SaveGame", "{\"GridModel\":");
-            if (reason == "tutorial") ((TutorialService)Game<ITutorialService>()).Active = true;
-
             Assert.False(Game<ISaveGameService>().Load());
             Assert.False(Game<IIngameModel>().LoadedGame);
             Assert.Empty(Game<IGridModel>().GetTiles());
+        }
+
+        [Fact]
+        public void NoRoundIsRestoredWhenTheSaveIsCorrupt()
+        {
+            PlayARound();
+
+            Start();
+            // A save that does not parse is no save.
+            Get<IPersistenceService>().SetString("SaveGame", "{\"GridModel\":");
+
+            AssertNoRoundIsRestored();
+        }
+
+        [Fact]
+        public void NoRoundIsRestoredWhenTheGameWasRestarted()
+        {
+            PlayARound();
+            // A restart drops the save and saves no more.
+            Get<RestartGameSignal>().Dispatch(false);
+            Game<ISaveGameService>().Save();
+            Get<IPersistenceService>().Save(); // as Unity writes the prefs when the app quits
+
+            Start();
+
+            AssertNoRoundIsRestored();
+        }
+
+        [Fact]
+        public void NoRoundIsRestoredWhenThePlayerIsInTheTutorial()
+        {
+            PlayARound();
+
+            Start();
+            // A player in the tutorial gets no save.
+            ((TutorialService)Game<ITutorialService>()).Active = true;
+
+            AssertNoRoundIsRestored();
         }
     }
 }
