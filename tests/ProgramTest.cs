@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Assets.Core;
+using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts;
 using UnityEngine;
 
@@ -28,6 +29,14 @@ namespace Tests
             return UnityEngine.Object.FindObjectOfType<Bootstrap>();
         }
 
+        /// <summary>Closes the app and starts it again on the same device data, as on its next launch: clears the engine
+        /// and contexts, then boots as Boot does.</summary>
+        internal Bootstrap Relaunch(float seconds = 1f)
+        {
+            PlayerLoop.Reset();
+            return Boot(seconds);
+        }
+
         protected static void Frames(float seconds)
         {
             Host.Program.Run(seconds);
@@ -37,6 +46,12 @@ namespace Tests
         protected T Get<T>()
         {
             return ((SignalContext)UnityEngine.Object.FindObjectOfType<Bootstrap>().context).injectionBinder.GetInstance<T>();
+        }
+
+        /// <summary>The open view of type T, as the view manager has it; null when none is open.</summary>
+        internal T View<T>() where T : MonoBehaviour
+        {
+            return Get<IViewManagerService>().GetOnly<T>();
         }
 
         public virtual void Dispose()

@@ -1,8 +1,4 @@
-using System.Collections.Generic;
-using Assets.Core.ViewManagerService.Services.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
-using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
@@ -15,11 +11,9 @@ namespace Tests.Game
         [Fact]
         public void ThreeTilesOfASetAreMatchedScoredAndTheScoreShown()
         {
-            Play(Saved(new Dictionary<(int, int), TileVO>
-            {
-                { (2, 0), TileVO.Normal(TileColor.Red, 7) },
-                { (2, 1), TileVO.Normal(TileColor.Blue, 7) }
-            }, TileVO.Normal(TileColor.Yellow, 1), TileVO.Normal(TileColor.Black, 7), TileVO.Normal(TileColor.Blue, 2)));
+            Play(Board("Y1 K7 B2",
+                ". . R7 . .",
+                ". . B7 . ."));
 
             Drag(Tray()[1], Cell(2, 2).transform.position, 3f);
 
@@ -27,7 +21,7 @@ namespace Tests.Game
             Assert.True(Cell(2, 0).Tile == null);
             // Level 1 times three matched tiles.
             Assert.Equal(3, Get<IIngameModel>().Score);
-            Assert.Equal("3", Get<IViewManagerService>().GetOnly<IngameView>().ScoreText.text);
+            Assert.Equal("3", View<IngameView>().ScoreText.text);
             Assert.Equal(3, Get<IApplicationModel>().HighScore);
             Assert.Empty(PlayerLoop.Errors);
         }
@@ -36,12 +30,12 @@ namespace Tests.Game
         public void AScoreInTheLastLevelOfTheTableFillsItsShareOfTheProgressBar()
         {
             // The default table starts level n at 25 n (n - 1) points for 100 levels: level 99 spans 242550 to 247500.
-            var saved = Saved(new Dictionary<(int, int), TileVO>(), TileVO.Normal(TileColor.Red, 9));
+            var saved = Board("R9");
             saved.IngameModel.Score = 245025;
             saved.IngameModel.Level = 99;
             Play(saved);
 
-            var ingame = Get<IViewManagerService>().GetOnly<IngameView>();
+            var ingame = View<IngameView>();
             Assert.Equal(99, Get<IIngameModel>().Level);
             Assert.Equal(ingame.ProgressBarFullWidth / 2, ingame.ProgressBar.sizeDelta.x, 3);
         }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
-using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Facebook.Unity;
 using Firebase.Database;
@@ -11,7 +9,7 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class ChallengeTests : ProgramTest
+    public class ChallengeTests : IngameTest
     {
         [Fact]
         public void PassingAFacebookFriendShowsTheChallengeAndPushesItToTheFriend()
@@ -25,15 +23,10 @@ namespace Tests.Main
             {
                 { "facebook", "100000000000002" }, { "onesignal", "bob-player" }
             });
-            NotificationTests.TutorialPlayed();
-            Boot(2f);
+            Play();
+            GiftScore(400, 2f);
 
-            Get<IViewManagerService>().GetOnly<MainView>().PlayButton.onClick.Invoke();
-            Frames(2f);
-            Get<IFirebaseService>().UserDatabase.UpdateChildrenAsync(new Dictionary<string, object> { { "ingamescore", 400 } });
-            Frames(2f);
-
-            var challenge = Get<IViewManagerService>().GetOnly<ChallengeView>();
+            var challenge = View<ChallengeView>();
             Assert.Equal("Local Player", challenge.BottomNameText.text);
             Assert.Equal("1", challenge.BottomOrderText.text);
             Assert.Equal("Bob", challenge.TopNameText.text);
@@ -66,7 +59,7 @@ namespace Tests.Main
             });
             Frames(1f);
 
-            var news = Get<IViewManagerService>().GetOnly<ChallengeLoseView>();
+            var news = View<ChallengeLoseView>();
             Assert.Equal("Bob\npassed you!", news.DescriptionText.text);
             Assert.Equal("3100", news.WinnerScoreText.text);
             Assert.Equal("Local Player", news.LoserNameText.text);
@@ -74,7 +67,7 @@ namespace Tests.Main
             news.PlayNowButton.onClick.Invoke();
             Frames(2f);
 
-            Assert.Null(Get<IViewManagerService>().GetOnly<ChallengeLoseView>());
+            Assert.Null(View<ChallengeLoseView>());
             Assert.NotNull(Get<IApplicationModel>().GameInstance);
             Assert.Empty(PlayerLoop.Errors);
         }

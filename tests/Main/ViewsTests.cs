@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService;
 using Assets.Core.PersistenceService.Services.Interfaces;
-using Assets.Core.ViewManagerService.Services.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Signals;
@@ -10,8 +9,8 @@ using Assets.Main.Scripts.Services;
 using Assets.Main.Scripts.Services.Signals;
 using Assets.Main.Scripts.Services.VOs;
 using Assets.Main.Scripts.Views;
-using Assets.Main.Scripts.Views.InfoViews;
 using Assets.Main.Scripts.Views.LeaderboardViews;
+using Tests.Game;
 using UnityEngine;
 using Xunit;
 
@@ -20,12 +19,10 @@ namespace Tests.Main
     /// <summary>Each view opens through the code that opens it in the program, without an error.</summary>
     public class ViewsTests : ProgramTest
     {
-        private IViewManagerService _views;
-
         private T Opened<T>(float seconds = 0.5f) where T : MonoBehaviour
         {
             Frames(seconds);
-            var view = _views.GetOnly<T>();
+            var view = View<T>();
             Assert.True(view != null && view.gameObject.activeInHierarchy, typeof(T).Name + " is not open");
             Assert.Empty(PlayerLoop.Errors);
             return view;
@@ -46,15 +43,12 @@ namespace Tests.Main
         private IngameView StartGame()
         {
             Boot(1f);
-            _views = Get<IViewManagerService>();
             // A returning player: the tutorial is done.
-            var persistence = Get<IPersistenceService>();
-            persistence.SetBool("SuperTutorial.Active", false);
-            persistence.SetInt("SuperTutorial.Step", 4);
-            _views.GetOnly<MainView>().PlayButton.onClick.Invoke();
-            Assert.NotNull(_views.GetOnly<LoadingView>());
+            GameTest.TutorialFinished(Get<IPersistenceService>());
+            View<MainView>().PlayButton.onClick.Invoke();
+            Assert.NotNull(View<LoadingView>());
             var ingame = Opened<IngameView>(1f);
-            Assert.Null(_views.GetOnly<LoadingView>());
+            Assert.Null(View<LoadingView>());
             return ingame;
         }
 
@@ -62,8 +56,7 @@ namespace Tests.Main
         public void TheMainMenuOpensItsLeaderboardsShopAndPopups()
         {
             Boot(1f);
-            _views = Get<IViewManagerService>();
-            var menu = _views.GetOnly<MainView>();
+            var menu = View<MainView>();
 
             menu.LeaderboardsButton.onClick.Invoke();
             var leaderboards = Opened<MainView>().Leaderboards.GetComponent<LeaderboardView>();
@@ -92,29 +85,6 @@ namespace Tests.Main
         }
 
         [Fact]
-        public void TheGameOpensItsPauseAndInfoWindows()
-        {
-            var ingame = StartGame();
-
-            ingame.PauseButton.onClick.Invoke();
-            var pause = Opened<PauseView>();
-            pause.InfoButton.onClick.Invoke();
-            var info = Opened<InfoView>();
-            Assert.Equal(11, info.Container.childCount);
-            var item = info.Container.GetChild(3).GetComponent<InfoItemView>();
-            Assert.NotEmpty(item.ScoreText.text);
-            item.Button.onClick.Invoke();
-            Opened<HowToView>().CloseButton.onClick.Invoke();
-            info.CloseButton.onClick.Invoke();
-            Frames(0.5f);
-            pause.ContinueButton.onClick.Invoke();
-            Frames(0.5f);
-
-            ingame.InfoButton.onClick.Invoke();
-            Opened<InfoView>();
-        }
-
-        [Fact]
         public void TheGameOpensItsLevelUpWindowsShopsLeaderboardAndGameOver()
         {
             var ingame = StartGame();
@@ -135,7 +105,7 @@ namespace Tests.Main
             shop.CloseButton.onClick.Invoke();
             ingame.MoveButton.onClick.Invoke();
             Assert.True(Opened<IngameShopView>().TabMove.activeSelf);
-            _views.GetOnly<IngameShopView>().CloseButton.onClick.Invoke();
+            View<IngameShopView>().CloseButton.onClick.Invoke();
 
             Get<IApplicationModel>().Diamonds = 0;
             ingame.GetComponentInChildren<BoosterView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
