@@ -42,6 +42,13 @@ namespace Tests
             Host.Program.Run(seconds);
         }
 
+        /// <summary>Does what another part of the program or a service would do, within a frame as in Unity, so that the
+        /// task continuations it starts run on the loop and not on a thread of their own.</summary>
+        protected static void Act(Action act)
+        {
+            PlayerLoop.RunOnLoop(act);
+        }
+
         /// <summary>What the main context has bound under T, as a command or mediator would have it injected.</summary>
         protected T Get<T>()
         {

@@ -24,7 +24,7 @@ namespace Tests.Game
             Play(saved);
             // Level 5 unlocks the boosters: the lock bar slides away and the how-to shows once.
             View<HowToView>().CloseButton.onClick.Invoke();
-            Get<IApplicationModel>().Diamonds = 1000;
+            Act(() => Get<IApplicationModel>().Diamonds = 1000);
             Frames(1f);
             Assert.False(View<IngameView>().BottomLockContainer.activeSelf);
             Assert.Equal(new[] { "100", "150", "150", "300" }, new[] { Booster(BoosterType.Joker), Booster(BoosterType.HorizontalBomb), Booster(BoosterType.VerticalBomb), Booster(BoosterType.Tnt) }.Select(b => b.PriceText.text));

@@ -17,8 +17,11 @@ namespace Tests.Game
                 ". . . B5 .",
                 ". . . B6 .",
                 "R1 R2 R3 . ."));
-            Get<IApplicationModel>().Moves = 0;
-            Get<IApplicationModel>().Trashes = 0;
+            Act(() =>
+            {
+                Get<IApplicationModel>().Moves = 0;
+                Get<IApplicationModel>().Trashes = 0;
+            });
 
             Drag(Hand("K9"), Cell(0, 4).transform.position);
             Drag(Hand("Y9"), Cell(4, 3).transform.position);

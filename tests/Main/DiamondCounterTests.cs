@@ -14,7 +14,7 @@ namespace Tests.Main
             var text = View<MainView>().DiamondsText;
             Assert.Equal("200", text.text);
 
-            Get<IApplicationModel>().Diamonds = 500;
+            Act(() => Get<IApplicationModel>().Diamonds = 500);
             Frames(0.5f);
             var shown = int.Parse(text.text);
             Assert.InRange(shown, 201, 499);

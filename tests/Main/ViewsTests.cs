@@ -107,7 +107,7 @@ namespace Tests.Main
             Assert.True(Opened<IngameShopView>().TabMove.activeSelf);
             View<IngameShopView>().CloseButton.onClick.Invoke();
 
-            Get<IApplicationModel>().Diamonds = 0;
+            Act(() => Get<IApplicationModel>().Diamonds = 0);
             ingame.GetComponentInChildren<BoosterView>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Opened<GoShopView>().CloseButton.onClick.Invoke();
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine, absent here): runtime listeners called
-// in the order added; Invoke works on a copy, so listeners may add or remove listeners.
+// in the order added; Invoke works on a copy, so listeners may add or remove listeners. A press is handled within a
+// frame, as Unity's event system does: Invoke runs on the loop (PlayerLoop.RunOnLoop).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -27,7 +28,10 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (UnityAction call in listeners.ToArray()) call();
+            PlayerLoop.RunOnLoop(() =>
+            {
+                foreach (UnityAction call in listeners.ToArray()) call();
+            });
         }
     }
 }
