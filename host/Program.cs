@@ -11,8 +11,8 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// Does Unity's part: builds the first scene's objects, runs the frame loop for the given seconds of game time
-    /// and prints the screen as text.
+    /// Does Unity's part: builds the first scene's objects, runs the frame loop for the given seconds of game time,
+    /// prints the screen as text and quits the app (PlayerPrefs written).
     /// </summary>
     public static class Program
     {
@@ -22,6 +22,7 @@ namespace Host
             BuildScene();
             Run(seconds);
             PrintScreen(Console.Out);
+            Application.Quit();
             return 0;
         }
 

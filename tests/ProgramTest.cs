@@ -29,10 +29,11 @@ namespace Tests
             return UnityEngine.Object.FindObjectOfType<Bootstrap>();
         }
 
-        /// <summary>Closes the app and starts it again on the same device data, as on its next launch: clears the engine
-        /// and contexts, then boots as Boot does.</summary>
+        /// <summary>Closes the app and starts it again on the same device data, as on its next launch: quits (PlayerPrefs
+        /// written), clears the engine and contexts, then boots as Boot does.</summary>
         internal Bootstrap Relaunch(float seconds = 1f)
         {
+            Application.Quit();
             PlayerLoop.Reset();
             return Boot(seconds);
         }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application, Screen, ScreenOrientation, SleepTimeout and SystemLanguage (Unity engine,
 // absent here): persistentDataPath is UNITY_PERSISTENT_DATA_PATH, else ./persistent; the language is English; the
-// screen is 1080 x 1920, portrait; the advertising id is a stable local id made from this machine and user.
+// screen is 1080 x 1920, portrait; the advertising id is a stable local id made from this machine and user. Quit
+// writes PlayerPrefs, as Unity does when the application quits.
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -26,6 +27,11 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
         public static string identifier { get { return "com.dg.minirummi"; } }
+
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+        }
 
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
         {

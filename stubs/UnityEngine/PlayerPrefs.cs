@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs (Unity engine, absent here): values kept in memory, read from and written to
-// PlayerPrefs.json in Application.persistentDataPath (read on first use, written on Save).
+// PlayerPrefs.json in Application.persistentDataPath (read on first use, written on Save and by Application.Quit).
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;

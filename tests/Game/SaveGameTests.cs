@@ -81,7 +81,6 @@ namespace Tests.Game
             // A restart drops the save and saves no more.
             Get<RestartGameSignal>().Dispatch(false);
             Game<ISaveGameService>().Save();
-            Get<IPersistenceService>().Save(); // as Unity writes the prefs when the app quits
 
             Start();
 

@@ -18,7 +18,6 @@ namespace Tests.Main
             Boot();
             Get<IPersistenceService>().SetInt("RewardedVideoCount", count);
             Get<IPersistenceService>().SetString("RewardedVideoLastWatch", DateTime.Now.AddHours(-1).ToString(CultureInfo.CurrentCulture));
-            Get<IPersistenceService>().Save();
             Relaunch();
             return Get<IRewardedVideoTimerService>();
         }

@@ -20,5 +20,15 @@ namespace Tests.Main
             Assert.Equal(1, Get<IApplicationModel>().SessionCount);
             Assert.Empty(PlayerLoop.Errors);
         }
+
+        [Fact]
+        public void ARelaunchCarriesOnFromTheDeviceDataTheLastRunLeft()
+        {
+            Boot(3f);
+
+            Relaunch(3f);
+
+            Assert.Equal(2, Get<IApplicationModel>().SessionCount);
+        }
     }
 }
