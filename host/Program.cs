@@ -27,8 +27,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The first scene: the main camera, and the object carrying Bootstrap, Sounds and AdMostView (its ids as
-        /// the inspector would set them) with the root canvas under it. Adding Bootstrap starts the program.
+        /// The first scene: the main camera, and the object carrying Bootstrap, Sounds (its clips blank placeholders)
+        /// and AdMostView (its ids as the inspector would set them) with the root canvas under it. Adding Bootstrap starts the program.
         /// </summary>
         public static GameObject BuildScene()
         {
@@ -42,7 +42,10 @@ namespace Host
             canvas.AddComponent<RectTransform>();
             canvas.transform.SetParent(root.transform, false);
             canvas.AddComponent<Canvas>().worldCamera = camera.GetComponent<Camera>();
-            root.AddComponent<Sounds>();
+            var sounds = root.AddComponent<Sounds>();
+            sounds.UiClick = new AudioClip { name = "UiClick" };
+            sounds.GameOver = new AudioClip { name = "GameOver" };
+            sounds.RewardedAdReady = new AudioClip { name = "RewardedAdReady" };
             var ads = root.AddComponent<AdMostView>();
             ads.AndroidApplicationId = "android-app-id";
             ads.AndroidBannerId = "android-banner-id";
