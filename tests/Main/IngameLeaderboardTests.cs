@@ -8,6 +8,13 @@ namespace Tests.Main
 {
     public class IngameLeaderboardTests : IngameTest
     {
+        // The popup's rows as "order name score", in text order.
+        private static string[] Rows(IngameLeaderboardView popup)
+        {
+            return Enumerable.Range(0, popup.ItemContainer.childCount).Select(i => popup.ItemContainer.GetChild(i).GetComponent<IngameLeaderboardItemView>())
+                .Select(r => r.OrderText.text + " " + r.NameText.text + " " + r.ScoreText.text).OrderBy(r => r).ToArray();
+        }
+
         [Fact]
         public void TheInGameButtonShowsThePlayerAmongTheNeighbouringRanks()
         {
@@ -27,15 +34,35 @@ namespace Tests.Main
             Frames(1f);
 
             var popup = View<IngameLeaderboardView>();
-            var rows = Enumerable.Range(0, popup.ItemContainer.childCount).Select(i => popup.ItemContainer.GetChild(i).GetComponent<IngameLeaderboardItemView>())
-                .Select(r => r.OrderText.text + " " + r.NameText.text + " " + r.ScoreText.text).OrderBy(r => r).ToArray();
-            Assert.Equal(new[] { "1 Ann 1000", "2  500", "3 Ben 400", "4 Cem 300", "5 Dan 200" }, rows);
+            Assert.Equal(new[] { "1 Ann 1000", "2  500", "3 Ben 400", "4 Cem 300", "5 Dan 200" }, Rows(popup));
 
             popup.OverlayButton.onClick.Invoke();
             Frames(2f);
             Assert.Null(View<IngameLeaderboardView>());
             Assert.True(View<IngameView>().IngameLeaderboardButton.interactable);
             Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void WhenAnotherPlayerPassesThePopupShowsTheNewRanking()
+        {
+            PlayerPrefs.SetInt("_HighScore", 500);
+            LeaderboardTests.PostScore("p1", "Ann", 1000, "DE");
+            LeaderboardTests.PostScore("p2", "Bea", 900, "DE");
+            LeaderboardTests.PostScore("p3", "Cal", 800, "DE");
+            LeaderboardTests.PostScore("p4", "Dan", 200, "DE");
+            Boot(61f);
+            TutorialFinished(Get<IPersistenceService>(), true);
+            PressPlay();
+            // The in-game timer loads the ranking every five minutes: the first load finds the player at #4.
+            Wait(245f);
+            Assert.Null(View<IngameLeaderboardView>());
+
+            LeaderboardTests.PostScore("p5", "Zoe", 600, "DE");
+            Wait(300f);
+
+            var popup = View<IngameLeaderboardView>();
+            Assert.Equal(new[] { "2 Bea 900", "3 Cal 800", "4 Zoe 600", "5  500", "6 Dan 200" }, Rows(popup));
         }
     }
 }

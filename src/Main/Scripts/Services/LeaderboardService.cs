@@ -449,14 +449,14 @@ namespace Assets.Main.Scripts.Services
             {
                 var entrieVos = lt == LeaderboardType.Global ? list.global : list.country;
                 if (entrieVos.Length == 0) continue;
+                _lists.Remove(lt);
+                _lists.Add(lt, entrieVos);
                 var promises = new List<IPromise<LeaderboardEntryVO[]>>(_promises[lt]);
                 _promises[lt].Clear();
                 for (var i = 0; i < promises.Count; i++)
                 {
                     promises[i].Dispatch(entrieVos);
                 }                
-                _lists.Remove(lt);
-                _lists.Add(lt, entrieVos);
                 LeaderboardReady.Dispatch(lt, entrieVos);
             }
 
