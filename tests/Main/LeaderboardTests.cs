@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
@@ -68,6 +69,33 @@ namespace Tests.Main
             Assert.True(view.GlobalMineContainer.gameObject.activeSelf);
             Assert.Equal("5", view.GlobalMineContainer.GetChild(1).GetComponent<LeaderboardItemView>().OrderText.text);
             Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void TheCountryTabListsThePlayersOfTheDevicesRegion()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            culture.ClearCachedData(); // so that the region follows the culture
+            try
+            {
+                PlayerPrefs.SetInt("_HighScore", 120);
+                PostScore("p1", "Ann", 1000, "GB");
+                PostScore("p2", "Ben", 2000, "DE");
+                Boot(61f);
+                var view = OpenLeaderboards();
+
+                view.CountryButton.onClick.Invoke();
+                Frames(1f);
+
+                Assert.False(view.CountryLoading.activeSelf);
+                Assert.Equal(new[] { "1 Ann 1000", "2 Anonym 120" }, Rows(view.CountryScroller.content));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                culture.ClearCachedData();
+            }
         }
 
         [Fact]
