@@ -33,7 +33,9 @@ namespace Tests.Core
         {
             Assert.Equal(SystemLanguage.Unknown, _service.GetCurrentLanguage());
             Assert.Equal("Play", _service._("Play"));
-            Assert.Equal("{0} move", _service._n("{0} move", "{0} moves", 3));
+            Assert.Equal("{0} moves", _service._n("{0} move", "{0} moves", 3));
+            Assert.Equal("1 Point", _service._n("{0} Point", "{0} Points", 1, 1));
+            Assert.Equal("4 Points", _service._n("{0} Point", "{0} Points", 4, 4));
             Assert.Equal("Day 3", _service._("Day {0}", 3));
             Assert.False(_service.ChangeLanguage(SystemLanguage.Turkish));
         }
@@ -53,6 +55,7 @@ namespace Tests.Core
             Assert.Equal("1 hamle", _service._n("{0} move", "{0} moves", 1, 1));
             Assert.Equal("5 hamleler", _service._n("{0} move", "{0} moves", 5, 5));
             Assert.Equal("Untranslated", _service._("Untranslated"));
+            Assert.Equal("4 Points", _service._n("{0} Point", "{0} Points", 4, 4));
             Assert.False(_service.ChangeLanguage(SystemLanguage.Turkish));
             Assert.False(_service.ChangeLanguage(SystemLanguage.German));
             Assert.Equal(SystemLanguage.Turkish, _service.GetCurrentLanguage());

@@ -8,7 +8,8 @@ namespace Assets.Core.LocalizationService.Services
 {
     /// <summary>
     /// gettext lookups backed by a catalog loaded from Resources/Languages/&lt;SystemLanguage
-    /// name&gt;; without a catalog, every lookup returns the source text (formatted with the arguments given).
+    /// name&gt;; without a catalog, every lookup returns the source text (singular for n == 1, else plural, as a
+    /// catalog lacking the text does; formatted with the arguments given).
     /// </summary>
     internal class Service : ILocalizationService
     {
@@ -114,13 +115,14 @@ namespace Assets.Core.LocalizationService.Services
         }
 
         /// <summary>
-        /// Without a catalog the singular text is returned whatever n is.
+        /// Without a catalog the singular text is chosen for n == 1 and the plural text otherwise, as a catalog
+        /// that lacks the text does.
         /// </summary>
         public string _n(string text, string pluralText, long n)
         {
             if (_catalog == null)
             {
-                return text;
+                return n == 1 ? text : pluralText;
             }
 
             return _catalog.GetPluralString(text, pluralText, n);
@@ -130,7 +132,7 @@ namespace Assets.Core.LocalizationService.Services
         {
             if (_catalog == null)
             {
-                return string.Format(text, args);
+                return string.Format(n == 1 ? text : pluralText, args);
             }
 
             return _catalog.GetPluralString(text, pluralText, n, args);
@@ -160,7 +162,7 @@ namespace Assets.Core.LocalizationService.Services
         {
             if (_catalog == null)
             {
-                return text;
+                return n == 1 ? text : pluralText;
             }
 
             return _catalog.GetParticularPluralString(context, text, pluralText, n);
@@ -170,7 +172,7 @@ namespace Assets.Core.LocalizationService.Services
         {
             if (_catalog == null)
             {
-                return string.Format(text, args);
+                return string.Format(n == 1 ? text : pluralText, args);
             }
 
             return _catalog.GetParticularPluralString(context, text, pluralText, n, args);
