@@ -30,20 +30,22 @@ namespace Assets.Game.Scripts.Commands
         /// The context starts while the game is instantiated, before its views register. Waiting one
         /// frame lets them register first, so the game view has built the grid the tutorial lays its
         /// boards on, and the tray and tutorial views hear the loaded hand, the tutorial's tiles and
-        /// its first step. The in-game UI is made on GameContextReady, after the load.
+        /// its first step. The in-game UI is made on GameContextReady, after the load; its screen registers
+        /// in the next frame, and the tutorial starts after that, so the screen hears the start too.
         /// </summary>
         private IEnumerator Init()
         {
             yield return null;
 
             SaveGameService.Load();
+            GameContextReady.Dispatch();
+            yield return null;
 
             if (TutorialService.Active)
             {
                 TutorialService.Start();
             }
 
-            GameContextReady.Dispatch();
             Release();
         }
     }
