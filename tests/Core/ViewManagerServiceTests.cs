@@ -97,7 +97,8 @@ namespace Tests.Core
             Assert.True(menu.gameObject.activeSelf);
             Assert.Same(menu, _breadcrumbs.GetLast());
             _breadcrumbs.Pop(game);
-            Assert.Equal(new[] { 1, 2, 3, 2, 1 }, _counts);
+            // The popup below the top went without an update.
+            Assert.Equal(new[] { 1, 2, 3, 1 }, _counts);
         }
     }
 }

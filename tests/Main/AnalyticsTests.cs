@@ -1,6 +1,9 @@
+using System.Linq;
+using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Fabric.Answers;
 using Firebase.Analytics;
+using Tests.Game;
 using Xunit;
 
 namespace Tests.Main
@@ -21,6 +24,35 @@ namespace Tests.Main
             View<IAPView>().CloseButton.onClick.Invoke();
             Frames(1f);
             Assert.Equal("MainView", FirebaseAnalytics.Screen);
+        }
+
+        [Fact]
+        public void ANewPlayersFirstGameLogsTheTutorialBegin()
+        {
+            Boot(1f);
+            View<MainView>().PlayButton.onClick.Invoke();
+            Frames(3f);
+
+            Assert.Contains(FirebaseAnalytics.Events, e => e.Key == FirebaseAnalytics.EventTutorialBegin);
+            Assert.Contains(Answers.Events, e => e.Key == "BeginTutorial");
+        }
+
+        [Fact]
+        public void HomeFromThePauseTracksTheMenuOnce()
+        {
+            Boot(1f);
+            GameTest.TutorialFinished(Get<IPersistenceService>());
+            View<MainView>().PlayButton.onClick.Invoke();
+            Frames(3f);
+
+            View<IngameView>().PauseButton.onClick.Invoke();
+            Frames(1f);
+            var before = Answers.Events.Count;
+            View<PauseView>().HomeButton.onClick.Invoke();
+            Frames(1f);
+
+            var screens = Answers.Events.Skip(before).Where(e => e.Key == "ContentView").Select(e => e.Value["contentName"]);
+            Assert.Equal(new[] { "MainView" }, screens);
         }
     }
 }

@@ -44,7 +44,8 @@ namespace Assets.Core.ViewManagerService.Services
                 if (top != null) top.gameObject.SetActive(true);
             }
 
-            BreadcrumbsUpdated.Dispatch(_views.Count);
+            // Only a change of the top is announced; a view removed below it leaves the top as it was.
+            if (index == _views.Count) BreadcrumbsUpdated.Dispatch(_views.Count);
         }
 
         public MonoBehaviour GetLast()
