@@ -15,17 +15,23 @@ namespace Tests.Main
                 .Select(r => r.OrderText.text + " " + r.NameText.text + " " + r.ScoreText.text).OrderBy(r => r).ToArray();
         }
 
+        // Other players' scores are posted; then a returning player with a high score of 500 launches the app and stays
+        // on the menu a minute, until that score is reported.
+        private void LaunchAmong(params (string Name, int Score, string Country)[] players)
+        {
+            PlayerPrefs.SetInt("_HighScore", 500);
+            for (var i = 0; i < players.Length; i++)
+            {
+                LeaderboardTests.PostScore("p" + (i + 1), players[i].Name, players[i].Score, players[i].Country);
+            }
+            Boot(61f);
+            TutorialFinished(Get<IPersistenceService>(), true);
+        }
+
         [Fact]
         public void TheInGameButtonShowsThePlayerAmongTheNeighbouringRanks()
         {
-            PlayerPrefs.SetInt("_HighScore", 500);
-            LeaderboardTests.PostScore("p1", "Ann", 1000, "DE");
-            LeaderboardTests.PostScore("p2", "Ben", 400, "DE");
-            LeaderboardTests.PostScore("p3", "Cem", 300, "TR");
-            LeaderboardTests.PostScore("p4", "Dan", 200, "DE");
-            LeaderboardTests.PostScore("p5", "Eve", 100, "DE");
-            Boot(61f);
-            TutorialFinished(Get<IPersistenceService>(), true);
+            LaunchAmong(("Ann", 1000, "DE"), ("Ben", 400, "DE"), ("Cem", 300, "TR"), ("Dan", 200, "DE"), ("Eve", 100, "DE"));
             View<MainView>().LeaderboardsButton.onClick.Invoke();
             Frames(1f);
             PressPlay();
@@ -46,13 +52,7 @@ namespace Tests.Main
         [Fact]
         public void WhenAnotherPlayerPassesThePopupShowsTheNewRanking()
         {
-            PlayerPrefs.SetInt("_HighScore", 500);
-            LeaderboardTests.PostScore("p1", "Ann", 1000, "DE");
-            LeaderboardTests.PostScore("p2", "Bea", 900, "DE");
-            LeaderboardTests.PostScore("p3", "Cal", 800, "DE");
-            LeaderboardTests.PostScore("p4", "Dan", 200, "DE");
-            Boot(61f);
-            TutorialFinished(Get<IPersistenceService>(), true);
+            LaunchAmong(("Ann", 1000, "DE"), ("Bea", 900, "DE"), ("Cal", 800, "DE"), ("Dan", 200, "DE"));
             PressPlay();
             // The in-game timer loads the ranking every five minutes: the first load finds the player at #4.
             Wait(245f);
