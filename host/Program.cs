@@ -28,7 +28,8 @@ namespace Host
 
         /// <summary>
         /// The first scene: the main camera, and the object carrying Bootstrap, Sounds (its clips blank placeholders)
-        /// and AdMostView (its ids as the inspector would set them) with the root canvas under it. Adding Bootstrap starts the program.
+        /// and AdMostView (its ids as the inspector would set them) with the root canvas under it. Adding Bootstrap
+        /// starts the program.
         /// </summary>
         public static GameObject BuildScene()
         {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Core.PersistenceService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Fabric.Answers;
 using Firebase.Analytics;
@@ -8,7 +7,7 @@ using Xunit;
 
 namespace Tests.Main
 {
-    public class AnalyticsTests : ProgramTest
+    public class AnalyticsTests : GameTest
     {
         [Fact]
         public void OpeningAndClosingTheShopTracksTheScreens()
@@ -30,8 +29,8 @@ namespace Tests.Main
         public void ANewPlayersFirstGameLogsTheTutorialBegin()
         {
             Boot(1f);
-            View<MainView>().PlayButton.onClick.Invoke();
-            Frames(3f);
+            PressPlay();
+            Frames(1f);
 
             Assert.Contains(FirebaseAnalytics.Events, e => e.Key == FirebaseAnalytics.EventTutorialBegin);
             Assert.Contains(Answers.Events, e => e.Key == "BeginTutorial");
@@ -40,10 +39,8 @@ namespace Tests.Main
         [Fact]
         public void HomeFromThePauseTracksTheMenuOnce()
         {
-            Boot(1f);
-            GameTest.TutorialFinished(Get<IPersistenceService>());
-            View<MainView>().PlayButton.onClick.Invoke();
-            Frames(3f);
+            Play();
+            Frames(1f);
 
             View<IngameView>().PauseButton.onClick.Invoke();
             Frames(1f);
