@@ -44,7 +44,7 @@ namespace Tests
         }
 
         /// <summary>Does what another part of the program or a service would do, within a frame as in Unity, so that the
-        /// task continuations it starts run on the loop and not on a thread of their own.</summary>
+        /// task continuations it starts find the loop's synchronization context, as on Unity's main thread.</summary>
         protected static void Act(Action act)
         {
             PlayerLoop.RunOnLoop(act);

@@ -16,6 +16,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            PlayerLoop.CheckMainThread("StartCoroutine");
             if (routine == null) throw new NullReferenceException("routine is null");
             if (m_Destroyed || !gameObject.activeInHierarchy)
             {

@@ -1,14 +1,13 @@
 // Part of the stand-in for the Unity engine (absent here): the frame loop, the stand-in's one extra entry.
 // PlayerLoop.Frame advances Time, runs the Task continuations and the work posted (Post) by earlier frames, then
 // Starts, Updates, coroutines, FrameHooks (DOTween), end-of-frame coroutines and deferred destroys. Frame code runs
-// under a SynchronizationContext and a TaskScheduler of the loop (messages sent outside a frame too), so
-// continuations (await, ContinueWith) run on this thread in a later frame, as on Unity's main thread. Reset clears
-// all engine state for the tests.
+// under a SynchronizationContext of the loop (messages sent outside a frame too), so continuations that await or
+// ask for it (TaskScheduler.FromCurrentSynchronizationContext) run on this thread in a later frame; a plain
+// ContinueWith runs on the thread pool, as in Unity, where the engine's calls then throw (CheckMainThread). Reset
+// clears all engine state for the tests.
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -19,19 +18,21 @@ namespace UnityEngine
         // Exceptions the loop caught from messages and coroutines (also logged, as Unity does).
         internal static readonly List<Exception> Errors = new List<Exception>();
 
-        private static readonly LoopScheduler scheduler = new LoopScheduler();
         private static readonly LoopContext context = new LoopContext();
+        // The thread that runs the frames (the test's or the host's); null until the first frame or reset.
+        private static Thread mainThread;
 
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            mainThread = Thread.CurrentThread;
             RunOnLoop(() => RunFrame(deltaTime));
         }
 
         // Runs engine-driven code (a frame, or a message sent outside one, e.g. Awake on AddComponent from the host)
-        // under the loop's SynchronizationContext and TaskScheduler.
+        // under the loop's SynchronizationContext.
         internal static void RunOnLoop(Action action)
         {
-            if (TaskScheduler.Current == scheduler)
+            if (SynchronizationContext.Current == context)
             {
                 action();
                 return;
@@ -40,13 +41,22 @@ namespace UnityEngine
             SynchronizationContext.SetSynchronizationContext(context);
             try
             {
-                Task task = new Task(action);
-                task.RunSynchronously(scheduler);
-                if (task.Exception != null) ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+                action();
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        // Unity's engine calls throw on any thread but the main one; the error is also kept in Errors for the tests.
+        internal static void CheckMainThread(string call)
+        {
+            if (mainThread != null && Thread.CurrentThread != mainThread)
+            {
+                var e = new UnityException(call + " can only be called from the main thread.");
+                lock (Errors) Errors.Add(e);
+                throw e;
             }
         }
 
@@ -57,9 +67,9 @@ namespace UnityEngine
                 go.m_Destroyed = true;
                 foreach (Component c in go.components) c.m_Destroyed = true;
             }
+            mainThread = Thread.CurrentThread;
             Scene.Clear();
             Canvas.all.Clear();
-            scheduler.Clear();
             context.Clear();
             Errors.Clear();
             Time.Reset();
@@ -99,7 +109,6 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             Input.NextFrame();
             Canvas.PlaceAll();
-            scheduler.RunQueued();
             context.RunQueued();
 
             for (bool again = true; again;)
@@ -149,42 +158,6 @@ namespace UnityEngine
             }
         }
 
-        private sealed class LoopScheduler : TaskScheduler
-        {
-            private readonly Queue<Task> queue = new Queue<Task>();
-
-            protected override void QueueTask(Task task)
-            {
-                lock (queue) queue.Enqueue(task);
-            }
-
-            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued)
-            {
-                return !taskWasPreviouslyQueued && SynchronizationContext.Current == context && TryExecuteTask(task);
-            }
-
-            protected override IEnumerable<Task> GetScheduledTasks()
-            {
-                lock (queue) return queue.ToArray();
-            }
-
-            internal void RunQueued()
-            {
-                Task[] tasks;
-                lock (queue)
-                {
-                    tasks = queue.ToArray();
-                    queue.Clear();
-                }
-                foreach (Task task in tasks) TryExecuteTask(task);
-            }
-
-            internal void Clear()
-            {
-                lock (queue) queue.Clear();
-            }
-        }
-
         private sealed class LoopContext : SynchronizationContext
         {
             private readonly Queue<KeyValuePair<SendOrPostCallback, object>> queue = new Queue<KeyValuePair<SendOrPostCallback, object>>();
@@ -229,6 +202,13 @@ namespace UnityEngine
             {
                 lock (queue) queue.Clear();
             }
+        }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message)
+        {
         }
     }
 }

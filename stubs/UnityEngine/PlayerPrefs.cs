@@ -23,6 +23,7 @@ namespace UnityEngine
         {
             get
             {
+                PlayerLoop.CheckMainThread("PlayerPrefs");
                 if (store == null)
                 {
                     store = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(FilePath)) : new Store();

@@ -20,7 +20,8 @@ namespace Assets.Main.Scripts.Commands
         {
             Retain();
 
-            FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWith(OnFetchComplete);
+            FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWith(OnFetchComplete,
+                System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void OnFetchComplete(System.Threading.Tasks.Task task)

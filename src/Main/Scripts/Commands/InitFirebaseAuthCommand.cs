@@ -133,7 +133,8 @@ namespace Assets.Main.Scripts.Commands
 
         private void Login()
         {
-            FirebaseAuth.DefaultInstance.SignInWithCustomTokenAsync(FirebaseService.Token).ContinueWith(OnSignInCompleted);
+            FirebaseAuth.DefaultInstance.SignInWithCustomTokenAsync(FirebaseService.Token).ContinueWith(OnSignInCompleted,
+                System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void OnSignInCompleted(System.Threading.Tasks.Task<FirebaseUser> task)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using UnityEngine;
 using Facebook.Unity;
 using Firebase.Auth;
@@ -207,7 +208,7 @@ namespace Assets.Main.Scripts.Services
                     {
                         WriteUserData();
                     }
-                });
+                }, TaskScheduler.FromCurrentSynchronizationContext());
                 LeaderboardService.GetFacebook();
             }
         }
@@ -292,7 +293,7 @@ namespace Assets.Main.Scripts.Services
                 {
                     WriteUserData();
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public void WriteUserData()
@@ -354,7 +355,7 @@ namespace Assets.Main.Scripts.Services
                 {
                     _userDatabase.ValueChanged += OnValueChanged;
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public void UpdateValuesFromFirebaseSnapshot(DataSnapshot snapshot)
