@@ -1,4 +1,7 @@
+using Assets.Core.AdService.Enums;
+using Assets.Core.AdService.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +37,26 @@ namespace Tests.Main
             Press();
             Assert.Equal(2, firebase.ShownInterstitialCount);
             Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void ABannerHiddenWhileItLoadsStaysHidden()
+        {
+            var ingame = Play();
+            var ads = Get<IAdService>();
+            Assert.True(ads.IsShowing(AdType.Banner));
+
+            // Closing the shop reloads the banner to show when ready; the shop opened again at once hides it.
+            ingame.InAppPurchaseButton.onClick.Invoke();
+            Frames(0.5f);
+            View<IAPView>().CloseButton.onClick.Invoke();
+            Frames(1 / 60f);
+            ingame.InAppPurchaseButton.onClick.Invoke();
+            Frames(1f);
+
+            Assert.NotNull(View<IAPView>());
+            Assert.False(ads.IsShowing(AdType.Banner));
+            Assert.True(ingame.LogoContainer.gameObject.activeSelf);
         }
     }
 }

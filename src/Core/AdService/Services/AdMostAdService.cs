@@ -223,6 +223,8 @@ namespace Assets.Core.AdService.Services
             yield return CheckConfiguration();
             if (type != AdType.None && type != AdType.Banner) yield break;
             _isBannerReady = false;
+            // A load already sent to the SDK must not show the banner when it becomes ready.
+            _showBannerWhenReady = false;
             _isBannerShowing = false;
             BannerAdClosed.Dispatch();
             // Hiding a banner reports it as a completed ad with success true.
