@@ -39,7 +39,6 @@ namespace Assets.Core.InternetStatusService.Services
         private bool _isInited;
         private IEnumerator _routine;
         private float _currentDelay = IntervalTestStart;
-        private readonly IPromise<InternetStatus> _promise = new Promise<InternetStatus>();
 
         public Service()
         {
@@ -79,10 +78,11 @@ namespace Assets.Core.InternetStatusService.Services
 
         public IPromise<InternetStatus> Check()
         {
-            // Runs a one-off test alongside the polling loop. The same promise instance is
-            // returned every time, so listeners added here also hear later polling results.
-            RoutineRunnerService.StartCoroutine(Test());
-            return _promise;
+            // Runs a one-off test alongside the polling loop. Each call gets a promise of its own,
+            // settled by the result of this call's test.
+            var promise = new Promise<InternetStatus>();
+            RoutineRunnerService.StartCoroutine(Test(promise));
+            return promise;
         }
 
         public void SetStatus(InternetStatus status)
@@ -120,7 +120,7 @@ namespace Assets.Core.InternetStatusService.Services
             yield return _routine = ServiceRoutine();
         }
 
-        private IEnumerator Test()
+        private IEnumerator Test(IPromise<InternetStatus> promise = null)
         {
             WWW www = new WWW("https://google.com");
             yield return www;
@@ -142,7 +142,7 @@ namespace Assets.Core.InternetStatusService.Services
             }
 
             SetStatus(status);
-            _promise.Dispatch(status);
+            if (promise != null) promise.Dispatch(status);
         }
     }
 }
