@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Assets.Core;
 using Assets.Core.LocalizationService;
 using Assets.Core.LocalizationService.Services.Interfaces;
+using Assets.Core.LocalizationService.Signals;
 using Assets.StrangeIoC.scripts.strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
@@ -14,6 +16,7 @@ namespace Tests.Core
     {
         private static readonly string MoFile = Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", "Turkish.mo");
         private readonly ILocalizationService _service;
+        private readonly List<SystemLanguage> _announced = new List<SystemLanguage>();
 
         public LocalizationServiceTests()
         {
@@ -21,6 +24,7 @@ namespace Tests.Core
             var context = new SignalContext(new GameObject("Bootstrap").AddComponent<ContextView>());
             LocalizationConfig.Bind(context);
             _service = context.injectionBinder.GetInstance<ILocalizationService>();
+            context.injectionBinder.GetInstance<LanguageChangedSignal>().AddListener(_announced.Add);
         }
 
         public void Dispose()
@@ -59,6 +63,7 @@ namespace Tests.Core
             Assert.False(_service.ChangeLanguage(SystemLanguage.Turkish));
             Assert.False(_service.ChangeLanguage(SystemLanguage.German));
             Assert.Equal(SystemLanguage.Turkish, _service.GetCurrentLanguage());
+            Assert.Equal(new[] { SystemLanguage.Turkish }, _announced);
         }
 
         // Writes a gettext .mo file of the given (original, translation) pairs, sorted by original.

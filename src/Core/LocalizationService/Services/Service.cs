@@ -87,10 +87,11 @@ namespace Assets.Core.LocalizationService.Services
                 return false;
             }
 
-            // State changes only after every step succeeds, so a failed load keeps the previous
-            // language and catalog.
+            // State changes and listeners are told only after every step succeeds, so a failed
+            // load keeps the previous language and catalog.
             _currentLanguage = language;
             _catalog = catalog;
+            LanguageChanged.Dispatch(language);
             return true;
         }
 
