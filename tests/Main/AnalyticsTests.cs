@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
+using Assets.Core.AnalyticsService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Fabric.Answers;
 using Firebase.Analytics;
+using UnityEngine.Analytics;
 using Tests.Game;
 using Xunit;
 
@@ -50,6 +53,20 @@ namespace Tests.Main
 
             var screens = Answers.Events.Skip(before).Where(e => e.Key == "ContentView").Select(e => e.Value["contentName"]);
             Assert.Equal(new[] { "MainView" }, screens);
+        }
+
+        [Fact]
+        public void AnEventsAttributesReachEveryBackendAndStayTheCallers()
+        {
+            Boot(1f);
+            var router = Get<IAnalyticsService>().Router;
+            var attributes = new Dictionary<string, object> { { "level", 3 } };
+
+            router.LogShare("native", "gameover", "gameover", "gameover", attributes);
+            router.LogShare("native", "gameover", "gameover", "gameover", attributes);
+
+            Assert.Equal(2, Analytics.Recorded.Count(e => e.Key == "Share"));
+            Assert.Equal(new[] { "level" }, attributes.Keys);
         }
     }
 }

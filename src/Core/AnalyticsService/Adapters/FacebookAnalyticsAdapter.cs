@@ -7,8 +7,8 @@ namespace Assets.Core.AnalyticsService.Adapters
 	/// <summary>
 	/// Maps each analytics call onto a Facebook app event. It fills the standard fb_ parameter keys
 	/// and appends the stored push token whenever one is set. The caller's customAttributes
-	/// dictionary is written into directly, not copied. Keys set here overwrite caller values with
-	/// the same name, and the caller sees the added keys afterwards.
+	/// dictionary is copied, not written into. Keys set here overwrite caller values with the same
+	/// name in the copy, and the caller's dictionary stays as it was.
 	/// </summary>
 	class FacebookAnalyticsAdapter: IAnalyticsAdapter 
 	{
@@ -62,7 +62,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_content_id"] = itemId;
 			customAttributes["fb_content_type"] = itemType;
 			customAttributes["fb_currency"] = currency;
@@ -82,7 +82,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_num_items"] = itemCount;
 			customAttributes["fb_currency"] = currency;
 			customAttributes["totalPrice"] = totalPrice;
@@ -103,7 +103,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
 			// A missing price is treated as 0.
 			if (price == null) price = 0;
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_success"] = success;
 			customAttributes["fb_content_type"] = itemType;
 			customAttributes["fb_content_id"] = itemId;
@@ -118,7 +118,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_content_type"] = contentType;
 			customAttributes["fb_content_id"] = contentId;
 			customAttributes["contentName"] = contentName;
@@ -132,7 +132,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_search_string"] = query;
 			if (!string.IsNullOrEmpty (_token)) customAttributes [_pushTokenEventParameter] = _token;
 
@@ -147,7 +147,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			// Share, Login, Invite, LevelStart and LevelEnd skip their own InitFB call, because
 			// LogCustom calls it before sending.
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_registration_method"] = method;
 			customAttributes["contentName"] = contentName;
 			customAttributes["fb_content_type"] = contentType;
@@ -165,7 +165,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_content_type"] = contentType;
 			customAttributes["fb_content_id"] = contentId;
 			customAttributes["contentName"] = contentName;
@@ -183,7 +183,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_registration_method"] = method;
 			customAttributes["fb_success"] = success;
 			if (!string.IsNullOrEmpty (_token)) customAttributes [_pushTokenEventParameter] = _token;
@@ -195,7 +195,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 			bool? success = null,
 			Dictionary<string, object> customAttributes = null)
 		{
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_registration_method"] = method;
 			customAttributes["fb_success"] = success;
 			if (!string.IsNullOrEmpty (_token)) customAttributes [_pushTokenEventParameter] = _token;
@@ -206,7 +206,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		public void LogInvite(string method = null,
 			Dictionary<string, object> customAttributes = null)
 		{
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			// The method is added only when it is non-empty. Share and Login always write the key,
 			// even when its value is null.
 			if (!string.IsNullOrEmpty (method)) customAttributes["fb_registration_method"] = method;
@@ -230,7 +230,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		public void LogLevelStart(string level = null,
 			Dictionary<string, object> customAttributes = null)
 		{
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			customAttributes["fb_level"] = level;
 			if (!string.IsNullOrEmpty (_token)) customAttributes [_pushTokenEventParameter] = _token;
 
@@ -242,7 +242,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 			bool? success = null,
 			Dictionary<string, object> customAttributes = null)
 		{
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			// Only the level is added; score and success are not written into the parameters.
 			customAttributes["fb_level"] = level;
 			if (!string.IsNullOrEmpty (_token)) customAttributes [_pushTokenEventParameter] = _token;
@@ -254,7 +254,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 		{
 			InitFB();
 
-			if (customAttributes == null) customAttributes = new Dictionary<string, object>();
+			customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 			// When the event came through another method here, the token was already set under
 			// this key, so this write leaves the same value in place.
 			if (!string.IsNullOrEmpty (_token)) customAttributes [_pushTokenEventParameter] = _token;

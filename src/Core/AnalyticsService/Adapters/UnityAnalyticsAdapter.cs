@@ -15,10 +15,9 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogAddToCart(decimal? itemPrice = null, string currency = null, string itemName = null, string itemType = null, string itemId = null, Dictionary<string, object> customAttributes = null)
         {
-            // When a dictionary is passed in, the named values are added into the caller's own
-            // dictionary, so it is changed by this call.
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            // When a dictionary is passed in, the named values are added into a copy of it, so the
+            // caller's dictionary is not changed by this call.
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             // Dictionary.Add throws if the caller already used the same key, for example
             // "itemPrice", and then no event is logged.
@@ -38,8 +37,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogStartCheckout(decimal? totalPrice = null, string currency = null, int? itemCount = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(totalPrice != null)
                 customAttributes.Add("totalPrice", totalPrice);
@@ -60,8 +58,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogContentView(string contentName = null, string contentType = null, string contentId = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(contentName != null)
                 customAttributes.Add("contentName", contentName);
@@ -75,8 +72,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogSearch(string query = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(query != null)
                 customAttributes.Add("query", query);
@@ -86,8 +82,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogShare(string method = null, string contentName = null, string contentType = null, string contentId = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(method != null)
                 customAttributes.Add("method", method);
@@ -103,8 +98,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogRating(int? rating = null, string contentName = null, string contentType = null, string contentId = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(rating != null)
                 customAttributes.Add("rating", rating);
@@ -120,8 +114,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogSignUp(string method = null, bool? success = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(method != null)
                 customAttributes.Add("method", method);
@@ -133,8 +126,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogLogin(string method = null, bool? success = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(method != null)
                 customAttributes.Add("method", method);
@@ -146,8 +138,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogInvite(string method = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(method != null)
                 customAttributes.Add("method", method);
@@ -171,8 +162,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogLevelStart(string level = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(level != null)
                 customAttributes.Add("level", level);
@@ -182,8 +172,7 @@ namespace Assets.Core.AnalyticsService.Adapters
 
         public void LogLevelEnd(string level = null, double? score = null, bool? success = null, Dictionary<string, object> customAttributes = null)
         {
-            if(customAttributes == null)
-                customAttributes = new Dictionary<string, object>();
+            customAttributes = customAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(customAttributes);
 
             if(level != null)
                 customAttributes.Add("level", level);
