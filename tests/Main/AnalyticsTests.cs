@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Core.AnalyticsService.Adapters;
 using Assets.Core.AnalyticsService.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Fabric.Answers;
@@ -67,6 +68,20 @@ namespace Tests.Main
 
             Assert.Equal(2, Analytics.Recorded.Count(e => e.Key == "Share"));
             Assert.Equal(new[] { "level" }, attributes.Keys);
+        }
+
+        [Fact]
+        public void FirebaseGetsTheCheckoutsItemCountOnceAndALevelOfAnyName()
+        {
+            Boot(1f);
+            var analytics = Get<IAnalyticsService>();
+
+            analytics.Router.LogStartCheckout(0.99m, "USD", 3);
+            var checkout = FirebaseAnalytics.Events.Last(e => e.Key == FirebaseAnalytics.EventBeginCheckout).Value;
+            Assert.Equal(new object[] { 3.0 }, checkout.Where(p => p.Name == FirebaseAnalytics.ParameterQuantity).Select(p => p.Value));
+
+            analytics.GetAdapter<FirebaseAnalyticsAdapter>().LogLevelStart("bonus");
+            Assert.Equal("level_start", FirebaseAnalytics.Events.Last().Key);
         }
     }
 }

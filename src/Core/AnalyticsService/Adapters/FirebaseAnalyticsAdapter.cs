@@ -42,9 +42,10 @@ namespace Assets.Core.AnalyticsService.Adapters
         public void LogStartCheckout(decimal? totalPrice = null, string currency = null, int? itemCount = null, Dictionary<string, object> customAttributes = null)
         {
             var parameters = new List<Parameter>(PrepareCustomParameters(customAttributes));
-            // Quantity 1 goes in first; when itemCount is given, a second quantity parameter with
-            // the same name is added after it, so both reach the event.
-            parameters.Add(new Parameter(FirebaseAnalytics.ParameterQuantity, 1));
+            // Quantity 1 goes in first only when no itemCount is given; otherwise the itemCount
+            // added below is the event's one quantity.
+            if(itemCount == null)
+                parameters.Add(new Parameter(FirebaseAnalytics.ParameterQuantity, 1));
 
             if(totalPrice != null)
                 parameters.Add(new Parameter(FirebaseAnalytics.ParameterValue, (double)totalPrice.Value));
@@ -171,9 +172,10 @@ namespace Assets.Core.AnalyticsService.Adapters
             if (string.IsNullOrEmpty(level))
                 return;
 
-            // level must hold an integer text here; any other non-empty value throws
-            // FormatException after level_start has already been logged.
-            int levelIntValue = int.Parse(level);
+            // A level that is not an integer text has no milestone, so nothing more is logged.
+            int levelIntValue;
+            if (!int.TryParse(level, out levelIntValue))
+                return;
             if (levelIntValue == 15 || levelIntValue == 20 || levelIntValue == 25 || levelIntValue == 30
                 || levelIntValue == 35 || levelIntValue == 50 || levelIntValue == 60 || levelIntValue == 100)
             {
