@@ -199,8 +199,8 @@ namespace Assets.Core.AdService.Services
 
         public void Hide()
         {
-            // None passes the banner filter in HideRoutine, so this hides the banner.
-            Hide(AdType.None);
+            // Hides the banner under its own type, so its pending load or show is cancelled too.
+            Hide(AdType.Banner);
         }
 
         public void Hide(AdType type)
