@@ -67,8 +67,8 @@ namespace Assets.Core.InternetStatusService.Services
         {
             if (_routine != null)
             {
-                // Stopping by the stored enumerator only works because ServiceRoutine reassigns
-                // _routine to each new chained enumerator.
+                // ServiceRoutine loops within the one enumerator started here, so stopping it ends
+                // the polling.
                 RoutineRunnerService.StopCoroutine(_routine);
                 _routine = null;
             }
@@ -113,11 +113,11 @@ namespace Assets.Core.InternetStatusService.Services
 
         private IEnumerator ServiceRoutine()
         {
-            yield return new WaitForSeconds(_currentDelay);
-            yield return Test();
-            // Each cycle yields to a fresh copy of itself and stores it in _routine, so
-            // KillService can stop whichever link is live.
-            yield return _routine = ServiceRoutine();
+            while (true)
+            {
+                yield return new WaitForSeconds(_currentDelay);
+                yield return Test();
+            }
         }
 
         private IEnumerator Test(IPromise<InternetStatus> promise = null)
