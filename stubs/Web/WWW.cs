@@ -7,7 +7,7 @@ using Stubs;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly bool _image;
         private readonly int _frame = Time.frameCount;
@@ -59,6 +59,11 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return _image ? new Texture2D(2, 2, TextureFormat.RGBA32, false) : null; }
+        }
+
+        // Unity's WWW releases its native request here; the stand-in holds nothing to release.
+        public void Dispose()
+        {
         }
 
         public override bool keepWaiting

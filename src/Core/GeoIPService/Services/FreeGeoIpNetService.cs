@@ -112,6 +112,7 @@ namespace Assets.Core.GeoIpService.Services
             // instead gives an empty result.
             if (string.IsNullOrEmpty(www.text))
             {
+                www.Dispose();
                 promise.ReportFail(new Exception("Url fetch error."));
                 yield break;
             }
@@ -127,6 +128,7 @@ namespace Assets.Core.GeoIpService.Services
             {
                 dict = null;
             }
+            www.Dispose();
 
             var vo = new GeoIpVO();
             if (dict != null)

@@ -141,6 +141,7 @@ namespace Assets.Core.InternetStatusService.Services
                 }
             }
 
+            www.Dispose();
             SetStatus(status);
             if (promise != null) promise.Dispatch(status);
         }
