@@ -39,7 +39,6 @@ namespace Assets.Core.InternetStatusService.Services
         private bool _isInited;
         private IEnumerator _routine;
         private float _currentDelay = IntervalTestStart;
-        private readonly IPromise<InternetStatus> _promise = new Promise<InternetStatus>();
 
         public Service()
         {
@@ -68,8 +67,8 @@ namespace Assets.Core.InternetStatusService.Services
         {
             if (_routine != null)
             {
-                // Stopping by the stored enumerator only works because ServiceRoutine reassigns
-                // _routine to each new chained enumerator.
+                // ServiceRoutine loops within the one enumerator started here, so stopping it ends
+                // the polling.
                 RoutineRunnerService.StopCoroutine(_routine);
                 _routine = null;
             }
@@ -79,10 +78,11 @@ namespace Assets.Core.InternetStatusService.Services
 
         public IPromise<InternetStatus> Check()
         {
-            // Runs a one-off test alongside the polling loop. The same promise instance is
-            // returned every time, so listeners added here also hear later polling results.
-            RoutineRunnerService.StartCoroutine(Test());
-            return _promise;
+            // Runs a one-off test alongside the polling loop. Each call gets a promise of its own,
+            // settled by the result of this call's test.
+            var promise = new Promise<InternetStatus>();
+            RoutineRunnerService.StartCoroutine(Test(promise));
+            return promise;
         }
 
         public void SetStatus(InternetStatus status)
@@ -113,14 +113,14 @@ namespace Assets.Core.InternetStatusService.Services
 
         private IEnumerator ServiceRoutine()
         {
-            yield return new WaitForSeconds(_currentDelay);
-            yield return Test();
-            // Each cycle yields to a fresh copy of itself and stores it in _routine, so
-            // KillService can stop whichever link is live.
-            yield return _routine = ServiceRoutine();
+            while (true)
+            {
+                yield return new WaitForSeconds(_currentDelay);
+                yield return Test();
+            }
         }
 
-        private IEnumerator Test()
+        private IEnumerator Test(IPromise<InternetStatus> promise = null)
         {
             WWW www = new WWW("https://google.com");
             yield return www;
@@ -141,8 +141,9 @@ namespace Assets.Core.InternetStatusService.Services
                 }
             }
 
+            www.Dispose();
             SetStatus(status);
-            _promise.Dispatch(status);
+            if (promise != null) promise.Dispatch(status);
         }
     }
 }
