@@ -47,5 +47,22 @@ namespace Tests.Main
             Assert.True(Press());
             Assert.Empty(PlayerLoop.Errors);
         }
+
+        [Fact]
+        public void StoredCountsBelowZeroReadAsNone()
+        {
+            var ingame = Play(prefs =>
+            {
+                prefs.SetInt("Diamonds", -5);
+                prefs.SetInt("Trashes", -1);
+                prefs.SetInt("Moves", -1);
+            });
+
+            Assert.Equal("0", ingame.DiamondsText.text);
+            Assert.Equal("", ingame.TrashRightCountText.text);
+            Assert.Equal("", ingame.MoveRightCountText.text);
+            Assert.Equal(0, new PlayerPrefsService().GetInt("Moves", 5));
+            Assert.Empty(PlayerLoop.Errors);
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace Assets.Main.Scripts.Models
                 var diamonds = PersistenceService.GetInt("Diamonds", 200);
 
                 if (diamonds < 0)
-                    diamonds = Diamonds = 0;
+                    PersistenceService.SetInt("Diamonds", diamonds = 0);
                 
                 return diamonds;
             }
@@ -242,7 +242,7 @@ namespace Assets.Main.Scripts.Models
                 var trashes = PersistenceService.GetInt("Trashes", initialTrashCount);
 
                 if (trashes < 0)
-                    trashes = Trashes = 0;
+                    PersistenceService.SetInt("Trashes", trashes = 0);
                 
                 return trashes;
             }
@@ -273,7 +273,7 @@ namespace Assets.Main.Scripts.Models
                 var moves = PersistenceService.GetInt("Moves", initialMoveCount);
 
                 if (moves < 0)
-                    moves = Moves = 0;
+                    PersistenceService.SetInt("Moves", moves = 0);
                 
                 return moves;
             }
