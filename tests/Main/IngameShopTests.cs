@@ -1,7 +1,10 @@
+using System.Linq;
 using Assets.Core.PersistenceService.Services;
+using Assets.Main.Scripts;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using Assets.Main.Scripts.Views.IngameShopViews;
+using Firebase.RemoteConfig;
 using UnityEngine;
 using Xunit;
 
@@ -49,19 +52,22 @@ namespace Tests.Main
         }
 
         [Fact]
-        public void StoredCountsBelowZeroReadAsNone()
+        public void CountsBelowZeroStoredOrConfiguredReadAsNone()
         {
             var ingame = Play(prefs =>
             {
                 prefs.SetInt("Diamonds", -5);
                 prefs.SetInt("Trashes", -1);
-                prefs.SetInt("Moves", -1);
+                // A fetched starting stock of moves below zero, the other settings as they are.
+                var config = FirebaseRemoteConfig.GetKeysByPrefix("").ToDictionary(k => k, k => (object)FirebaseRemoteConfig.GetValue(k).StringValue);
+                config[FirebaseConstants.RemoteConfig.Ingame.StartingMoves] = "-1";
+                FirebaseRemoteConfig.SetDefaults(config);
             });
 
             Assert.Equal("0", ingame.DiamondsText.text);
             Assert.Equal("", ingame.TrashRightCountText.text);
             Assert.Equal("", ingame.MoveRightCountText.text);
-            Assert.Equal(0, new PlayerPrefsService().GetInt("Moves", 5));
+            Assert.Equal(0, new PlayerPrefsService().GetInt("Trashes", 5));
             Assert.Empty(PlayerLoop.Errors);
         }
     }

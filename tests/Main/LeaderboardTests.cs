@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Assets.Main.Scripts;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
 using Assets.Main.Scripts.Views.LeaderboardViews;
 using Facebook.Unity;
+using Firebase.RemoteConfig;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -90,6 +92,36 @@ namespace Tests.Main
 
                 Assert.False(view.CountryLoading.activeSelf);
                 Assert.Equal(new[] { "1 Ann 1000", "2 Anonym 120" }, Rows(view.CountryScroller.content));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                culture.ClearCachedData();
+            }
+        }
+
+        [Theory]
+        [InlineData("", "-1", 60f)] // a wait below zero: the default minute
+        [InlineData("de-DE", "1.5", 2f)] // a decimal wait on a device that writes decimals with a comma
+        public void ANewHighScoreIsPostedAtTheConfiguredWait(string device, string wait, float seconds)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(device);
+            culture.ClearCachedData(); // so that the region follows the culture
+            try
+            {
+                Boot();
+                var config = FirebaseRemoteConfig.GetKeysByPrefix("").ToDictionary(k => k, k => (object)FirebaseRemoteConfig.GetValue(k).StringValue);
+                config[FirebaseConstants.RemoteConfig.Leaderboard.HighscoreSeconds] = wait;
+                FirebaseRemoteConfig.SetDefaults(config);
+                Frames(60f); // the first report's wait, read at the start, runs out
+
+                Get<IApplicationModel>().HighScore = 500;
+                Frames(seconds);
+
+                var board = new WWW("http://leaderboard.example/api/Leaderboard?id=" + Get<IApplicationModel>().AdvertisingId).text;
+                Assert.Contains("\"Score\":\"500\"", board);
+                Assert.Empty(PlayerLoop.Errors);
             }
             finally
             {

@@ -8,8 +8,7 @@ namespace Assets.Main.Scripts.Commands
 {
     /// <summary>
     /// Sets the remote-config defaults: every key reads these values until a fetch brings others.
-    /// They are the app's settings, kept in this one place. Numbers must not be negative, because
-    /// FirebaseRemoteConfigHelper parses "0" + value.
+    /// They are the app's settings, kept in this one place.
     /// </summary>
     internal class InitFirebaseRemoteConfigCommand : Command
     {

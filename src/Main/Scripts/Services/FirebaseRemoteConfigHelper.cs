@@ -1,3 +1,4 @@
+using System.Globalization;
 using Firebase.RemoteConfig;
 
 namespace Assets.Main.Scripts.Services
@@ -6,12 +7,12 @@ namespace Assets.Main.Scripts.Services
 	{
         public static int IntValue(this ConfigValue value)
         {
-            return System.Convert.ToInt32("0" + value.StringValue);
+            return System.Convert.ToInt32(string.IsNullOrEmpty(value.StringValue) ? "0" : value.StringValue, CultureInfo.InvariantCulture);
         }
 
         public static float FloatValue(this ConfigValue value)
         {
-            return System.Convert.ToSingle("0" + value.StringValue);
+            return System.Convert.ToSingle(string.IsNullOrEmpty(value.StringValue) ? "0" : value.StringValue, CultureInfo.InvariantCulture);
         }
     }
 }
