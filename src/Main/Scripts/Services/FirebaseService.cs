@@ -352,6 +352,7 @@ namespace Assets.Main.Scripts.Services
                 ReadUserData(true);
                 if (UserDatabase != null)
                 {
+                    _userDatabase.ValueChanged -= OnValueChanged;
                     _userDatabase.ValueChanged += OnValueChanged;
                 }
             });
