@@ -287,7 +287,7 @@ namespace Assets.Main.Scripts.Services
 
             UserDatabase.GetValueAsync().ContinueWith(task =>
             {
-                UpdateValuesFromFirebaseSnapshot(task.Result, migrate);
+                UpdateValuesFromFirebaseSnapshot(task.IsFaulted ? null : task.Result, migrate);
                 if (!task.IsCompleted || task.IsFaulted || task.Result == null || !task.Result.Exists)
                 {
                     WriteUserData();
