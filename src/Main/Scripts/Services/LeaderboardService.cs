@@ -378,6 +378,8 @@ namespace Assets.Main.Scripts.Services
                 yield return LoadLeaderboard(type);
                 yield break;
             }
+            list.global = list.global ?? new LeaderboardEntryVO[0];
+            list.country = list.country ?? new LeaderboardEntryVO[0];
 
             var globalChangeVO = new LeaderboardOrderChangeVO
             {
