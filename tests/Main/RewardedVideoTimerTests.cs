@@ -70,5 +70,27 @@ namespace Tests.Main
             Assert.False(timer.Collect());
             Assert.Single(paid);
         }
+
+        [Fact]
+        public void TheCooldownHoldsAcrossAChangeOfTheDevicesLanguage()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                var timer = LaunchAfter(1);
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                Assert.True(timer.Collect());
+
+                CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                Relaunch();
+
+                Assert.InRange(Get<IRewardedVideoTimerService>().TimeLeft.TotalSeconds, 118, 120);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                culture.ClearCachedData();
+            }
+        }
     }
 }

@@ -150,10 +150,10 @@ namespace Assets.Main.Scripts.Services
 
             _count = newCount;
             this.PersistenceService.SetInt(PersistenceKeyRewardedVideoCount, (int) _count);
-            // Stored with the current culture and read back with Convert.ToDateTime, so a culture
-            // change between the two can make the parse fail; that failure resets the cooldown to
+            // Stored and read back in the invariant culture, so a change of the device's culture
+            // between the two leaves it readable; a value that cannot be read resets the cooldown to
             // now.
-            this.PersistenceService.SetString(PersistenceKeyRewardedVideoLastWatch, DateTime.Now.ToString(CultureInfo.CurrentCulture));
+            this.PersistenceService.SetString(PersistenceKeyRewardedVideoLastWatch, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
             // Clears the cache so the next collect time is computed from the new count and
             // timestamp.
@@ -206,11 +206,11 @@ namespace Assets.Main.Scripts.Services
         private DateTime ReadLastCollectTime()
         {
             // With no stored value the default is now, so a first run waits one full interval.
-            var lastWatch = this.PersistenceService.GetString(PersistenceKeyRewardedVideoLastWatch, DateTime.Now.ToString(CultureInfo.CurrentCulture));
+            var lastWatch = this.PersistenceService.GetString(PersistenceKeyRewardedVideoLastWatch, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
             try
             {
-                _lastCollectTime = Convert.ToDateTime(lastWatch);
+                _lastCollectTime = Convert.ToDateTime(lastWatch, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -235,7 +235,7 @@ namespace Assets.Main.Scripts.Services
             _nextCollectTime = _lastCollectTime.Value.AddSeconds(interval + iteration * intervalIncrement);
 
             if (!this.PersistenceService.HasKey(PersistenceKeyRewardedVideoLastWatch))
-                this.PersistenceService.SetString(PersistenceKeyRewardedVideoLastWatch, DateTime.Now.ToString(CultureInfo.CurrentCulture));
+                this.PersistenceService.SetString(PersistenceKeyRewardedVideoLastWatch, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
             this.StartTimer();
 
