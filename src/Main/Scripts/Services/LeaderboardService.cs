@@ -463,6 +463,7 @@ namespace Assets.Main.Scripts.Services
             }
 
             ApplicationModel.HasInternet = true;
+            _globalErrorCount = 0;
             _routine = null;
             _routineRunning = false;
         }
@@ -501,6 +502,7 @@ namespace Assets.Main.Scripts.Services
                 RoutineRunnerService.StartCoroutine(ReloadFacebook());
                 return;
             }
+            _facebookErrorCount = 0;
 
             var list = result.ResultDictionary.ContainsKey("data") ? (List<object>)result.ResultDictionary["data"] : null;
             var entries = new List<LeaderboardEntryVO>();
