@@ -396,7 +396,7 @@ namespace Assets.Main.Scripts.Services
                     if (MeGlobal != null && vo.Order != MeGlobal.Order)
                     {
                         globalChangeVO.MeNew = vo;
-                        globalChangeVO.GoingUp = vo.OrderInt > MeGlobal.OrderInt;
+                        globalChangeVO.GoingUp = vo.OrderInt < MeGlobal.OrderInt;
                     }
                     MeGlobal = vo;
                     ApplicationModel.HighScore = (int)MeGlobal.ScoreLong;
@@ -429,7 +429,7 @@ namespace Assets.Main.Scripts.Services
                     if (MeCountry != null && vo.Order != MeCountry.Order)
                     {
                         countryChangeVO.MeNew = vo;
-                        countryChangeVO.GoingUp = vo.OrderInt > MeCountry.OrderInt;
+                        countryChangeVO.GoingUp = vo.OrderInt < MeCountry.OrderInt;
                     }
                     MeCountry = vo;
                 }
@@ -541,7 +541,7 @@ namespace Assets.Main.Scripts.Services
                         if (MeFacebook != null && entry.Order != MeFacebook.Order)
                         {
                             changeVO.MeNew = entry;
-                            changeVO.GoingUp = entry.OrderInt > MeFacebook.OrderInt;
+                            changeVO.GoingUp = entry.OrderInt < MeFacebook.OrderInt;
                         }
                         MeFacebook = entry;
                     }
