@@ -55,7 +55,7 @@ namespace Assets.Main.Scripts.Services.VOs
                 var result = String.Empty;
                 // Initials come from at most the first two space-separated words, and empty parts
                 // from double spaces are skipped.
-                var parts  = String.IsNullOrEmpty(this.Name) ? new[] { String.Empty } : this.Name.Split(' ');
+                var parts  = String.IsNullOrEmpty(this.Name) ? new[] { String.Empty } : this.Name.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                 for (int i = 0, n = Mathf.Min(parts.Length, 2); i < n; i++)
                 {
