@@ -389,7 +389,7 @@ namespace Assets.Main.Scripts.Services
                 {
                     PersistenceService.SetInt("WatchedRewardedAds", watchedRewarded);
                 }
-                if (!migrate || !string.IsNullOrEmpty(UserDetailsModel.Name))
+                if (!migrate || string.IsNullOrEmpty(UserDetailsModel.Name))
                 {
                     UserDetailsModel.Name = name;
                 }
