@@ -288,7 +288,7 @@ namespace Assets.Main.Scripts.Services
 
             UserDatabase.GetValueAsync().ContinueWith(task =>
             {
-                UpdateValuesFromFirebaseSnapshot(task.Result, migrate);
+                UpdateValuesFromFirebaseSnapshot(task.IsFaulted ? null : task.Result, migrate);
                 if (!task.IsCompleted || task.IsFaulted || task.Result == null || !task.Result.Exists)
                 {
                     WriteUserData();
@@ -353,6 +353,7 @@ namespace Assets.Main.Scripts.Services
                 ReadUserData(true);
                 if (UserDatabase != null)
                 {
+                    _userDatabase.ValueChanged -= OnValueChanged;
                     _userDatabase.ValueChanged += OnValueChanged;
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -389,7 +390,7 @@ namespace Assets.Main.Scripts.Services
                 {
                     PersistenceService.SetInt("WatchedRewardedAds", watchedRewarded);
                 }
-                if (!migrate || !string.IsNullOrEmpty(UserDetailsModel.Name))
+                if (!migrate || string.IsNullOrEmpty(UserDetailsModel.Name))
                 {
                     UserDetailsModel.Name = name;
                 }

@@ -378,6 +378,8 @@ namespace Assets.Main.Scripts.Services
                 yield return LoadLeaderboard(type);
                 yield break;
             }
+            list.global = list.global ?? new LeaderboardEntryVO[0];
+            list.country = list.country ?? new LeaderboardEntryVO[0];
 
             var globalChangeVO = new LeaderboardOrderChangeVO
             {
@@ -394,7 +396,7 @@ namespace Assets.Main.Scripts.Services
                     if (MeGlobal != null && vo.Order != MeGlobal.Order)
                     {
                         globalChangeVO.MeNew = vo;
-                        globalChangeVO.GoingUp = vo.OrderInt > MeGlobal.OrderInt;
+                        globalChangeVO.GoingUp = vo.OrderInt < MeGlobal.OrderInt;
                     }
                     MeGlobal = vo;
                     ApplicationModel.HighScore = (int)MeGlobal.ScoreLong;
@@ -427,7 +429,7 @@ namespace Assets.Main.Scripts.Services
                     if (MeCountry != null && vo.Order != MeCountry.Order)
                     {
                         countryChangeVO.MeNew = vo;
-                        countryChangeVO.GoingUp = vo.OrderInt > MeCountry.OrderInt;
+                        countryChangeVO.GoingUp = vo.OrderInt < MeCountry.OrderInt;
                     }
                     MeCountry = vo;
                 }
@@ -461,6 +463,7 @@ namespace Assets.Main.Scripts.Services
             }
 
             ApplicationModel.HasInternet = true;
+            _globalErrorCount = 0;
             _routine = null;
             _routineRunning = false;
         }
@@ -499,6 +502,7 @@ namespace Assets.Main.Scripts.Services
                 RoutineRunnerService.StartCoroutine(ReloadFacebook());
                 return;
             }
+            _facebookErrorCount = 0;
 
             var list = result.ResultDictionary.ContainsKey("data") ? (List<object>)result.ResultDictionary["data"] : null;
             var entries = new List<LeaderboardEntryVO>();
@@ -537,7 +541,7 @@ namespace Assets.Main.Scripts.Services
                         if (MeFacebook != null && entry.Order != MeFacebook.Order)
                         {
                             changeVO.MeNew = entry;
-                            changeVO.GoingUp = entry.OrderInt > MeFacebook.OrderInt;
+                            changeVO.GoingUp = entry.OrderInt < MeFacebook.OrderInt;
                         }
                         MeFacebook = entry;
                     }
