@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using Assets.Core.OneSignalService.Services.Interfaces;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
@@ -24,12 +25,15 @@ namespace Tests.Main
                 { "facebook", "100000000000002" }, { "onesignal", "bob-player" }
             });
             Play();
+            var pushes = OneSignal.Posted.Count;
             GiftScore(400, 2f);
 
             var challenge = View<ChallengeView>();
             Assert.Equal("Local Player", challenge.BottomNameText.text);
             Assert.Equal("1", challenge.BottomOrderText.text);
             Assert.Equal("Bob", challenge.TopNameText.text);
+            // The friend's record is found in a plain ContinueWith, on a worker thread, so the push may come a moment later.
+            Assert.True(SpinWait.SpinUntil(() => OneSignal.Posted.Count > pushes, 5000));
             var push = OneSignal.Posted[OneSignal.Posted.Count - 1];
             Assert.Equal(new List<string> { "bob-player" }, push["include_player_ids"]);
             var data = (Dictionary<string, object>)push["data"];
