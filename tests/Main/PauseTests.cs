@@ -1,3 +1,8 @@
+using Assets.Core.AdService;
+using Assets.Core.AdService.Enums;
+using Assets.Core.AdService.Interfaces;
+using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Signals;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
@@ -42,6 +47,35 @@ namespace Tests.Main
             Assert.Null(View<IngameView>());
             Assert.True(View<MainView>().gameObject.activeInHierarchy);
             Assert.Equal("3", View<MainView>().LevelText.text);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void RestartFromThePauseWaitsForItsInterstitialPastAnotherAdsEndAndFinishesOnce()
+        {
+            var restarts = 0;
+            var ingame = Play();
+            Get<GameRestartedSignal>().AddListener(() => restarts++);
+            // No interstitial is loaded below level 20: the restart finishes at once.
+            ingame.PauseButton.onClick.Invoke();
+            Frames(0.6f);
+            View<PauseView>().RestartButton.onClick.Invoke();
+            Frames(2f);
+            Assert.Equal(1, restarts);
+
+            // From level 20 one is loaded, and the restart shows it; the banner closes while it shows.
+            GiftLevel(20);
+            Frames(1f);
+            Get<AdShowingSignal>().AddOnce(type => Get<IAdService>().Hide(AdType.Banner));
+            View<IngameView>().PauseButton.onClick.Invoke();
+            Frames(0.6f);
+            View<PauseView>().RestartButton.onClick.Invoke();
+            Frames(2f);
+
+            Assert.Equal(1, Get<IFirebaseService>().ShownInterstitialCount);
+            Assert.Null(View<LoadingView>());
+            Assert.NotNull(View<IngameView>());
+            Assert.Equal(2, restarts);
             Assert.Empty(PlayerLoop.Errors);
         }
     }

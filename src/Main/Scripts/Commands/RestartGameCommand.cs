@@ -85,13 +85,13 @@ namespace Assets.Main.Scripts.Commands
 
             if (!ApplicationModel.NoAds && ShowAd)
             {
-                // The listener is added before IsReady is checked. If the ad is not ready, this
-                // listener stays attached after Release.
-                AdCompleted.AddOnce(OnAdCompleted);
                 _adType = FirebaseService.CalculateGameOverAdType();
 
                 if (AdService.IsReady(_adType))
                 {
+                    // Listens only while its ad shows, and past the completions of other ad types,
+                    // until OnAdCompleted removes it.
+                    AdCompleted.AddListener(OnAdCompleted);
                     AdService.Show(_adType);
                     // This path keeps the loading view and the retain; OnAdCompleted finishes the
                     // restart.
