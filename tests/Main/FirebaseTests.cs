@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using Assets.Core.OneSignalService.Services.Interfaces;
+using Assets.Main.Scripts;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
 using Assets.Main.Scripts.Views;
+using Firebase.Auth;
 using Firebase.Database;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +37,21 @@ namespace Tests.Main
             Assert.Equal(1500, model.HighScore);
             Assert.Equal("Ada", Get<IUserDetailsModel>().Name);
             Assert.Equal("777", View<MainView>().DiamondsText.text);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void APlayerStillSignedInFromAnEarlierLaunchGetsTheMemberRecordOfTheirUserId()
+        {
+            // Signed in at an earlier launch under an advertising id that the device has reset since; its location kept.
+            PlayerPrefs.SetString("_GeoIp", "{\"CountryCode\":\"DE\"}");
+            var login = new WWW(FirebaseConstants.CloudFunctions.Login("earlier-id")).text;
+            FirebaseAuth.DefaultInstance.SignInWithCustomTokenAsync(JsonConvert.DeserializeObject<Dictionary<string, string>>(login)["token"]);
+            FirebaseDatabase.DefaultInstance.RootReference.Child("/Members/earlier-id").UpdateChildrenAsync(new Dictionary<string, object> { { "diamonds", 777 } });
+            Boot(3f);
+
+            Assert.Equal("earlier-id", Get<IFirebaseService>().User.UserId);
+            Assert.Equal(777, Get<IApplicationModel>().Diamonds);
             Assert.Empty(PlayerLoop.Errors);
         }
 

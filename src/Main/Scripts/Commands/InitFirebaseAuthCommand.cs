@@ -76,7 +76,7 @@ namespace Assets.Main.Scripts.Commands
                 Debug.LogErrorFormat("Already Logged In UserId: {0}", FirebaseAuth.DefaultInstance.CurrentUser.UserId);
 
                 FirebaseService.User = FirebaseAuth.DefaultInstance.CurrentUser;
-                FirebaseService.UserDatabase = FirebaseService.DatabaseRoot.Child(FirebaseConstants.RealtimeDatabase.Members.Root).Child(ApplicationModel.AdvertisingId);
+                FirebaseService.UserDatabase = FirebaseService.DatabaseRoot.Child(FirebaseConstants.RealtimeDatabase.Members.Root).Child(FirebaseService.User.UserId);
                 FirebaseLoginCompleted.Dispatch(FirebaseService.User != null);
 
                 Release();
