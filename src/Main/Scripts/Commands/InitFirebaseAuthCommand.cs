@@ -116,7 +116,16 @@ namespace Assets.Main.Scripts.Commands
             var www = new WWW(url);
             yield return www;
 
-            var dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
+            Dictionary<string, string> dict = null;
+            try
+            {
+                dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
+            }
+            catch (JsonException)
+            {
+                // An answer that is no JSON object of strings, such as an error page, is retried
+                // as a failed login.
+            }
 
             if (dict == null || dict.ContainsKey("error") && !string.IsNullOrEmpty(dict["error"]) ||
                 !dict.ContainsKey("token") || string.IsNullOrEmpty(dict["token"]))
