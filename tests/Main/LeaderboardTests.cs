@@ -120,6 +120,18 @@ namespace Tests.Main
         }
 
         [Fact]
+        public void AFacebookLoginKeptFromAnEarlierLaunchCompletesAtStartup()
+        {
+            // An earlier launch logged in with every permission, and the SDK has kept that login.
+            PlayerPrefs.SetInt("_Facebook", 1);
+            FB.LogInWithReadPermissions(new List<string> { "public_profile", "user_friends", "publish_actions" });
+            Boot(3f);
+
+            Assert.Equal("Local Player", Get<IUserDetailsModel>().Name);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
         public void InvitingPickedFriendsFromTheFacebookTabRewardsOnce()
         {
             FB.Users["100000000000002"] = "Bob";

@@ -47,10 +47,15 @@ namespace Assets.Main.Scripts.Commands
 
             Debug.Log("Inited");
 
-            // Asks for read permissions only when logged out or when user_friends is missing.
+            // Asks for read permissions only when logged out or when user_friends is missing; a
+            // login that already has them goes on as a read login that succeeded.
             if (FB.IsLoggedIn == false || HasPermission(AccessToken.CurrentAccessToken, "user_friends") == false)
             {
                 FB.LogInWithReadPermissions(new List<string> {"public_profile", "user_friends"}, OnLoginResult);
+            }
+            else
+            {
+                OnLoginResult(null);
             }
         }
 
