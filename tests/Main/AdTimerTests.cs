@@ -1,3 +1,4 @@
+using Assets.Core.AdService;
 using Assets.Core.AdService.Enums;
 using Assets.Core.AdService.Interfaces;
 using Assets.Main.Scripts.Services.Interfaces;
@@ -57,6 +58,19 @@ namespace Tests.Main
             Assert.NotNull(View<IAPView>());
             Assert.False(ads.IsShowing(AdType.Banner));
             Assert.True(ingame.LogoContainer.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AFailedAdLoadIsRetriedAfterAMinute()
+        {
+            // The banner that the menu closed at the start is reloaded after a minute.
+            Boot();
+            Wait(61f);
+            // Then the ad network reports an interstitial that failed to load.
+            Get<AdReadySignal>().Dispatch(AdType.Interstitial, false);
+            Wait(61f);
+
+            Assert.True(Get<IAdService>().IsReady(AdType.Interstitial));
         }
     }
 }

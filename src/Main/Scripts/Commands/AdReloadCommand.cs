@@ -41,16 +41,16 @@ namespace Assets.Main.Scripts.Commands
             ApplicationModel.AdReloading = true;
             ApplicationModel.AdReloadCount++;
 
-            // Every third reload in a row waits 60 seconds and resets the counter; the other two
-            // wait 300 seconds.
+            // Every third reload in a row waits 300 seconds and resets the counter; the other two
+            // wait 60 seconds.
             if (ApplicationModel.AdReloadCount >= 3)
             {
                 ApplicationModel.AdReloadCount = 0;
-                RoutineRunnerService.StartCoroutine(Load(60.0f));
+                RoutineRunnerService.StartCoroutine(Load(300.0f));
             }
             else
             {
-                RoutineRunnerService.StartCoroutine(Load(300.0f));
+                RoutineRunnerService.StartCoroutine(Load(60.0f));
             }
         }
 
