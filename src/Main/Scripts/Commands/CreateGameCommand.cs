@@ -37,8 +37,7 @@ namespace Assets.Main.Scripts.Commands
                 return;
             }
 
-            // Held until the coroutine ends; release on success is not done here, only on the
-            // failure paths.
+            // Held until the game context is ready, or released on the failure paths.
             Retain();
             RoutineRunnerService.StartCoroutine(Create());
         }
@@ -78,12 +77,14 @@ namespace Assets.Main.Scripts.Commands
         }
 
         /// <summary>
-        /// One-shot handler; it removes itself before reporting the game as created.
+        /// One-shot handler; it removes itself before reporting the game as created, then releases
+        /// the command.
         /// </summary>
         private void OnGameContextReady()
         {
             GameContextReady.RemoveListener(OnGameContextReady);
             GameCreated.Dispatch();
+            Release();
         }
     }
 }
