@@ -126,6 +126,7 @@ namespace Assets.Main.Scripts.Commands
                 // An answer that is no JSON object of strings, such as an error page, is retried
                 // as a failed login.
             }
+            www.Dispose();
 
             if (dict == null || dict.ContainsKey("error") && !string.IsNullOrEmpty(dict["error"]) ||
                 !dict.ContainsKey("token") || string.IsNullOrEmpty(dict["token"]))
