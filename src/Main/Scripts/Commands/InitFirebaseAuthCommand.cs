@@ -76,7 +76,7 @@ namespace Assets.Main.Scripts.Commands
                 Debug.LogErrorFormat("Already Logged In UserId: {0}", FirebaseAuth.DefaultInstance.CurrentUser.UserId);
 
                 FirebaseService.User = FirebaseAuth.DefaultInstance.CurrentUser;
-                FirebaseService.UserDatabase = FirebaseService.DatabaseRoot.Child(FirebaseConstants.RealtimeDatabase.Members.Root).Child(ApplicationModel.AdvertisingId);
+                FirebaseService.UserDatabase = FirebaseService.DatabaseRoot.Child(FirebaseConstants.RealtimeDatabase.Members.Root).Child(FirebaseService.User.UserId);
                 FirebaseLoginCompleted.Dispatch(FirebaseService.User != null);
 
                 Release();
@@ -116,7 +116,17 @@ namespace Assets.Main.Scripts.Commands
             var www = new WWW(url);
             yield return www;
 
-            var dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
+            Dictionary<string, string> dict = null;
+            try
+            {
+                dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
+            }
+            catch (JsonException)
+            {
+                // An answer that is no JSON object of strings, such as an error page, is retried
+                // as a failed login.
+            }
+            www.Dispose();
 
             if (dict == null || dict.ContainsKey("error") && !string.IsNullOrEmpty(dict["error"]) ||
                 !dict.ContainsKey("token") || string.IsNullOrEmpty(dict["token"]))
