@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.Core.PersistenceService.Services;
 using Assets.Main.Scripts;
+using Assets.Main.Scripts.Enums;
 using Assets.Main.Scripts.Models.Interfaces;
 using Assets.Main.Scripts.Views;
 using Assets.Main.Scripts.Views.IngameShopViews;
@@ -68,6 +69,26 @@ namespace Tests.Main
             Assert.Equal("", ingame.TrashRightCountText.text);
             Assert.Equal("", ingame.MoveRightCountText.text);
             Assert.Equal(0, new PlayerPrefsService().GetInt("Trashes", 5));
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void BelowLevelTenTheMoveButtonExplainsMovesAndTheWindowsQueuedMeanwhileFollow()
+        {
+            var ingame = Play();
+
+            ingame.MoveButton.onClick.Invoke();
+            Frames(0.2f);
+            var howTo = View<HowToView>();
+            Assert.Equal(HowToType.Move, howTo.Type);
+            Assert.Null(View<IngameShopView>());
+
+            // The level-up windows wait for the how-to, then come in turn: the badge first.
+            GiftLevel(5);
+            howTo.CloseButton.onClick.Invoke();
+            Frames(0.5f);
+            Assert.Equal("5", View<BadgeView>().LevelText.text);
+            Assert.Null(View<CheckpointIngameView>());
             Assert.Empty(PlayerLoop.Errors);
         }
     }

@@ -1476,7 +1476,7 @@ namespace Assets.Main.Scripts.Views
 			{
 				WindowQueueService.Queue(() =>
 				{
-					ShowHowTo(HowToType.Move).OnDestroyed.AddOnce(WindowQueueService.Done);
+					ShowHowTo(HowToType.Move);
 				});
 			}
 			else
