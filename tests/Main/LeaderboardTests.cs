@@ -3,7 +3,10 @@ using System.Globalization;
 using System.Linq;
 using Assets.Main.Scripts;
 using Assets.Main.Scripts.Models.Interfaces;
+using Assets.Main.Scripts.Services;
 using Assets.Main.Scripts.Services.Interfaces;
+using Assets.Main.Scripts.Services.Signals;
+using Assets.Main.Scripts.Services.VOs;
 using Assets.Main.Scripts.Views;
 using Assets.Main.Scripts.Views.LeaderboardViews;
 using Facebook.Unity;
@@ -70,6 +73,31 @@ namespace Tests.Main
             Assert.Equal(new[] { "1 Player 4 4000", "2 Player 3 3000", "3 Player 2 2000", "4 Player 1 1000", "5 Anonym 120" }, Rows(view.GlobalScroller.content));
             Assert.True(view.GlobalMineContainer.gameObject.activeSelf);
             Assert.Equal("5", view.GlobalMineContainer.GetChild(1).GetComponent<LeaderboardItemView>().OrderText.text);
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void ARowRedrawnForAnotherPlayerShowsThatPlayersPhotoAndNoEarlierFlag()
+        {
+            Boot(2f);
+            var view = OpenLeaderboards();
+            Get<LeaderboardReadySignal>().Dispatch(LeaderboardType.Global, new[]
+            {
+                new LeaderboardEntryVO { Name = "Ann", Score = "900", Order = "1", Country = "DE", PhotoUrl = "https://photos.example/ann.png" }
+            });
+            Frames(0.5f);
+            var row = view.GlobalScroller.content.GetChild(0).GetComponent<LeaderboardItemView>();
+            var photo = row.ProfilePicture.texture;
+            Assert.NotNull(photo);
+            Assert.True(row.FlagContainer.activeSelf);
+
+            row.VO = new LeaderboardEntryVO { Name = "Ben", Score = "800", Order = "2", PhotoUrl = "https://photos.example/ben.png" };
+            row.UpdatedSignal.Dispatch();
+            Frames(0.5f);
+
+            Assert.NotNull(row.ProfilePicture.texture);
+            Assert.NotSame(photo, row.ProfilePicture.texture);
+            Assert.False(row.FlagContainer.activeSelf);
             Assert.Empty(PlayerLoop.Errors);
         }
 

@@ -156,6 +156,11 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             View.ScoreText.text = View.VO != null ? View.VO.Score : "...";
             View.NameText.text = name;
             View.OrderText.text = View.VO != null ? View.VO.Order : "...";
+            // A row redrawn for another player drops the earlier player's photo and flag; this
+            // VO's are loaded below.
+            View.ProfilePicture.texture = null;
+            View.FlagPicture.texture = null;
+            View.FlagContainer.SetActive(false);
             View.ProfilePictureContainer.SetActive(View.ProfilePicture.texture != null);
 
             // Stops any download left over from a previous VO, so a late result cannot overwrite
@@ -172,8 +177,7 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
                 _loadFlagRoutine = null;
             }
 
-            // A photo is fetched only when none is shown yet and a URL exists. A texture that is
-            // already set is kept as is.
+            // A photo is fetched only when a URL exists; the earlier one was cleared above.
             if (View.ProfilePicture.texture == null && View.VO != null && !string.IsNullOrEmpty(View.VO.PhotoUrl))
             {
                 _loadRoutine = StartCoroutine(LoadPhoto());
