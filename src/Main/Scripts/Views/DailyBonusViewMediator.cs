@@ -28,6 +28,9 @@ namespace Assets.Main.Scripts.Views
         [Inject] public GiveDiamondsSignal GiveDiamonds { get; set; }
         [Inject] public IBreadcrumbsService BreadcrumbsService { get; set; }
 
+        // The reveal sequence, then the idle pulse that replaces it; OnRemove kills it.
+        private Sequence _sequence;
+
         public override void OnRegister()
         {
             BreadcrumbsService.Add(View, false);
@@ -95,10 +98,12 @@ namespace Assets.Main.Scripts.Views
                 .AppendCallback(() => { seq2.Play(); })
                 .AppendInterval(1.4f)
                 .AppendCallback(ItemLoop);
+            _sequence = seq;
         }
 
         /// <summary>
-        /// Endless pulse of 0.5 s up and 0.5 s down; SetLoops(-1) never stops it on its own.
+        /// Endless pulse of 0.5 s up and 0.5 s down; SetLoops(-1) never stops it on its own, so
+        /// OnRemove kills it.
         /// </summary>
         private void ItemLoop()
         {
@@ -106,6 +111,7 @@ namespace Assets.Main.Scripts.Views
             seq.Append(View.Item.DOScale(Vector3.one * 1.1f, 0.5f))
                 .Append(View.Item.DOScale(Vector3.one, 0.5f))
                 .SetLoops(-1);
+            _sequence = seq;
         }
 
         private void ActiveStars(Image[] stars)
@@ -130,6 +136,8 @@ namespace Assets.Main.Scripts.Views
             BreadcrumbsService.Pop(View);
 
             LanguageChanged.RemoveListener(OnLanguageChanged);
+            // Stops the pulse, or the reveal before it starts the pulse.
+            _sequence.Kill();
 
             // Read the reward before Collect(), since collecting may change what GetReward()
             // returns.
