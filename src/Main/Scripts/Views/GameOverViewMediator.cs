@@ -178,9 +178,10 @@ namespace Assets.Main.Scripts.Views
             var texture = new Texture2D(rt.width, rt.height, TextureFormat.RGB24, false);
             texture.ReadPixels(new Rect(0, 0, texture.width, texture.height), 0, 0);
             // Reset the active texture and the camera target so later frames draw to the screen
-            // again.
+            // again, and free the render texture, which each share makes anew.
             RenderTexture.active = null;
             Camera.main.targetTexture = null;
+            Destroy(rt);
             View.GetComponent<Image>().color = color;
 
             View.ButtonContainer.SetActive(true);
