@@ -895,11 +895,12 @@ namespace Assets.Main.Scripts.Views
 			ViewManagerService.Destroy<LoadingView>();
 
 			// The reward is collected only for a successful ad of the type this screen requested.
-			// _adType is cleared first, so a repeated completion signal cannot collect twice.
-			if (_adType == type && status)
+			// _adType is cleared first, also on failure, so neither a repeated completion signal
+			// nor a later ad of the same type collects for it.
+			if (_adType == type)
 			{
 				_adType = AdType.None;
-				RewardedVideoTimerService.Collect();
+				if (status) RewardedVideoTimerService.Collect();
 			}
 
 			UpdateRewardedVideoButton();
