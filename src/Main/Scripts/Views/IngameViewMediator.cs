@@ -1569,6 +1569,7 @@ namespace Assets.Main.Scripts.Views
 			AdReady.RemoveListener(OnAdReady);
 			OneSignalNotification.RemoveListener(OnOneSignalNotification);
 			IngameLeaderboardReady.RemoveListener(OnIngameLeaderboardReady);
+			FoundLastNumbersMatch.RemoveListener(OnFoundLastNumbersMatch);
 			TutorialHighlight.RemoveListener(OnTutorialHighlight);
 			LeaderboardReady.RemoveListener(OnLeaderboardReady);
 			AdTimerTick.RemoveListener(OnAdTimerTick);
