@@ -103,6 +103,8 @@ namespace Assets.Main.Scripts.Views
         private void OnYesButtonClicked()
         {
             PlayAudio.Dispatch(Sounds.Instance.UiClick, 1f);
+            // Blocks a second tap from prompting, and rewarding, again before the prompt resolves.
+            View.YesButton.interactable = false;
             // The reward depends on the result of the system permission prompt, not on the button
             // tap itself.
             OneSignalService.Prompt().Then(OnResult);
