@@ -65,6 +65,8 @@ namespace Assets.Main.Scripts.Views
 
         bool _destroyed;
 
+        bool _rewarded;
+
         private bool _bannerShown;
 
         public override void OnRegister()
@@ -184,12 +186,14 @@ namespace Assets.Main.Scripts.Views
 
         private void GiveReward(bool destroy = false)
         {
-            // A null timer means the reward was already given. This makes the grant idempotent
-            // across the timer, the close button and OnRemove.
-            if (_rewardTimer == null)
+            // _rewarded makes the grant idempotent across the timer, the close button and
+            // OnRemove; the timer is null while an interstitial still delays Animate.
+            if (_rewarded)
                 return;
 
-            _rewardTimer.Kill();
+            _rewarded = true;
+            if (_rewardTimer != null)
+                _rewardTimer.Kill();
             _rewardTimer = null;
 
             int reward = BadgeModel.GetReward(View.Level);
