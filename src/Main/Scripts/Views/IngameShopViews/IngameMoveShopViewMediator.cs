@@ -242,8 +242,7 @@ namespace Assets.Main.Scripts.Views.IngameShopViews
             ApplicationModel.Diamonds -= _price;
             ApplicationModel.Moves += _count;
 
-            // Animates 5 even when the remote _count added to Moves is a different number.
-            AnimatePurchase(5);
+            AnimatePurchase(_count);
         }
 
         private void Buy2()

@@ -235,8 +235,7 @@ namespace Assets.Main.Scripts.Views.IngameShopViews
             ApplicationModel.Diamonds -= _price;
             ApplicationModel.Trashes += _count;
 
-            // Animates 5 even when the remote _count added to Trashes is a different number.
-            AnimatePurchase(5);
+            AnimatePurchase(_count);
         }
 
         private void Buy2()
