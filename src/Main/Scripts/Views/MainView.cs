@@ -123,6 +123,8 @@ namespace Assets.Main.Scripts.Views
 
         private Tween _remoteConfigFetcher;
 
+        private Tween _dailyBonusRetry;
+
         public override void OnRegister()
         {
             ViewManagerService.Register(View);
@@ -243,7 +245,7 @@ namespace Assets.Main.Scripts.Views
                 // which keeps the bonus popup off the startup screens.
                 if (Time.time < 10)
                 {
-                    DOVirtual.DelayedCall(10, () => OnDailyBonusStatusChanged(day));
+                    _dailyBonusRetry = DOVirtual.DelayedCall(10, () => OnDailyBonusStatusChanged(day));
                 }
                 else
                 {
@@ -335,6 +337,12 @@ namespace Assets.Main.Scripts.Views
             {
                 _remoteConfigFetcher.Kill();
                 _remoteConfigFetcher = null;
+            }
+
+            if (_dailyBonusRetry != null)
+            {
+                _dailyBonusRetry.Kill();
+                _dailyBonusRetry = null;
             }
 
             LanguageChanged.RemoveListener(OnLanguageChanged);
