@@ -160,7 +160,7 @@ namespace Assets.Main.Scripts.Views
             WWW www = new WWW(url);
             yield return www;
 
-            target.texture = www.texture;
+            target.texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
 
             // A failed download leaves the texture null, which keeps the picture hidden.
             target.gameObject.SetActive(target.texture != null);

@@ -118,7 +118,8 @@ namespace Assets.Main.Scripts.Views
             WWW www = new WWW(url);
             yield return www;
 
-            target.texture = www.texture;
+            // A failed download shows no picture, not the question-mark texture WWW gives for it.
+            target.texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
 
             target.gameObject.SetActive(target.texture != null);
             _loadRoutine[index] = null;

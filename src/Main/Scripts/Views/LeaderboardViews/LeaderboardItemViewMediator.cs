@@ -198,7 +198,8 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             var request = new WWW(View.VO.PhotoUrl);
             yield return request;
 
-            View.ProfilePicture.texture = request.texture;
+            // A failed download shows no picture, not the question-mark texture WWW gives for it.
+            View.ProfilePicture.texture = string.IsNullOrEmpty(request.error) ? request.texture : null;
             View.ProfilePictureContainer.SetActive(View.ProfilePicture.texture != null);
 
             // Clearing the handle means a later OnUpdated will not try to stop a routine that has
@@ -214,7 +215,7 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             var request = new WWW(string.Format("https://www.geoips.com/assets/img/flag/128/{0}.png", View.VO.Country.ToLower()));
             yield return request;
 
-            View.FlagPicture.texture = request.texture;
+            View.FlagPicture.texture = string.IsNullOrEmpty(request.error) ? request.texture : null;
             View.FlagContainer.SetActive(View.FlagPicture.texture != null);
 
             _loadFlagRoutine = null;
