@@ -37,6 +37,9 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
     {
         private Coroutine _loadRoutine;
         private Coroutine _loadFlagRoutine;
+        // The routines' requests, disposed once read or when their routine is stopped.
+        private WWW _photoRequest;
+        private WWW _flagRequest;
 
         [Inject]
         public LeaderboardItemView View { get; set; }
@@ -164,16 +167,18 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             View.ProfilePictureContainer.SetActive(View.ProfilePicture.texture != null);
 
             // Stops any download left over from a previous VO, so a late result cannot overwrite
-            // this row's images.
+            // this row's images, and releases its request.
             if (_loadRoutine != null)
             {
                 StopCoroutine(_loadRoutine);
+                if (_photoRequest != null) _photoRequest.Dispose();
                 _loadRoutine = null;
             }
 
             if (_loadFlagRoutine != null)
             {
                 StopCoroutine(_loadFlagRoutine);
+                if (_flagRequest != null) _flagRequest.Dispose();
                 _loadFlagRoutine = null;
             }
 
@@ -195,12 +200,13 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             // Waits one frame before starting the request.
             yield return null;
 
-            var request = new WWW(View.VO.PhotoUrl);
+            var request = _photoRequest = new WWW(View.VO.PhotoUrl);
             yield return request;
 
             // A failed download shows no picture, not the question-mark texture WWW gives for it.
             View.ProfilePicture.texture = string.IsNullOrEmpty(request.error) ? request.texture : null;
             View.ProfilePictureContainer.SetActive(View.ProfilePicture.texture != null);
+            request.Dispose();
 
             // Clearing the handle means a later OnUpdated will not try to stop a routine that has
             // already finished.
@@ -212,18 +218,19 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             yield return null;
 
             // The country code is lowercased to build the flag image file name.
-            var request = new WWW(string.Format("https://www.geoips.com/assets/img/flag/128/{0}.png", View.VO.Country.ToLower()));
+            var request = _flagRequest = new WWW(string.Format("https://www.geoips.com/assets/img/flag/128/{0}.png", View.VO.Country.ToLower()));
             yield return request;
 
             View.FlagPicture.texture = string.IsNullOrEmpty(request.error) ? request.texture : null;
             View.FlagContainer.SetActive(View.FlagPicture.texture != null);
+            request.Dispose();
 
             _loadFlagRoutine = null;
         }
 
         /// <summary>
-        /// Unsubscribes and stops downloads, so no callback touches the view after it has been
-        /// removed.
+        /// Unsubscribes and stops downloads, releasing their requests, so no callback touches the
+        /// view after it has been removed.
         /// </summary>
         public override void OnRemove()
         {
@@ -233,12 +240,14 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             if (_loadRoutine != null)
             {
                 StopCoroutine(_loadRoutine);
+                if (_photoRequest != null) _photoRequest.Dispose();
                 _loadRoutine = null;
             }
 
             if (_loadFlagRoutine != null)
             {
                 StopCoroutine(_loadFlagRoutine);
+                if (_flagRequest != null) _flagRequest.Dispose();
                 _loadFlagRoutine = null;
             }
         }
