@@ -17,6 +17,8 @@ namespace Assets.Main.Scripts.Views
         private Vector2 _position = new Vector2(-270, -235);
 
         private Coroutine[] _loadRoutine = new Coroutine[2];
+        // The routines' requests, disposed once read or when OnRemove stops their routine.
+        private WWW[] _requests = new WWW[2];
 
         [Inject] public ChallengeView View { get; set; }
         [Inject] public IViewManagerService ViewManagerService { get; set; }
@@ -115,11 +117,12 @@ namespace Assets.Main.Scripts.Views
             // Example: "…width=70" becomes "…width=170&height=170" to request a larger square
             // image. URLs without that text are used unchanged.
             url = url.Replace("width=70", "width=170&height=170");
-            WWW www = new WWW(url);
+            WWW www = _requests[index] = new WWW(url);
             yield return www;
 
             // A failed download shows no picture, not the question-mark texture WWW gives for it.
             target.texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
+            www.Dispose();
 
             target.gameObject.SetActive(target.texture != null);
             _loadRoutine[index] = null;
@@ -135,6 +138,7 @@ namespace Assets.Main.Scripts.Views
                 if (_loadRoutine[i] != null)
                 {
                     StopCoroutine(_loadRoutine[i]);
+                    if (_requests[i] != null) _requests[i].Dispose();
                     _loadRoutine[i] = null;
                 }
             }
