@@ -28,6 +28,10 @@ namespace Assets.Main.Scripts.Views
         /// whatever is still running.
         /// </summary>
         private Coroutine[] _loadRoutine = new Coroutine[2];
+        // Per slot, the request, disposed once read or when OnRemove stops its routine, and the
+        // texture it gave, destroyed in OnRemove.
+        private WWW[] _requests = new WWW[2];
+        private Texture[] _textures = new Texture[2];
 
         [Inject] public ChallengeLoseView View { get; set; }
         [Inject] public IViewManagerService ViewManagerService { get; set; }
@@ -157,10 +161,12 @@ namespace Assets.Main.Scripts.Views
             // Waits one frame before starting the request.
             yield return null;
 
-            WWW www = new WWW(url);
+            WWW www = _requests[index] = new WWW(url);
             yield return www;
 
             target.texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
+            _textures[index] = target.texture;
+            www.Dispose();
 
             // A failed download leaves the texture null, which keeps the picture hidden.
             target.gameObject.SetActive(target.texture != null);
@@ -177,8 +183,11 @@ namespace Assets.Main.Scripts.Views
                 if (_loadRoutine[i] != null)
                 {
                     StopCoroutine(_loadRoutine[i]);
+                    if (_requests[i] != null) _requests[i].Dispose();
                     _loadRoutine[i] = null;
                 }
+
+                if (_textures[i] != null) Destroy(_textures[i]);
             }
 
             LanguageChanged.RemoveListener(OnLanguageChanged);
