@@ -895,11 +895,12 @@ namespace Assets.Main.Scripts.Views
 			ViewManagerService.Destroy<LoadingView>();
 
 			// The reward is collected only for a successful ad of the type this screen requested.
-			// _adType is cleared first, so a repeated completion signal cannot collect twice.
-			if (_adType == type && status)
+			// _adType is cleared first, also on failure, so neither a repeated completion signal
+			// nor a later ad of the same type collects for it.
+			if (_adType == type)
 			{
 				_adType = AdType.None;
-				RewardedVideoTimerService.Collect();
+				if (status) RewardedVideoTimerService.Collect();
 			}
 
 			UpdateRewardedVideoButton();
@@ -1476,7 +1477,7 @@ namespace Assets.Main.Scripts.Views
 			{
 				WindowQueueService.Queue(() =>
 				{
-					ShowHowTo(HowToType.Move).OnDestroyed.AddOnce(WindowQueueService.Done);
+					ShowHowTo(HowToType.Move);
 				});
 			}
 			else
@@ -1568,6 +1569,7 @@ namespace Assets.Main.Scripts.Views
 			AdReady.RemoveListener(OnAdReady);
 			OneSignalNotification.RemoveListener(OnOneSignalNotification);
 			IngameLeaderboardReady.RemoveListener(OnIngameLeaderboardReady);
+			FoundLastNumbersMatch.RemoveListener(OnFoundLastNumbersMatch);
 			TutorialHighlight.RemoveListener(OnTutorialHighlight);
 			LeaderboardReady.RemoveListener(OnLeaderboardReady);
 			AdTimerTick.RemoveListener(OnAdTimerTick);

@@ -37,6 +37,9 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
     {
         private Coroutine _loadRoutine;
         private Coroutine _loadFlagRoutine;
+        // The routines' requests, disposed once read or when their routine is stopped.
+        private WWW _photoRequest;
+        private WWW _flagRequest;
 
         [Inject]
         public LeaderboardItemView View { get; set; }
@@ -156,24 +159,30 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             View.ScoreText.text = View.VO != null ? View.VO.Score : "...";
             View.NameText.text = name;
             View.OrderText.text = View.VO != null ? View.VO.Order : "...";
+            // A row redrawn for another player drops the earlier player's photo and flag; this
+            // VO's are loaded below.
+            View.ProfilePicture.texture = null;
+            View.FlagPicture.texture = null;
+            View.FlagContainer.SetActive(false);
             View.ProfilePictureContainer.SetActive(View.ProfilePicture.texture != null);
 
             // Stops any download left over from a previous VO, so a late result cannot overwrite
-            // this row's images.
+            // this row's images, and releases its request.
             if (_loadRoutine != null)
             {
                 StopCoroutine(_loadRoutine);
+                if (_photoRequest != null) _photoRequest.Dispose();
                 _loadRoutine = null;
             }
 
             if (_loadFlagRoutine != null)
             {
                 StopCoroutine(_loadFlagRoutine);
+                if (_flagRequest != null) _flagRequest.Dispose();
                 _loadFlagRoutine = null;
             }
 
-            // A photo is fetched only when none is shown yet and a URL exists. A texture that is
-            // already set is kept as is.
+            // A photo is fetched only when a URL exists; the earlier one was cleared above.
             if (View.ProfilePicture.texture == null && View.VO != null && !string.IsNullOrEmpty(View.VO.PhotoUrl))
             {
                 _loadRoutine = StartCoroutine(LoadPhoto());
@@ -191,11 +200,13 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             // Waits one frame before starting the request.
             yield return null;
 
-            var request = new WWW(View.VO.PhotoUrl);
+            var request = _photoRequest = new WWW(View.VO.PhotoUrl);
             yield return request;
 
-            View.ProfilePicture.texture = request.texture;
+            // A failed download shows no picture, not the question-mark texture WWW gives for it.
+            View.ProfilePicture.texture = string.IsNullOrEmpty(request.error) ? request.texture : null;
             View.ProfilePictureContainer.SetActive(View.ProfilePicture.texture != null);
+            request.Dispose();
 
             // Clearing the handle means a later OnUpdated will not try to stop a routine that has
             // already finished.
@@ -207,18 +218,19 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             yield return null;
 
             // The country code is lowercased to build the flag image file name.
-            var request = new WWW(string.Format("https://www.geoips.com/assets/img/flag/128/{0}.png", View.VO.Country.ToLower()));
+            var request = _flagRequest = new WWW(string.Format("https://www.geoips.com/assets/img/flag/128/{0}.png", View.VO.Country.ToLower()));
             yield return request;
 
-            View.FlagPicture.texture = request.texture;
+            View.FlagPicture.texture = string.IsNullOrEmpty(request.error) ? request.texture : null;
             View.FlagContainer.SetActive(View.FlagPicture.texture != null);
+            request.Dispose();
 
             _loadFlagRoutine = null;
         }
 
         /// <summary>
-        /// Unsubscribes and stops downloads, so no callback touches the view after it has been
-        /// removed.
+        /// Unsubscribes and stops downloads, releasing their requests, so no callback touches the
+        /// view after it has been removed.
         /// </summary>
         public override void OnRemove()
         {
@@ -228,12 +240,14 @@ namespace Assets.Main.Scripts.Views.LeaderboardViews
             if (_loadRoutine != null)
             {
                 StopCoroutine(_loadRoutine);
+                if (_photoRequest != null) _photoRequest.Dispose();
                 _loadRoutine = null;
             }
 
             if (_loadFlagRoutine != null)
             {
                 StopCoroutine(_loadFlagRoutine);
+                if (_flagRequest != null) _flagRequest.Dispose();
                 _loadFlagRoutine = null;
             }
         }
