@@ -242,10 +242,12 @@ namespace Assets.Main.Scripts.Services
 
             if (!string.IsNullOrEmpty(www.error) && string.IsNullOrEmpty(www.text))
             {
+                www.Dispose();
                 ApplicationModel.HasInternet = false;
                 yield break;
             }
 
+            www.Dispose();
             ApplicationModel.HasInternet = true;
             _reportScore = false;
         }
@@ -354,6 +356,7 @@ namespace Assets.Main.Scripts.Services
 
             if (!string.IsNullOrEmpty(www.error) && string.IsNullOrEmpty(www.text))
             {
+                www.Dispose();
                 _globalErrorCount++;
                 yield return new WaitForSeconds(2);
                 yield return LoadLeaderboard(type);
@@ -370,6 +373,7 @@ namespace Assets.Main.Scripts.Services
                 list = null;
                 Debug.LogError(ex.Message);
             }
+            www.Dispose();
 
             if (list == null || (list.global == null && list.country == null))
             {
