@@ -36,5 +36,30 @@ namespace Tests.Game
             Assert.True(lucky.IsEmpty() && lucky.LuckyNumber >= 1 && lucky.LuckyNumber <= model.Level);
             Assert.Empty(PlayerLoop.Errors);
         }
+
+        [Fact]
+        public void ALuckyNumberUsedWhileTheGridStaysFullIsPickedAgainOnceACellIsFree()
+        {
+            // R7 on the lucky cell ends the run of three iced tiles, which thaw and stay; its joker fills the last cell.
+            var saved = Board("R7",
+                "R1 B3 Y5 K7 R9",
+                "Y11 K13 R2 B4 Y6",
+                "R4 R5 R6 . K3",
+                "B5 Y7 K9 R11 B13",
+                "R4 B6 Y8 K10 B2");
+            foreach (var cell in saved.GridModel.Grid.FindAll(c => c.Position.Y == 2 && c.Position.X < 3))
+            {
+                cell.Type = TileVO.Ice(cell.Type.Color, cell.Type.Number);
+            }
+            saved.SuperRummyService.LuckyNumberCell = new GridCellVO { Position = new GridPositionVO { X = 3, Y = 2 }, LuckyNumber = 7 };
+            Play(saved);
+
+            Drag(Hand("R7"), Cell(3, 2).transform.position, 6f);
+
+            Assert.Equal(1, Get<IIngameModel>().LuckyNumberLevel);
+            var lucky = Get<ISuperRummyService>().LuckyNumberCell;
+            Assert.True(lucky.IsEmpty() && lucky.LuckyNumber >= 1);
+            Assert.Empty(PlayerLoop.Errors);
+        }
     }
 }

@@ -125,9 +125,9 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             // waiting.
             if (TutorialService.IsStepForced() || (LuckyNumberCell != null && LuckyNumberCell.LuckyNumber > 0))
                 return;
-            bool found = true;
+            bool found = GridModel.HasEmptyCell();
             // Keeps picking random cells until it finds an empty one; with no empty cell on the
-            // grid this loop never ends.
+            // grid none is picked until a later call.
             while (found)
             {
                 int x = UnityEngine.Random.Range(0, GridModel.GetSize().X);
