@@ -32,9 +32,9 @@ namespace Tests.Game
             var grid = Get<IGridModel>();
             Drag(Booster(BoosterType.Joker), Cell(2, 0).transform.position);
             Assert.True(grid.GetCell(0, 0).IsEmpty() && grid.GetCell(2, 0).IsEmpty());
-            Drag(Booster(BoosterType.HorizontalBomb), Cell(4, 2).transform.position);
+            Drag(Booster(BoosterType.HorizontalBomb), Cell(4, 2).transform.position, 2f);
             Assert.True(grid.GetCell(0, 2).IsEmpty() && grid.GetCell(2, 2).IsEmpty());
-            Drag(Booster(BoosterType.VerticalBomb), Cell(4, 0).transform.position);
+            Drag(Booster(BoosterType.VerticalBomb), Cell(4, 0).transform.position, 2f);
             Assert.True(grid.GetCell(4, 3).IsEmpty());
             Assert.False(grid.GetCell(1, 3).IsEmpty());
             Drag(Booster(BoosterType.Tnt), Cell(0, 0).transform.position);

@@ -40,5 +40,18 @@ namespace Tests.Game
             Assert.False(Get<IGridModel>().HasFilledCell());
             Assert.Empty(PlayerLoop.Errors);
         }
+
+        [Fact]
+        public void NoTileIsPickedUpUntilTheDropIsResolved()
+        {
+            Play(Board("R3 K9 Y9", "R1 R2 . . ."));
+
+            Drag(Hand("R3"), Cell(2, 0).transform.position, 1f / 60);
+            Assert.False(Press());
+            Frames(3f);
+
+            Assert.True(Press());
+            Assert.Empty(PlayerLoop.Errors);
+        }
     }
 }

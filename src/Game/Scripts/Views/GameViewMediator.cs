@@ -187,10 +187,10 @@ namespace Assets.Game.Scripts.Views
       }
       else
       {
-        // Outside the tutorial, tiles may be picked up while animations play; the tutorial waits
-        // for Idle.
+        // As in the tutorial, tiles and boosters may be picked up only while the game is Idle, so
+        // no new drag starts before a drop is resolved.
         TileDragInputService.Active =
-          (state == GameState.Idle || state == GameState.Animating) && !_paused;
+          state == GameState.Idle && !_paused;
         BoosterDragInputService.Active = TileDragInputService.Active;
       }
     }
