@@ -12,6 +12,7 @@ namespace Tests.Game
         [InlineData(50, 1)]
         [InlineData(51, 2)]
         [InlineData(151, 3)]
+        [InlineData(247501, 101)] // past the table each level spans its last entry: 101 is 247500 to 495000
         public void TheScoreSetsTheLevel(int score, int level)
         {
             var ups = new List<int>();
@@ -35,6 +36,7 @@ namespace Tests.Game
         [Theory]
         [InlineData(100)] // halfway through level 2 (50 to 150)
         [InlineData(245025)] // halfway through level 99 (242550 to 247500)
+        [InlineData(371250)] // halfway through level 101 (247500 to 495000)
         public void ProgressIsTheShareOfTheLevelsRange(int score)
         {
             Game<IIngameModel>().Score = score;

@@ -241,15 +241,17 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
             {
                 if (scoreRange[i] < score)
                 {
-                    scoreProgress -= scoreRange[i];
+                    scoreProgress = score - scoreRange[i];
                     levelByScore = i;
                 }
                 else break;
             }
 
-            if (levelByScore >= scoreRange.Length && scoreProgress > 0)
+            // Past the last entry each further level spans that entry's score, as GetLevelScore
+            // counts them: with {100,200,400}, 401 to 800 is level 4 and 801 to 1200 level 5.
+            if (levelByScore == scoreRange.Length - 1 && scoreProgress > 0 && scoreRange[levelByScore] > 0)
             {
-                levelByScore = scoreProgress / scoreRange[scoreRange.Length - 1];
+                levelByScore += (score - 1) / scoreRange[levelByScore];
             }
 
             return levelByScore + 1;
