@@ -1,6 +1,8 @@
 using System.Linq;
+using Assets.Game.Scripts.Signals;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +40,22 @@ namespace Tests.Game
             Assert.True(Vector2.Distance(slot, tile.transform.position) < 0.001f);
             Assert.Equal(3, Tray().Length);
             Assert.False(Get<IGridModel>().HasFilledCell());
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void ATrayTileFollowsANewLayoutAndGoesBackToItsNewSlotAfterItsTwinIsPlaced()
+        {
+            Play(Board("R5 R5 K3"));
+            Drag(Hand("R5"), Cell(2, 2).transform.position);
+            var slots = View<IngameView>().TileContainers.Select(s => (Vector2)s.position + new Vector2(0.3f, 0)).ToArray();
+            Act(() => Get<UpdateTileContainerPositionsSignal>().Dispatch(slots));
+            var twin = Hand("R5");
+            Assert.True(Vector2.Distance(slots[1], twin.transform.position) < 0.001f);
+
+            Drag(twin, new Vector3(0, 4.5f, 0));
+
+            Assert.True(Vector2.Distance(slots[1], twin.transform.position) < 0.001f);
             Assert.Empty(PlayerLoop.Errors);
         }
 

@@ -134,10 +134,10 @@ namespace Assets.Game.Scripts.Views
                 // A drop starts each tile 2 units below its slot and tweens up; tile 3 starts
                 // after 0.3 s and lands at 0.8 s.
                 _tiles[i].transform.position = positions[i] - (dropping ? new Vector2(0, 2) : new Vector2(0, 0));
+                _tiles[i].DefaultPosition = positions[i];
                 
                 if (dropping)
                 {
-                    _tiles[i].DefaultPosition = positions[i];
                     _tiles[i].transform.DOMove(positions[i], 0.5f).SetEase(Ease.OutBack).SetDelay(i * 0.1f);
                 }
             }
@@ -197,11 +197,12 @@ namespace Assets.Game.Scripts.Views
         private void OnNextTileUsed(TileDropTarget target, TileVO tile)
         {
             Debug.Log("Next Tile Used: " + tile);
-            // Every matching tile is released, not just the first. The view is not destroyed here;
-            // only the reference is dropped, so ClearTiles will not destroy it later.
+            // Only the view holding this very tile is released, so an equal tile left in the tray
+            // stays tracked. The view is not destroyed here; only the reference is dropped, so
+            // ClearTiles will not destroy it later.
             for (int i = 0; i < _tiles.Length; i++)
             {
-                if (_tiles[i] == null || _tiles[i].gameObject == null || !_tiles[i].Tile.Equals(tile))
+                if (_tiles[i] == null || _tiles[i].gameObject == null || !ReferenceEquals(_tiles[i].Tile, tile))
                 {
                     continue;
                 }
