@@ -116,18 +116,18 @@ namespace Assets.Game.Scripts.Views
                 }
             }
                   
-            // Drop the previous panel and its state listener so that a state change during the new
-            // intro cannot restart the hand on the old panel.
-            _lastContainer = null;
-            GameStateChanged.RemoveListener(OnGameStateChanged);
-          
-            // A repeat of the step already shown only resumes play and leaves the current display
-            // untouched.
+            // A repeat of the step already shown only resumes play and leaves the current display,
+            // its panel and state listener untouched.
             if (step == _step && subStep == _subStep)
             {
                 PauseGame.Dispatch(false);
                 return;
             }
+
+            // Drop the previous panel and its state listener so that a state change during the new
+            // intro cannot restart the hand on the old panel.
+            _lastContainer = null;
+            GameStateChanged.RemoveListener(OnGameStateChanged);
             _step = step;
             _subStep = subStep;
             HideAll();
