@@ -1,4 +1,5 @@
 using Assets.Core.PersistenceService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Models.Interfaces;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
 using Assets.Game.Scripts.Views;
@@ -42,6 +43,33 @@ namespace Tests.Game
             Assert.Equal(5, Get<IIngameModel>().MoveRightCount);
             Assert.Equal(3, Get<ISuperRummyService>().NextTiles.Length);
             Assert.NotNull(Hand("B2"));
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void ATutorialResumedAtItsJokerStepHoldsPlayWhileTheCaptionComesIn()
+        {
+            Boot(3f);
+            Get<IPersistenceService>().SetBool("SuperTutorial.Active", true);
+            Get<IPersistenceService>().SetInt("SuperTutorial.Step", 1);
+            View<MainView>().PlayButton.onClick.Invoke();
+            Frames(1f);
+
+            // The caption takes 1.6 s to come in; until then the joker at (2,0) cannot be picked up.
+            var joker = Camera.main.WorldToScreenPoint(Cell(2, 0).Tile.transform.position);
+            Input.SetMouse(joker, true);
+            Frames(0.05f);
+            Input.SetMouse(joker + new Vector3(0, 100, 0), true);
+            Frames(0.05f);
+            Assert.Equal(GameState.Idle, Get<IIngameModel>().State);
+            LetGo(joker + new Vector3(0, 100, 0));
+
+            // Once it is in and the joker how-to is closed, the joker completes R1 R2 _ R4 R5.
+            Frames(1f);
+            View<HowToView>().CloseButton.onClick.Invoke();
+            Frames(0.5f);
+            Drag(Cell(2, 0).Tile, Cell(2, 4).transform.position, 2f);
+            Assert.False(Get<ITutorialService>().Active);
             Assert.Empty(PlayerLoop.Errors);
         }
 

@@ -46,6 +46,7 @@ namespace Assets.Game.Scripts.Views
         private int _step = -1;
         private int _subStep;
         private Sequence _handSequence;
+        private Tween _introCall;
         private GameObject _lastContainer;
         private bool _handHidden;
       
@@ -210,7 +211,7 @@ namespace Assets.Game.Scripts.Views
             textContainer.DOAnchorPos(pos, 0.8f).OnComplete(() =>
             {
                 if(image != null) image.DOFade(1, 0.3f);
-                DOVirtual.DelayedCall(0.8f, () =>
+                _introCall = DOVirtual.DelayedCall(0.8f, () =>
                 {
                     // Removing before adding keeps the handler from being registered twice when
                     // Show runs again.
@@ -288,7 +289,8 @@ namespace Assets.Game.Scripts.Views
         
         /// <summary>
         /// Completing the tweens snaps the captions to their resting positions, which the next Show
-        /// then reads as its target.
+        /// then reads as its target. The wait that a completed intro leaves behind is dropped with
+        /// its panel, so it neither resumes play nor starts the hand.
         /// </summary>
         private void HideAll()
         {
@@ -304,6 +306,12 @@ namespace Assets.Game.Scripts.Views
             View.Step21TextContainer.DOKill(true);
             View.Step31Container.SetActive(false);
             View.Step31TextContainer.DOKill(true);
+
+            if (_introCall != null)
+            {
+                _introCall.Kill();
+                _introCall = null;
+            }
         }
         
         /// <summary>
