@@ -1,5 +1,7 @@
 using System.Linq;
+using Assets.Game.Scripts.SuperRummyService.Enums;
 using Assets.Game.Scripts.SuperRummyService.Services.Interfaces;
+using Assets.Game.Scripts.SuperRummyService.VOs;
 using Assets.Main.Scripts.Views;
 using UnityEngine;
 using Xunit;
@@ -21,6 +23,22 @@ namespace Tests.Game
             {
                 Assert.Equal((Vector2)slots[i].position, (Vector2)tray[i].transform.position);
             }
+            Assert.Empty(PlayerLoop.Errors);
+        }
+
+        [Fact]
+        public void EachDealtTileShowsOnlyItsOwnCover()
+        {
+            var saved = Board("R5 B2 K3");
+            saved.SuperRummyService.NextTiles[1] = TileVO.Ice(TileColor.Blue, 2);
+            saved.SuperRummyService.NextTiles[2] = TileVO.Concrete(TileColor.Black, 3);
+            Play(saved);
+
+            var covers = Tray().Select(t => string.Concat(new[] { t.Ice, t.Circle, t.ConcreteBroken, t.ConcreteSolid }
+                .Select(art => art.gameObject.activeSelf ? "1" : "0")));
+            // Ice, concrete circle, broken and solid concrete: none on the plain tile, ice on the iced one, broken and
+            // solid on the concrete one at level 2.
+            Assert.Equal(new[] { "0000", "1000", "0011" }, covers);
             Assert.Empty(PlayerLoop.Errors);
         }
     }

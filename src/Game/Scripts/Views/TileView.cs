@@ -176,8 +176,13 @@ namespace Assets.Game.Scripts.Views
                     Overlay.gameObject.SetActive(false);
                 }
 
-                // Ice and concrete objects are never reset for other visual types, so a reused
-                // view may keep them from an earlier tile.
+                // Ice and concrete art is switched off first as well, so a reused view keeps none
+                // from an earlier tile.
+                Ice.gameObject.SetActive(false);
+                Circle.gameObject.SetActive(false);
+                ConcreteBroken.gameObject.SetActive(false);
+                ConcreteSolid.gameObject.SetActive(false);
+
                 switch (_tile.VisualType)
                 {
                     case TileVisualType.Ice:
