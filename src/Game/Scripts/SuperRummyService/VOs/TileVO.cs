@@ -52,11 +52,14 @@ namespace Assets.Game.Scripts.SuperRummyService.VOs {
 
 
         /// <summary>
-        /// Mixes type, color and number with the multiplier 397. BoosterType, VisualType and Level
-        /// are not part of the hash.
+        /// Mixes type, color and number with the multiplier 397, only as far as Equals compares
+        /// them: empty tiles and jokers hash by type alone, boosters by type and BoosterType.
+        /// VisualType and Level are not part of the hash.
         /// </summary>
         public override int GetHashCode() {
             var hashCode = (int) Type;
+            if (Type == TileType.None || Type == TileType.Joker) return hashCode;
+            if (Type == TileType.Booster) return (hashCode * 397) ^ (int) BoosterType;
             hashCode = (hashCode * 397) ^ (int) Color;
             hashCode = (hashCode * 397) ^ Number;
             return hashCode;
