@@ -88,6 +88,7 @@ namespace Assets.Game.Scripts
             commandBinder.Unbind<TileDropFailedSignal>();
             commandBinder.Unbind<DropTileToGridSignal>();
             commandBinder.Unbind<DropTileToTrashSignal>();
+            commandBinder.Unbind<TileDroppedToGridSignal>();
             commandBinder.Unbind<GridVisuallyProcessedSignal>();
 
             mediationBinder.Unbind<GameView>();
