@@ -88,9 +88,7 @@ namespace Assets.Game.Scripts.SuperRummyService
 
 
         /// <summary>
-        /// Removes the injection bindings created by Bind. Only the CheckGameFlowSignal command
-        /// mapping is unbound here, so the other three command mappings stay registered on the
-        /// command binder.
+        /// Removes the injection bindings and the four command mappings created by Bind.
         /// </summary>
         public static void Unbind(SignalContext context)
         {
@@ -144,6 +142,9 @@ namespace Assets.Game.Scripts.SuperRummyService
             context.injectionBinder.Unbind<ITutorialService>();
 
             context.commandBinder.Unbind<CheckGameFlowSignal>();
+            context.commandBinder.Unbind<GridCreatedSignal>();
+            context.commandBinder.Unbind<GameContinuesSignal>();
+            context.commandBinder.Unbind<GameOverSignal>();
         }
     }
 }
