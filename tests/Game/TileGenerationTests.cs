@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests.Game
 {
-    // Defaults: ice from level 10 at 10%, concrete from level 30 at 5% (a roll of 0..100 at or under the percentage,
-    // then an even pick among none and the rolled kinds), green from level 20.
+    // Defaults: ice from level 10 at 10%, concrete from level 30 at 5% (a roll of 0..99 under the percentage, then an
+    // even pick among none and the rolled kinds), green from level 20.
     public class TileGenerationTests : GameRulesTest
     {
         private const int Draws = 4000;
@@ -22,8 +22,8 @@ namespace Tests.Game
 
         [Theory]
         [InlineData(9, 0, 0)]
-        [InlineData(10, 0.0545, 0)] // 11/101 rolled, half of them picked
-        [InlineData(30, 0.0534, 0.0286)]
+        [InlineData(10, 0.05, 0)] // 10/100 rolled, half of them picked
+        [InlineData(30, 0.0492, 0.0242)]
         public void IceAndConcreteComeAtTheirLevelsAndRates(int level, double ice, double concrete)
         {
             var tiles = Deal(level);

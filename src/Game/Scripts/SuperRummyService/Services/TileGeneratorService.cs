@@ -101,9 +101,8 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                     break;
             }
 
-            // Random.Range(0, 101) returns 0 to 100, so a 30% setting actually hits 31 times out
-            // of 101.
-            return IngameModel.Level >= minLevel && currentPercentage > 0 && Random.Range(0, 101) <= currentPercentage;
+            // Random.Range(0, 100) returns 0 to 99, so a 30% setting hits 30 times out of 100.
+            return IngameModel.Level >= minLevel && currentPercentage > 0 && Random.Range(0, 100) < currentPercentage;
         }
 
         private bool CalculateConcreteStatus()
@@ -119,7 +118,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                     break;
             }
 
-            return IngameModel.Level >= minLevel && currentPercentage > 0 && Random.Range(0, 101) <= currentPercentage;
+            return IngameModel.Level >= minLevel && currentPercentage > 0 && Random.Range(0, 100) < currentPercentage;
         }
     }
 }
