@@ -515,10 +515,10 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
         }
 
         /// <summary>
-        /// Matched tiles above level 0 lose one level and are queued. Tiles at level 0 are removed
-        /// by setting Type to null. A match of four or more grants bonus moves: 1 for four or five
-        /// tiles, 2 for six or more. It also puts a colorless joker at the origin and resets the
-        /// queue to that cell alone.
+        /// Matched tiles above level 0 lose one level and, but for the origin, are queued. Tiles at
+        /// level 0 are removed by setting Type to null. A match of four or more grants bonus moves:
+        /// 1 for four or five tiles, 2 for six or more. It also puts a colorless joker at the origin
+        /// and resets the queue to that cell alone.
         /// </summary>
         public MatchApplyResultVO Apply(MatchResultVO matchResult)
         {
@@ -551,7 +551,9 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                 {
                     tile.Level--;
                     result.LevelDownTiles.Add(matchResult.Matches[i]);
-                    if (!_queue.Contains(result.MatchResult.Matches[i]))
+                    // The origin is not queued, as the branch for smaller matches below skips it.
+                    if (!_queue.Contains(result.MatchResult.Matches[i]) &&
+                        !matchResult.Matches[i].Position.Equals(matchResult.Origin.Position))
                     {
                         _queue.AddLast(result.MatchResult.Matches[i]);
                     }
