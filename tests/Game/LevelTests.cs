@@ -12,7 +12,7 @@ namespace Tests.Game
         [InlineData(50, 1)]
         [InlineData(51, 2)]
         [InlineData(151, 3)]
-        [InlineData(247501, 101)] // past the table each level spans its last entry: 101 is 247500 to 495000
+        [InlineData(495001, 101)] // past the table each level spans its last entry: 100 is 247500 to 495000
         public void TheScoreSetsTheLevel(int score, int level)
         {
             var ups = new List<int>();
@@ -27,7 +27,7 @@ namespace Tests.Game
         [Theory]
         [InlineData(2, 150)] // inside the table: where the next level starts
         [InlineData(99, 247500)] // the table's last entry
-        [InlineData(101, 495000)] // past the table: the last entry times (level + 1 - 100)
+        [InlineData(100, 495000)] // past the table: the last entry times (level + 2 - 100)
         public void LevelScoreIsWhereTheNextLevelStarts(int level, int score)
         {
             Assert.Equal(score, Game<IIngameModel>().GetLevelScore(level));
@@ -36,7 +36,7 @@ namespace Tests.Game
         [Theory]
         [InlineData(100)] // halfway through level 2 (50 to 150)
         [InlineData(245025)] // halfway through level 99 (242550 to 247500)
-        [InlineData(371250)] // halfway through level 101 (247500 to 495000)
+        [InlineData(371250)] // halfway through level 100 (247500 to 495000)
         public void ProgressIsTheShareOfTheLevelsRange(int score)
         {
             Game<IIngameModel>().Score = score;

@@ -248,10 +248,10 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
             }
 
             // Past the last entry each further level spans that entry's score, as GetLevelScore
-            // counts them: with {100,200,400}, 401 to 800 is level 4 and 801 to 1200 level 5.
+            // counts them: with {100,200,400}, 401 to 800 is level 3 and 801 to 1200 level 4.
             if (levelByScore == scoreRange.Length - 1 && scoreProgress > 0 && scoreRange[levelByScore] > 0)
             {
-                levelByScore += (score - 1) / scoreRange[levelByScore];
+                levelByScore += (score - 1) / scoreRange[levelByScore] - 1;
             }
 
             return levelByScore + 1;
@@ -266,13 +266,14 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
         {
             var scoreRange = GetScoreRanges();
             // A level inside the table returns its entry. Otherwise the result is the last entry
-            // times (level+1-Length); with 3 entries ending in 400, level 5 gives 400*3=1200.
+            // times (level+2-Length), so no level past the table is empty; with 3 entries ending in
+            // 400, level 3 gives 400*2=800 and level 4 gives 400*3=1200.
             if (level >= 0 && level < scoreRange.Length)
             {
                 return scoreRange[level];
             }
 
-            return scoreRange[scoreRange.Length - 1] * (level + 1 - scoreRange.Length); 
+            return scoreRange[scoreRange.Length - 1] * (level + 2 - scoreRange.Length); 
         }
 
         public float GetLevelProgress()
