@@ -43,8 +43,7 @@ namespace Tests.Main
         [Fact]
         public void APlayerStillSignedInFromAnEarlierLaunchGetsTheMemberRecordOfTheirUserId()
         {
-            // Signed in at an earlier launch under an advertising id that the device has reset since; its location kept.
-            PlayerPrefs.SetString("_GeoIp", "{\"CountryCode\":\"DE\"}");
+            // Signed in at an earlier launch under an advertising id that the device has reset since.
             var login = new WWW(FirebaseConstants.CloudFunctions.Login("earlier-id")).text;
             FirebaseAuth.DefaultInstance.SignInWithCustomTokenAsync(JsonConvert.DeserializeObject<Dictionary<string, string>>(login)["token"]);
             FirebaseDatabase.DefaultInstance.RootReference.Child("/Members/earlier-id").UpdateChildrenAsync(new Dictionary<string, object> { { "diamonds", 777 } });

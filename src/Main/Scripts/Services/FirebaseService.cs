@@ -322,7 +322,7 @@ namespace Assets.Main.Scripts.Services
                 { FirebaseConstants.RealtimeDatabase.Members.GameCount, ApplicationModel.GameCount },
                 { FirebaseConstants.RealtimeDatabase.Members.Reinstalls, ApplicationModel.Reinstalls },
                 { FirebaseConstants.RealtimeDatabase.Members.Day, ApplicationModel.Day },
-                { FirebaseConstants.RealtimeDatabase.Members.Country, GeoIpService.Info.CountryCode },
+                { FirebaseConstants.RealtimeDatabase.Members.Country, GeoIpService.Info != null ? GeoIpService.Info.CountryCode : string.Empty },
                 { FirebaseConstants.RealtimeDatabase.Members.NoAds, ApplicationModel.NoAds },
                 { FirebaseConstants.RealtimeDatabase.Members.Os, "Android" },
                 { FirebaseConstants.RealtimeDatabase.Members.Updated, timestamp },
