@@ -740,7 +740,7 @@ namespace Assets.Main.Scripts.Views
 				// Minutes are total minutes and seconds are the seconds component, so 90 s left
 				// shows "01:30".
 				var minutes = Mathf.FloorToInt((float)RewardedVideoTimerService.TimeLeft.TotalMinutes);
-				var seconds = Mathf.FloorToInt((float)RewardedVideoTimerService.TimeLeft.Seconds);
+				var seconds = Mathf.FloorToInt(RewardedVideoTimerService.TimeLeft.Seconds);
 				minutes = Mathf.Max(0, minutes);
 				seconds = Mathf.Max(0, seconds);
 
@@ -760,7 +760,7 @@ namespace Assets.Main.Scripts.Views
 				_rewardedTimer = DOVirtual.Float(0f, timeLeft, timeLeft, (val) =>
 				{
 					minutes = Mathf.FloorToInt((float)RewardedVideoTimerService.TimeLeft.TotalMinutes);
-					seconds = Mathf.FloorToInt((float)RewardedVideoTimerService.TimeLeft.Seconds);
+					seconds = Mathf.FloorToInt(RewardedVideoTimerService.TimeLeft.Seconds);
 					minutes = Mathf.Max(0, minutes);
 					seconds = Mathf.Max(0, seconds);
 					if (minutes == 0 && seconds == 0) UpdateRewardedVideoButton();
