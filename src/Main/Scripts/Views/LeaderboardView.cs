@@ -335,7 +335,7 @@ namespace Assets.Main.Scripts.Views {
 				inviteComponent.UpdatedSignal.Dispatch();
 			}
 
-			var bottoms = 0;
+			var previousOrder = 0;
 			var color = this.View.GlobalColor;
 			RectTransform minecontainer = this.View.GlobalMineContainer;
 
@@ -361,13 +361,13 @@ namespace Assets.Main.Scripts.Views {
 				// A gap in ranks inserts a separator row, e.g. ranks 1, 2, 3 then 57 give one
 				// separator before 57. The first entry is compared with 0, so a list starting at
 				// rank 1 gets none.
-				if(list[i].OrderInt - bottoms > 1) {
+				if(list[i].OrderInt - previousOrder > 1) {
 					var seperator = Object.Instantiate(this.View.ItemPrefab);
 					seperator.GetComponent<RectTransform>().SetParent(scroller.content, false);
 					seperator.GetComponent<LeaderboardViews.LeaderboardItemView>().VO = null;
 					seperator.GetComponent<LeaderboardViews.LeaderboardItemView>().UpdatedSignal.Dispatch();
 				}
-				bottoms = list[i].OrderInt;
+				previousOrder = list[i].OrderInt;
 
 				var itemObj = Object.Instantiate(this.View.ItemPrefab);
 				itemObj.GetComponent<RectTransform>().SetParent(scroller.content, false);
