@@ -206,11 +206,11 @@ namespace Assets.Main.Scripts.Views
 
             var changeState = false;
             
-            int lockLevelForRemaining = FirebaseRemoteConfigHelper.IntValue(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Booster.TurnUseCount));
+            int turnUseCount = FirebaseRemoteConfigHelper.IntValue(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Booster.TurnUseCount));
             // A turn-use count of 0 or less disables the per-turn lock.
-            if (lockLevelForRemaining > 0)
+            if (turnUseCount > 0)
             {
-                if (Count >= lockLevelForRemaining)
+                if (Count >= turnUseCount)
                 {
                     SetActive(false);
                     changeState = true;
