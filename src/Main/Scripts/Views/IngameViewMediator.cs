@@ -547,10 +547,10 @@ namespace Assets.Main.Scripts.Views
 			for (var i = 0; i < firstTimeArray.Length; i++)
 			{
 				string[] parts = null;
-				var step = 0;
+				var popupTurn = 0;
 				var popup = HowToType.None;
 
-				// Each part is parsed on its own. A malformed pair ends up with step 0 or popup
+				// Each part is parsed on its own. A malformed pair ends up with popupTurn 0 or popup
 				// None and is skipped instead of stopping the loop.
 				try
 				{
@@ -564,11 +564,11 @@ namespace Assets.Main.Scripts.Views
 
 				try
 				{
-					step = int.Parse("0" + parts[0]);
+					popupTurn = int.Parse("0" + parts[0]);
 				}
 				catch (System.Exception exception)
 				{
-					step = 0;
+					popupTurn = 0;
 					Debug.Log(exception.Message);
 				}
 
@@ -583,10 +583,10 @@ namespace Assets.Main.Scripts.Views
 				}
 
 				// Pairs with a non-positive turn or popup None are ignored.
-				if (step <= 0 || popup == HowToType.None) continue;
-				if (step > turn) break;
+				if (popupTurn <= 0 || popup == HowToType.None) continue;
+				if (popupTurn > turn) break;
 
-				if (step == turn)
+				if (popupTurn == turn)
 				{
 					// Each how-to popup is shown at most once per install, tracked by a
 					// "HowTo.<type>" flag.
