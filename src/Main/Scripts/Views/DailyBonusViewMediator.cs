@@ -79,8 +79,8 @@ namespace Assets.Main.Scripts.Views
 
             // The star and check-mark sequence is built paused and only started from the main
             // sequence, after the particles begin.
-            var seq2 = DOTween.Sequence();
-            seq2.Pause()
+            var starSequence = DOTween.Sequence();
+            starSequence.Pause()
                 .AppendCallback(() => { ActiveStars(View.StarsFirst); })
                 .AppendInterval(0.15f)
                 .AppendCallback(() => { ActiveStars(View.StarsLast); })
@@ -88,14 +88,14 @@ namespace Assets.Main.Scripts.Views
                 .Append(View.CheckMark.DOScale(Vector3.one * 1.2f, 0.5f))
                 .Append(View.CheckMark.DOScale(Vector3.one, 0.5f));
 
-            // Item scales up over 1.2 s, spins over 0.9 s and settles over 0.4 s, then starts seq2
+            // Item scales up over 1.2 s, spins over 0.9 s and settles over 0.4 s, then starts starSequence
             // and waits 1.4 s before the idle pulse.
             var seq = DOTween.Sequence();
             seq.Append(View.Item.DOScale(Vector3.one * 1.1f, 1.2f))
                 .Append(View.Item.DORotate(new Vector3(0, -360, 0), 0.9f, RotateMode.FastBeyond360))
                 .Append(View.Item.DOScale(Vector3.one, 0.4f))
                 .AppendCallback(() => { View.Particles.Play(); })
-                .AppendCallback(() => { seq2.Play(); })
+                .AppendCallback(() => { starSequence.Play(); })
                 .AppendInterval(1.4f)
                 .AppendCallback(ItemLoop);
             _sequence = seq;
