@@ -910,8 +910,7 @@ namespace Assets.Main.Scripts.Views
 		{
 			ViewManagerService.Destroy<LoadingView>();
 			UpdateRewardedVideoButton();
-			var view = ViewManagerService.Create<AlertView>();
-			view.ContentText.text = LocalizationService._("There is a technical problem.\nPlease try again later.");
+			ViewManagerService.Create<AlertView>().ContentText.text = LocalizationService._("There is a technical problem.\nPlease try again later.");
 		}
 
 		void OnRewardedVideoCollected(int reward)
@@ -1180,9 +1179,7 @@ namespace Assets.Main.Scripts.Views
 				return;
 			}
 
-			var type = notification.payload.additionalData["type"].ToString();
-
-			switch (type)
+			switch (notification.payload.additionalData["type"].ToString())
 			{
 			case "challenge":
 

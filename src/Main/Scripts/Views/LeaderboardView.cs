@@ -222,11 +222,7 @@ namespace Assets.Main.Scripts.Views {
 			this.View.CountryButton.targetGraphic.color = this.View.CountryColor;
 			this.View.FacebookButton.targetGraphic.color = (this.View.FacebookColor - new Color(0.1f, 0.1f, 0.1f, 0f));
 
-			var isLoggedIn = false;
-
-			isLoggedIn = FB.IsLoggedIn;
-
-			if(!isLoggedIn) {
+			if(!FB.IsLoggedIn) {
 				this.FacebookLogin.Dispatch();
 				return;
 			}
