@@ -61,14 +61,14 @@ namespace Assets.Main.Scripts.Commands
                 {
                     AdCompleted.AddListener(OnAdCompleted);
                     ViewManagerService.Get<LoadingView>();
-                    // With cache true, the ready ad is loaded and expected to play, which ends in
+                    // With showWhenReady true, the ready ad is loaded and expected to play, which ends in
                     // AdCompleted.
-                    AdService.Load(_adType, cache: true);
+                    AdService.Load(_adType, showWhenReady: true);
                     return;
                 }
                 // If the ad is not ready, it is preloaded for next time and the view is shown
                 // right away.
-                AdService.Load(_adType, cache: false);
+                AdService.Load(_adType, showWhenReady: false);
             }
 
             ViewManagerService.Create<GameOverView>();
