@@ -100,7 +100,7 @@ namespace Assets.Core.AnalyticsService.Adapters
             // The rating value is carried in the quantity parameter, because there is no dedicated
             // rating parameter here.
             if(rating != null)
-                parameters.Add(new Parameter(FirebaseAnalytics.ParameterQuantity, (long)rating.Value));
+                parameters.Add(new Parameter(FirebaseAnalytics.ParameterQuantity, rating.Value));
 
             if(!string.IsNullOrEmpty(contentName))
                 parameters.Add(new Parameter(FirebaseAnalytics.ParameterContent, contentName));
