@@ -39,9 +39,7 @@ namespace Assets.Core.AnalyticsService.Services
             if(_adapters.ContainsKey(typeof(T)))
                 return false;
 
-            var adapter = new T();
-
-            return AddAdapter(adapter);
+            return AddAdapter(new T());
         }
 
         public bool AddAdapter(Interfaces.IAnalyticsAdapter adapter)

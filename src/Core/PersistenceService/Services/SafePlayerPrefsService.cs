@@ -17,8 +17,7 @@ namespace Assets.Core.PersistenceService.Services
         /* Interface */
         public float GetFloat(string key, float defaultValue)
         {
-            float value = PlayerPrefs.GetFloat("s" + key, defaultValue);
-            return value;
+            return PlayerPrefs.GetFloat("s" + key, defaultValue);
         }
 
         public void SetFloat(string key, float value)

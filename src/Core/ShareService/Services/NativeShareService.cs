@@ -17,8 +17,7 @@ namespace Assets.Core.ShareService.Services
         {
             // Always the same file name, so each share overwrites the previous screenshot.
             string imagePath = Application.persistentDataPath + "/screenshot.png";
-            byte[] encoded = texture.EncodeToPNG();
-            File.WriteAllBytes(imagePath, encoded);
+            File.WriteAllBytes(imagePath, texture.EncodeToPNG());
 
             Share(text, imagePath, url, subject);
         }
