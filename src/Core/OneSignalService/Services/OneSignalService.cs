@@ -169,10 +169,10 @@ namespace Assets.Core.OneSignalService.Services
             OneSignalNotificationReceived.Dispatch(notification);
         }
 
-        private void OnNotificationOpened(OSNotificationOpenedResult notification)
+        private void OnNotificationOpened(OSNotificationOpenedResult result)
         {
-            OneSignalNotification.Dispatch(notification.notification, true);
-            OneSignalNotificationOpened.Dispatch(notification);
+            OneSignalNotification.Dispatch(result.notification, true);
+            OneSignalNotificationOpened.Dispatch(result);
         }
     }
 }
