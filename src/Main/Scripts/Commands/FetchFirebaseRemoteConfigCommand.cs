@@ -38,14 +38,14 @@ namespace Assets.Main.Scripts.Commands
                             System.StringComparison.Ordinal) != 0) continue;
 
                     var id = key.Replace(FirebaseConstants.RemoteConfig.Ice.Prefix, string.Empty);
-                    var value = -1;
+                    var level = -1;
 
-                    if (!int.TryParse(id, out value)) value = -1;
+                    if (!int.TryParse(id, out level)) level = -1;
 
-                    if (value > -1)
+                    if (level > -1)
                     {
-                        ApplicationModel.IceTilePercentages.Remove(value);
-                        ApplicationModel.IceTilePercentages.Add(value, FirebaseRemoteConfig.GetValue(key).IntValue());
+                        ApplicationModel.IceTilePercentages.Remove(level);
+                        ApplicationModel.IceTilePercentages.Add(level, FirebaseRemoteConfig.GetValue(key).IntValue());
                     }
                 }
             }
@@ -60,14 +60,14 @@ namespace Assets.Main.Scripts.Commands
                             System.StringComparison.Ordinal) != 0) continue;
 
                     var id = key.Replace(FirebaseConstants.RemoteConfig.Concrete.Prefix, string.Empty);
-                    var value = -1;
+                    var level = -1;
 
-                    if (!int.TryParse(id, out value)) value = -1;
+                    if (!int.TryParse(id, out level)) level = -1;
 
-                    if (value > -1)
+                    if (level > -1)
                     {
-                        ApplicationModel.ConcreteTilePercentages.Remove(value);
-                        ApplicationModel.ConcreteTilePercentages.Add(value, FirebaseRemoteConfig.GetValue(key).IntValue());
+                        ApplicationModel.ConcreteTilePercentages.Remove(level);
+                        ApplicationModel.ConcreteTilePercentages.Add(level, FirebaseRemoteConfig.GetValue(key).IntValue());
                     }
                 }
             }
