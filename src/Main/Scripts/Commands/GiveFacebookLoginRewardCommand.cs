@@ -21,11 +21,11 @@ namespace Assets.Main.Scripts.Commands
 
         public override void Execute()
         {
-            var value = PersistenceService.HasKey("FacebookReward");
+            var rewarded = PersistenceService.HasKey("FacebookReward");
 
-            Debug.LogErrorFormat("Result: {0}, rewarded: {1}", Result, value);
+            Debug.LogErrorFormat("Result: {0}, rewarded: {1}", Result, rewarded);
 
-            if (!Result || value)
+            if (!Result || rewarded)
             {
                 FacebookRewardGived.Dispatch();
                 return;
