@@ -294,12 +294,12 @@ namespace Assets.Main.Scripts.Models
         public void PostConstruct()
         {
             var unixtime = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
-            var current = PersistenceService.GetInt("FirstStamp", unixtime);
-            PersistenceService.SetInt("FirstStamp", current);
+            var firstStamp = PersistenceService.GetInt("FirstStamp", unixtime);
+            PersistenceService.SetInt("FirstStamp", firstStamp);
             
             System.DateTime now   = System.DateTime.UtcNow;
 
-            System.DateTime first = new System.DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(current);
+            System.DateTime first = new System.DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(firstStamp);
             System.TimeSpan span = now - first;
             
             _day = Mathf.RoundToInt((float)span.TotalDays);
