@@ -227,7 +227,7 @@ namespace Assets.Main.Scripts.Services
             {
                 sb.Append(bytes[i].ToString("x2"));
             }
-            var hr = sb.ToString();
+            var hash = sb.ToString();
 
             var form = new WWWForm();
             form.AddField("id", id);
@@ -235,7 +235,7 @@ namespace Assets.Main.Scripts.Services
             form.AddField("score", score.ToString());
             form.AddField("country", country);
             form.AddField("photo", UserDetailsModel.Photo);
-            form.AddField("hash", hr);
+            form.AddField("hash", hash);
 
             var www = new WWW(url, form);
             yield return www;
