@@ -31,8 +31,7 @@ namespace Assets.Main.Scripts.Commands
                 return;
             }
 
-            var name = result.ResultDictionary["name"].ToString();
-            UserDetailsModel.Name = name;
+            UserDetailsModel.Name = result.ResultDictionary["name"].ToString();
             UserDetailsModel.Photo =
                 string.Format("https://graph.facebook.com/{0}/picture?width=70", result.ResultDictionary["id"]);
 

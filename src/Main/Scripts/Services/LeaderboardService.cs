@@ -99,15 +99,13 @@ namespace Assets.Main.Scripts.Services
             // capture initial order
             _lastOrder = MeGlobal == null ? -1 : MeGlobal.OrderInt;
 
-            var file = FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Leaderboard.IngameSeconds);
-            var seconds = file.FloatValue();
+            var seconds = FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Leaderboard.IngameSeconds).FloatValue();
             seconds = (Mathf.FloorToInt(seconds) <= 0) ? 300 : seconds;
 
             yield return new WaitForSeconds(seconds);
 
             // load global leaderboard
-            var future = GetGlobal();
-            future.Then((list) =>
+            GetGlobal().Then((list) =>
             {
                 var currOrder = MeGlobal == null ? -1 : MeGlobal.OrderInt;
                 var goingUp = currOrder == -1 || currOrder <= _lastOrder;
@@ -177,8 +175,7 @@ namespace Assets.Main.Scripts.Services
 
         IEnumerator ReportScoreTimer()
         {
-            var file = FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Leaderboard.HighscoreSeconds);
-            var seconds = file.FloatValue();
+            var seconds = FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Leaderboard.HighscoreSeconds).FloatValue();
             seconds = (Mathf.FloorToInt(seconds) <= 0) ? 60 : seconds;
 
             yield return new WaitForSeconds(seconds);
@@ -218,8 +215,7 @@ namespace Assets.Main.Scripts.Services
             }
 
             var country = GeoIpService.Info != null ? GeoIpService.Info.CountryCode : string.Empty;
-            var file = FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Leaderboard.HighscoreUrl);
-            var url = file.StringValue;
+            var url = FirebaseRemoteConfig.GetValue(FirebaseConstants.RemoteConfig.Leaderboard.HighscoreUrl).StringValue;
             var md5 = System.Security.Cryptography.MD5.Create();
             var bytes = md5.ComputeHash(System.Text.Encoding.Default.GetBytes("The" + id + "D" + UserDetailsModel.Name + "G" + score + "ga" + country + "me"));
             var sb = new System.Text.StringBuilder();
@@ -267,10 +263,7 @@ namespace Assets.Main.Scripts.Services
             var future = new Promise<LeaderboardEntryVO[]>();
             _promises[LeaderboardType.Facebook].Add(future);
 
-            var loggedIn = false;
-            loggedIn = FB.IsLoggedIn;
-
-            if (!loggedIn)
+            if (!FB.IsLoggedIn)
             {
                 return future;
             }
@@ -296,8 +289,7 @@ namespace Assets.Main.Scripts.Services
             }
             else
             {
-                var future = GeoIpService.Load();
-                future.Then((vo) =>
+                GeoIpService.Load().Then((vo) =>
                 {
                     _routine = RoutineRunnerService.StartCoroutine(LoadLeaderboard(type));
                 });
@@ -390,8 +382,7 @@ namespace Assets.Main.Scripts.Services
                 Type = LeaderboardEntryVO.EntryType.Firebase,
                 MeOld = MeGlobal
             };
-            var len = list.global.Length;
-            for (var i = 0; i < len; i++)
+            for (var i = 0; i < list.global.Length; i++)
             {
                 var vo = list.global[i];
                 vo.Type = LeaderboardEntryVO.EntryType.Firebase;
