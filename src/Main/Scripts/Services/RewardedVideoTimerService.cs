@@ -218,7 +218,7 @@ namespace Assets.Main.Scripts.Services
             }
 
             // An unparseable or MinValue time resets the wait to now and removes the key, which
-            // lines 204-205 then write again.
+            // the HasKey check below then writes again.
             if (_lastCollectTime == null || _lastCollectTime == DateTime.MinValue)
             {
                 _lastCollectTime = DateTime.Now;
