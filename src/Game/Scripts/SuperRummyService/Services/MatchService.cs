@@ -83,8 +83,8 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             // longer one.
             for (int x = 0; x < GridModel.GetSize().X; x++)
             {
-                GridCellVO cellV = GridModel.GetCell(x, result.Origin.Position.Y);
-                if (cellV == null || cellV.IsEmpty())
+                GridCellVO cellH = GridModel.GetCell(x, result.Origin.Position.Y);
+                if (cellH == null || cellH.IsEmpty())
                 {
                     if (numbersH.Count < 2)
                     {
@@ -96,12 +96,12 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                         break;
                     }
                 }
-                numbersH.Add(cellV);
+                numbersH.Add(cellH);
             }
-            for (int x = 0; x < GridModel.GetSize().Y; x++)
+            for (int y = 0; y < GridModel.GetSize().Y; y++)
             {
-                GridCellVO cellH = GridModel.GetCell(result.Origin.Position.X, x);
-                if (cellH == null || cellH.IsEmpty())
+                GridCellVO cellV = GridModel.GetCell(result.Origin.Position.X, y);
+                if (cellV == null || cellV.IsEmpty())
                 {
                     if (numbersV.Count < 2)
                     {
@@ -113,7 +113,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                         break;
                     }
                 }
-                numbersV.Add(cellH);
+                numbersV.Add(cellV);
             }
 
             List<GridCellVO> doublesVL = new List<GridCellVO>();
@@ -675,32 +675,6 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                     for (int ix = 0; ix < GridModel.GetSize().X; ix++)
                     {
                         GridPositionVO pos = new GridPositionVO { X = ix, Y = result.Origin.Position.Y };
-                        GridCellVO cellV = GridModel.GetCell(pos.X, pos.Y);
-                        if (pos.Equals(result.Origin.Position))
-                        {
-                            cellV = lCell;
-                        }
-                        if (cell != null && pos.Equals(cell.Position))
-                        {
-                            cellV = null;
-                        }
-                        if (cellV == null || cellV.IsEmpty())
-                        {
-                            if (numbersH.Count < 2)
-                            {
-                                numbersH.Clear();
-                                continue;
-                            }
-                            else
-                            {
-                                break;
-                            }
-                        }
-                        numbersH.Add(cellV);
-                    }
-                    for (int ix = 0; ix < GridModel.GetSize().Y; ix++)
-                    {
-                        GridPositionVO pos = new GridPositionVO { X = result.Origin.Position.X, Y = ix };
                         GridCellVO cellH = GridModel.GetCell(pos.X, pos.Y);
                         if (pos.Equals(result.Origin.Position))
                         {
@@ -712,6 +686,32 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                         }
                         if (cellH == null || cellH.IsEmpty())
                         {
+                            if (numbersH.Count < 2)
+                            {
+                                numbersH.Clear();
+                                continue;
+                            }
+                            else
+                            {
+                                break;
+                            }
+                        }
+                        numbersH.Add(cellH);
+                    }
+                    for (int iy = 0; iy < GridModel.GetSize().Y; iy++)
+                    {
+                        GridPositionVO pos = new GridPositionVO { X = result.Origin.Position.X, Y = iy };
+                        GridCellVO cellV = GridModel.GetCell(pos.X, pos.Y);
+                        if (pos.Equals(result.Origin.Position))
+                        {
+                            cellV = lCell;
+                        }
+                        if (cell != null && pos.Equals(cell.Position))
+                        {
+                            cellV = null;
+                        }
+                        if (cellV == null || cellV.IsEmpty())
+                        {
                             if (numbersV.Count < 2)
                             {
                                 numbersV.Clear();
@@ -722,7 +722,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                                 break;
                             }
                         }
-                        numbersV.Add(cellH);
+                        numbersV.Add(cellV);
                     }
 
                     List<GridCellVO> doublesVL = new List<GridCellVO>();
