@@ -618,8 +618,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             {
                 return null;
             }
-            var showOnlyBestValue = FirebaseRemoteConfig.GetValue(RemoteConfig.Hints.ShowOnlyBest);
-            bool showOnlyBest = showOnlyBestValue.BooleanValue;
+            bool showOnlyBest = FirebaseRemoteConfig.GetValue(RemoteConfig.Hints.ShowOnlyBest).BooleanValue;
             List<HintVO> hints = new List<HintVO>();
 
             // Persisted coordinates that gate which hint sizes may be shown. Each defaults to 0
