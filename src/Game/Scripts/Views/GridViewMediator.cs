@@ -337,9 +337,9 @@ namespace Assets.Game.Scripts.Views
                 tileView.Cell = cellView.Cell;
                 tileView.CellView = cellView;
 
-                SortingGroup g = tileView.GetComponent<SortingGroup>();
-                g.sortingLayerName = "TileInGrid";
-                g.sortingOrder = 0;
+                SortingGroup sortingGroup = tileView.GetComponent<SortingGroup>();
+                sortingGroup.sortingLayerName = "TileInGrid";
+                sortingGroup.sortingOrder = 0;
 
                 return tileView;
             }
@@ -780,9 +780,9 @@ namespace Assets.Game.Scripts.Views
                 {
                     destroyTileView.GetComponent<SortingGroup>().sortingLayerName = "TileInGrid";
 
-                    GameObject tmp = destroyTileView.MoveParticles;
-                    ParticleSystem.MainModule particleModule = tmp.GetComponent<ParticleSystem>().main;
-                    ParticleSystem.VelocityOverLifetimeModule vel = tmp.GetComponent<ParticleSystem>().velocityOverLifetime;
+                    GameObject moveParticles = destroyTileView.MoveParticles;
+                    ParticleSystem.MainModule particleModule = moveParticles.GetComponent<ParticleSystem>().main;
+                    ParticleSystem.VelocityOverLifetimeModule vel = moveParticles.GetComponent<ParticleSystem>().velocityOverLifetime;
                     vel.x = 0f;
                     vel.y = 0f;
 
@@ -792,7 +792,7 @@ namespace Assets.Game.Scripts.Views
                     if (distance.Y != 0)
                         vel.y = 0.3f * (distance.Y < 0 ? -1 : 1);
 
-                    tmp.SetActive(true);
+                    moveParticles.SetActive(true);
 
                     //Flash
                     Color initialColor = destroyCellView.BackgroundDefaultColor;
@@ -808,11 +808,11 @@ namespace Assets.Game.Scripts.Views
 
                     destroyTileView.transform.DOMove(CalculateWorldPosition(result.MatchResult.Origin.Position) + new Vector3(View.TileSpacingAdd.x, View.TileSpacingAdd.y), moveTime).OnComplete(() =>
                     {
-                        tmp.transform.SetParent(GridModel.TileContainer, true);
+                        moveParticles.transform.SetParent(GridModel.TileContainer, true);
                         particleModule.loop = false;
                         DOVirtual.DelayedCall(1f, () =>
                         {
-                            Destroy(tmp);
+                            Destroy(moveParticles);
                         });
 
                         Destroy(destroyTileView.gameObject);

@@ -71,7 +71,7 @@ namespace Assets.Game.Scripts.Views
             HideAll();
         }
       
-        private void OnLanguageChanged(SystemLanguage obj)
+        private void OnLanguageChanged(SystemLanguage language)
         {
             View.Step11Text.text = LocalizationService._("Line Up The Tiles With Same Colors");
             View.Step12Text.text = LocalizationService._("Line Up Tiles With Same Numbers in Different Colors");

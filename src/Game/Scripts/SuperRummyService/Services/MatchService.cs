@@ -170,11 +170,11 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             // as its cell's LuckyNumber.
             for (int i = 0; i < result.Matches.Count; i++)
             {
-                GridCellVO mc = result.Matches[i];
-                if (mc.LuckyNumber > 0 && !mc.IsEmpty())
+                GridCellVO matchedCell = result.Matches[i];
+                if (matchedCell.LuckyNumber > 0 && !matchedCell.IsEmpty())
                 {
-                    TileVO tm = mc.Type;
-                    if (tm != null && tm.Level == 0 && tm.Number == mc.LuckyNumber)
+                    TileVO matchedTile = matchedCell.Type;
+                    if (matchedTile != null && matchedTile.Level == 0 && matchedTile.Number == matchedCell.LuckyNumber)
                     {
                         result.UsingLuckyNumber = true;
                         break;

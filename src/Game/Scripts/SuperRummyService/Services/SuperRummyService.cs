@@ -218,13 +218,13 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             // level to the formula through luckyUsedLevel.
             if (LuckyNumberCell != null && vo.MatchResult.UsingLuckyNumber)
             {
-                GridCellVO temp = LuckyNumberCell;
+                GridCellVO usedCell = LuckyNumberCell;
                 LuckyNumberCell.LuckyNumber = 0;
                 LuckyNumberCell.LuckyNumberPlacingBonusGived = false;
                 LuckyNumberCell = null;
                 IngameModel.LuckyNumberLevel++;
                 luckyLevel = IngameModel.LuckyNumberLevel;
-                LuckyNumberCellUsed.Dispatch(temp);
+                LuckyNumberCellUsed.Dispatch(usedCell);
             }
 
             IngameStatsModel.DestroyedTileCount += vo.DestroyedTiles.Count;
