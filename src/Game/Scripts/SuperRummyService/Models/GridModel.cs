@@ -108,16 +108,16 @@ namespace Assets.Game.Scripts.SuperRummyService.Models
             return GetCell(position.X, position.Y);
         }
 
-        public GridCellVO[] GetCells(GridPositionVO[] position)
+        public GridCellVO[] GetCells(GridPositionVO[] positions)
         {
             // The result keeps the input's order and length. Positions outside the grid give null
             // entries.
-            if (position == null) return null;
+            if (positions == null) return null;
 
-            var cell = new GridCellVO[position.Length];
-            for (var i = 0; i < position.Length; i++) cell[i] = GetCell(position[i]);
+            var cells = new GridCellVO[positions.Length];
+            for (var i = 0; i < positions.Length; i++) cells[i] = GetCell(positions[i]);
 
-            return cell;
+            return cells;
         }
 
         public TileVO[] GetTiles()

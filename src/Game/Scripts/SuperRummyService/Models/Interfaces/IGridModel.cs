@@ -27,7 +27,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Models.Interfaces
 
     GridCellVO GetCell(GridPositionVO position);
 
-    GridCellVO[] GetCells(GridPositionVO[] position);
+    GridCellVO[] GetCells(GridPositionVO[] positions);
 
     TileVO[] GetTiles();
 
