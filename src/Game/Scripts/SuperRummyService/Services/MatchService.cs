@@ -83,8 +83,8 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             // longer one.
             for (int x = 0; x < GridModel.GetSize().X; x++)
             {
-                GridCellVO cellV = GridModel.GetCell(x, result.Origin.Position.Y);
-                if (cellV == null || cellV.IsEmpty())
+                GridCellVO cellH = GridModel.GetCell(x, result.Origin.Position.Y);
+                if (cellH == null || cellH.IsEmpty())
                 {
                     if (numbersH.Count < 2)
                     {
@@ -96,12 +96,12 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                         break;
                     }
                 }
-                numbersH.Add(cellV);
+                numbersH.Add(cellH);
             }
-            for (int x = 0; x < GridModel.GetSize().Y; x++)
+            for (int y = 0; y < GridModel.GetSize().Y; y++)
             {
-                GridCellVO cellH = GridModel.GetCell(result.Origin.Position.X, x);
-                if (cellH == null || cellH.IsEmpty())
+                GridCellVO cellV = GridModel.GetCell(result.Origin.Position.X, y);
+                if (cellV == null || cellV.IsEmpty())
                 {
                     if (numbersV.Count < 2)
                     {
@@ -113,7 +113,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                         break;
                     }
                 }
-                numbersV.Add(cellH);
+                numbersV.Add(cellV);
             }
 
             List<GridCellVO> doublesVL = new List<GridCellVO>();
@@ -170,11 +170,11 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             // as its cell's LuckyNumber.
             for (int i = 0; i < result.Matches.Count; i++)
             {
-                GridCellVO mc = result.Matches[i];
-                if (mc.LuckyNumber > 0 && !mc.IsEmpty())
+                GridCellVO matchedCell = result.Matches[i];
+                if (matchedCell.LuckyNumber > 0 && !matchedCell.IsEmpty())
                 {
-                    TileVO tm = mc.Type;
-                    if (tm != null && tm.Level == 0 && tm.Number == mc.LuckyNumber)
+                    TileVO matchedTile = matchedCell.Type;
+                    if (matchedTile != null && matchedTile.Level == 0 && matchedTile.Number == matchedCell.LuckyNumber)
                     {
                         result.UsingLuckyNumber = true;
                         break;
@@ -618,8 +618,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
             {
                 return null;
             }
-            var showOnlyBestValue = FirebaseRemoteConfig.GetValue(RemoteConfig.Hints.ShowOnlyBest);
-            bool showOnlyBest = showOnlyBestValue.BooleanValue;
+            bool showOnlyBest = FirebaseRemoteConfig.GetValue(RemoteConfig.Hints.ShowOnlyBest).BooleanValue;
             List<HintVO> hints = new List<HintVO>();
 
             // Persisted coordinates that gate which hint sizes may be shown. Each defaults to 0
@@ -675,32 +674,6 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                     for (int ix = 0; ix < GridModel.GetSize().X; ix++)
                     {
                         GridPositionVO pos = new GridPositionVO { X = ix, Y = result.Origin.Position.Y };
-                        GridCellVO cellV = GridModel.GetCell(pos.X, pos.Y);
-                        if (pos.Equals(result.Origin.Position))
-                        {
-                            cellV = lCell;
-                        }
-                        if (cell != null && pos.Equals(cell.Position))
-                        {
-                            cellV = null;
-                        }
-                        if (cellV == null || cellV.IsEmpty())
-                        {
-                            if (numbersH.Count < 2)
-                            {
-                                numbersH.Clear();
-                                continue;
-                            }
-                            else
-                            {
-                                break;
-                            }
-                        }
-                        numbersH.Add(cellV);
-                    }
-                    for (int ix = 0; ix < GridModel.GetSize().Y; ix++)
-                    {
-                        GridPositionVO pos = new GridPositionVO { X = result.Origin.Position.X, Y = ix };
                         GridCellVO cellH = GridModel.GetCell(pos.X, pos.Y);
                         if (pos.Equals(result.Origin.Position))
                         {
@@ -712,6 +685,32 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                         }
                         if (cellH == null || cellH.IsEmpty())
                         {
+                            if (numbersH.Count < 2)
+                            {
+                                numbersH.Clear();
+                                continue;
+                            }
+                            else
+                            {
+                                break;
+                            }
+                        }
+                        numbersH.Add(cellH);
+                    }
+                    for (int iy = 0; iy < GridModel.GetSize().Y; iy++)
+                    {
+                        GridPositionVO pos = new GridPositionVO { X = result.Origin.Position.X, Y = iy };
+                        GridCellVO cellV = GridModel.GetCell(pos.X, pos.Y);
+                        if (pos.Equals(result.Origin.Position))
+                        {
+                            cellV = lCell;
+                        }
+                        if (cell != null && pos.Equals(cell.Position))
+                        {
+                            cellV = null;
+                        }
+                        if (cellV == null || cellV.IsEmpty())
+                        {
                             if (numbersV.Count < 2)
                             {
                                 numbersV.Clear();
@@ -722,7 +721,7 @@ namespace Assets.Game.Scripts.SuperRummyService.Services
                                 break;
                             }
                         }
-                        numbersV.Add(cellH);
+                        numbersV.Add(cellV);
                     }
 
                     List<GridCellVO> doublesVL = new List<GridCellVO>();
