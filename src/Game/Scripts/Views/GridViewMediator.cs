@@ -1005,7 +1005,7 @@ namespace Assets.Game.Scripts.Views
                 go.transform.localScale = Vector3.zero;
 
                 Sequence seq = DOTween.Sequence();
-                Sequence seq2 = DOTween.Sequence();
+                Sequence bonusSequence = DOTween.Sequence();
 
                 seq.Append(go.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBounce));
                 seq.Append(go.transform.DOMoveY(go.transform.position.y + 1f, 1f));
@@ -1019,11 +1019,11 @@ namespace Assets.Game.Scripts.Views
                     bonusGO.transform.position = CalculateWorldPosition(result.MatchResult.Origin.Position);
                     bonusGO.transform.localScale = Vector3.zero;
 
-                    seq2.AppendInterval(0.5f);
-                    seq2.Append(bonusGO.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBounce));
-                    seq2.Append(bonusGO.transform.DOMoveY(bonusGO.transform.position.y + 1f, 1f));
-                    seq2.Append(bonusGO.transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.OutBounce));
-                    seq2.OnComplete(() =>
+                    bonusSequence.AppendInterval(0.5f);
+                    bonusSequence.Append(bonusGO.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBounce));
+                    bonusSequence.Append(bonusGO.transform.DOMoveY(bonusGO.transform.position.y + 1f, 1f));
+                    bonusSequence.Append(bonusGO.transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.OutBounce));
+                    bonusSequence.OnComplete(() =>
                     {
                         DestroyImmediate(bonusGO);
                     });
